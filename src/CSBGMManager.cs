@@ -111,3 +111,7 @@ public class CSBGMManager : MonoBehaviour {
 		public List<AudioClip> m_BGMClip = new List<AudioClip>();
 	}
 }
+
+public enum BGMTYPE
+{
+}

@@ -522,3 +522,29 @@ public class CSCommonFunctionScript : MonoBehaviour
 		}
 	}
 }
+
+public static class CSCommonDefineScript
+{
+	public const float ANGEL_360 = 360f;
+}
+
+/// <summary>
+/// The table parsers' string[] row helpers.
+/// </summary>
+public static class CSStringArrayExtensions
+{
+	public static string GetStringData(this string[] data, int index)
+	{
+		return CSCommonFunctionScript.GetStringData(data, index);
+	}
+
+	public static int GetIntData(this string[] data, int index)
+	{
+		return CSCommonFunctionScript.GetIntData(data, index);
+	}
+
+	public static float GetFloatData(this string[] data, int index)
+	{
+		return CSCommonFunctionScript.GetFloatData(data, index);
+	}
+}

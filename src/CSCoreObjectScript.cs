@@ -1,7 +1,6 @@
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using LitJson;
-using P31RestKit;
 using UnityEngine;
 
 

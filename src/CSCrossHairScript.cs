@@ -98,3 +98,12 @@ public class CSCrossHairScript : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// Battle weapon slots (CSGameManager.m_NowWeaponPart).
+/// </summary>
+public static class WEAPON_PART
+{
+	public const int Handgun = 0;
+	public const int Sword = 2;
+}

@@ -139,3 +139,13 @@ public class CSDataBaseScript : MonoBehaviour {
 	#endregion
 
 }
+
+/// <summary>
+/// IAP table column 7; the purchase panel opens on 2.
+/// </summary>
+public enum IAP_TYPE
+{
+	MyCard = 1,
+	Google = 2,
+	JoyBomb = 3,
+}

@@ -1,5 +1,4 @@
 using LitJson;
-using P31RestKit;
 using UnityEngine;
 
 public class CSDataCenterScript : MonoBehaviour {

@@ -437,3 +437,9 @@ public class CSFacebookScript : MonoBehaviour
 	#endregion
 
 }
+
+public class CSFacebookFriend
+{
+	public string id;
+	public string name;
+}

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using P31RestKit;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using App.Utility;
 
 
 /// <summary>
@@ -865,4 +864,9 @@ public class CSGameManager : MonoBehaviour {
    
     #endregion
 
+}
+
+public enum WeaponName
+{
+	Null,
 }

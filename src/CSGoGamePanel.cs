@@ -80,7 +80,7 @@ public class CSGoGamePanel : MonoBehaviour
 		for(int i = 0; i < 3; ++i)
 		{
 			CSStageGoalData goalData = CSMapInfoDataManager.Instance.GetDataByID(int.Parse(m_Level.m_ID), i + 1);
-			if (goalData.m_State == CSStageGoalData.LEVEL_STATE.LOCK)
+			if (goalData.m_State == GOAL_STATE.LOCK)
 			{
 				m_GoalStar[i].gameObject.SetActive(false);			
 			}
@@ -253,7 +253,7 @@ public class CSGoGamePanel : MonoBehaviour
 		// The level ID is stored before the module changes, so the game room can read it.
 		CSGameData.m_GameLevel = m_Level.m_ID.ToString();
 		CSLoadingPanel.Instance.ShowMissionLoading(m_Level.m_Describe);
-		CSModuleControlScript.Instance.ChangeModule(ModuleControlType.GAME_ROOM);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.LOADGAME_MODULE);
 	}
 	
 	void ClickInviteButton()

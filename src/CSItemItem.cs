@@ -76,6 +76,6 @@ public class CSItemItem : MonoBehaviour
 		}
 
 		CSStoreModuleScript.s_SelectItemID = m_Item.m_ID;
-		CSModuleControlScript.Instance.ChangeModule(CSMODULEINDEX.STORE);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.STORE_MODULE);
 	}
 }

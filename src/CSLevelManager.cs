@@ -356,3 +356,13 @@ public class CSLevelManager : MonoBehaviour
         return m_FreindMapData[LevelID];
     }
 }
+
+/// <summary>
+/// Level table column 10.
+/// </summary>
+public enum CSLevelPlayType
+{
+	Normal = 1,
+	Live = 2,
+	PvP = 3,
+}

@@ -374,3 +374,13 @@ public class CSLogin : MonoBehaviour
     #endregion
 
 }
+
+/// <summary>
+/// Saved login type; an unsaved value reads as 1, the guest login.
+/// </summary>
+public enum CSLoginType
+{
+	Normal = 1,
+	Facebook = 2,
+	CaldeTo = 3,
+}

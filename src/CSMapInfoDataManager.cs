@@ -275,3 +275,35 @@ public class CSMapInfoDataManager : MonoBehaviour
         }
     }
 }
+
+public enum GOAL_STATE
+{
+	LOCK,
+	UNLOCK,
+}
+
+/// <summary>
+/// MapInfo table column 8.
+/// </summary>
+public enum GOAL_TYPE
+{
+	HEADSHOT = 1,
+	ACCURACY = 2,
+	HEALTH_REMAIN = 3,
+	BOOMZOMBIE = 4,
+	KILL_BAIT_ZOMBIE = 5,
+	CHAINSAW_ZOMBIE = 6,
+	SHOOT_COUNT = 7,
+	UNDERATTACK = 8,
+	USETOOLS = 9,
+	USEBAIT = 10,
+}
+
+/// <summary>
+/// MapInfo table column 9; any other value is a yes/no goal.
+/// </summary>
+public enum GOAL_WAY
+{
+	HIGHER = 1,
+	LOWER = 2,
+}

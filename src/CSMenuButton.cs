@@ -5,7 +5,7 @@ public class CSMenuButton : MonoBehaviour {
 	public CSMenuPanelManager m_MenuPanelManager ;
 	public UISprite m_ClickSprite ;
 	//================= Module type =========
-	public CSGlobalEnum.MODULE_TYPE m_ChangeModuleType = CSGlobalEnum.MODULE_TYPE.GATE_MODULE;
+	public CSGlobalEnum.MODULE_TYPE m_ChangeModuleType = CSGlobalEnum.MODULE_TYPE.NONE_MODULE;
 	public CSMenuButtonType m_ButtonType = CSMenuButtonType.None;
 	
 	public enum CSMenuButtonType{
@@ -85,7 +85,7 @@ public class CSMenuButton : MonoBehaviour {
 			return ;
 		}
 		//是gate module , 不做fade 動作
-		if( (int)m_ChangeModuleType == (int)CSGlobalEnum.MODULE_TYPE.GATE_MODULE ){
+		if( (int)m_ChangeModuleType == (int)CSGlobalEnum.MODULE_TYPE.NONE_MODULE ){
 			SetClick();
 			return;
 		}

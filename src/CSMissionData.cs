@@ -37,3 +37,49 @@ public class CSMissionData  {
 		}
 	}
 }
+
+/// <summary>
+/// Mission table column 4.
+/// </summary>
+public enum MISSION_TYPE
+{
+	FIRST_TIME = 1,
+	BATTLE = 2,
+	CLEAR_STAGE = 3,
+}
+
+/// <summary>
+/// Mission table column 5.
+/// </summary>
+public enum VARIABLE_TYPE
+{
+	None = 0,
+	FIRST_USEITEM = 1,
+	FIRST_UPGRADEROLE = 2,
+	FIRST_PLAYNORMAL = 3,
+	FIRST_PLAYDEATH = 4,
+	FIRST_BUYTOOL = 5,
+	DEATH_TOTALKILL = 6,
+	DEATH_NOINJURE = 7,
+	DEATH_BEATBOSS = 8,
+	CLEAR_EASY = 9,
+}
+
+/// <summary>
+/// Mission table column 11.
+/// </summary>
+public enum REWARD_TYPE
+{
+	SILVER = 1,
+	GOLDEN = 2,
+}
+
+/// <summary>
+/// The server's mission flag.
+/// </summary>
+public enum MISSION_STATE
+{
+	LOCK = 0,
+	UNLOCK = 1,
+	RECEIVED = 2,
+}

@@ -188,7 +188,7 @@ public class CSPlayerControllerScript : MonoBehaviour
 		{
 			if(IsDead == false)
 			{
-				if(_c.GetComponent<CSTutorialPointScript>().m_TutorialBlock == CSTutorialBlock.TutorialBlock_1)
+				if(_c.GetComponent<CSTutorialPointScript>().m_TutorialBlock == CSTutorialPointScript.TutorialBlock.Tutorial1)
 				{
 					CSTutorialStageManager.Instance.Tutorial_One_Start();
 				}

@@ -1059,3 +1059,12 @@ public class CSPlayerData : MonoBehaviour {
     }
     #endregion
 }
+
+/// <summary>
+/// Saved control mode; 2 is the click-to-fire mode.
+/// </summary>
+public enum ControlType
+{
+	Normal = 0,
+	Gyroscope = 1,
+}

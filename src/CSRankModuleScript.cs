@@ -43,7 +43,7 @@ public class CSRankModuleScript : CSModuleBaseScript
 
 	private void ClickBack()
 	{
-		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MODULE);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MENU_MODULE);
 	}
 
 	private void LoadFadeOutToMenuFinish()

@@ -65,3 +65,11 @@ public class CSRoleAttribute : MonoBehaviour
 		}
 	}
 }
+
+public enum CSRoleAbility
+{
+	STR,
+	VIT,
+	SPD,
+	HIT,
+}

@@ -31,7 +31,7 @@ public class CSRoleModuleScript : CSModuleBaseScript
 
 	private void ClickBack()
 	{
-		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MODULE);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MENU_MODULE);
 	}
 
 	private void LoadingCallBack(GameObject _Panel)

@@ -74,7 +74,7 @@ public class CSSelectGoGameModuleScript : CSModuleBaseScript
 
 	private void ClickBack()
 	{
-		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MODULE);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.MAIN_MENU_MODULE);
 	}
 
 	private void MenuFadeOutToEquipmentFinish()

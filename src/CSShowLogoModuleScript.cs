@@ -2,7 +2,6 @@ using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core.Easing;
 using Holoville.HOTween.Plugins;
-using Holoville.HOTween.Core.TweenDelegate;
 
 /// <summary>
 /// Opening sequence: messages are set up, each logo fades in then out, the movie starts, and one
@@ -117,7 +116,7 @@ public class CSShowLogoModuleScript : CSModuleBaseScript
 
     private void EndFinish()
     {
-        CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.STARTMENU_MODULE);
+        CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.LOADING_MODULE);
     }
 
     public override void DoLastRun()

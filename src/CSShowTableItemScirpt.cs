@@ -27,3 +27,10 @@ public class CSShowTableItemScirpt : MonoBehaviour
         }
     }
 }
+
+public enum CSShowTableItemType
+{
+	ShowTableItem_S,
+	ShowTableItem_G,
+	ShowTableItem_F,
+}

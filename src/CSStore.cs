@@ -18,3 +18,21 @@ public class CSStore
 	public CSItem m_Item = null;
 
 }
+
+/// <summary>
+/// Store tab; 0 means no tab chosen, and (int)type - 1 indexes the tab buttons.
+/// </summary>
+public enum CSStoreType
+{
+	Ammo = 1,
+	Item = 2,
+	Repair = 3,
+	Capsule = 4,
+	Packs = 5,
+}
+
+public enum CSStoreCostType
+{
+	Glod,
+	Silver,
+}

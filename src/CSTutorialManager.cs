@@ -189,3 +189,14 @@ public class CSTutorialManager : MonoBehaviour
 		return m_TutorialScript.IsCanClick ();
 	}
 }
+
+/// <summary>
+/// Type n is bit n - 1 of the finished mask and m_TutorialName[n - 2].
+/// </summary>
+public enum TutorialType
+{
+	Battle = 2,
+	DieSlot = 3,
+	Weapon = 4,
+	Store = 5,
+}

@@ -45,3 +45,11 @@ public class CSTutorialText : MonoBehaviour
 		m_Next.SetActive (IsShowNextPic);
 	}
 }
+
+/// <summary>
+/// 0 shows the role's full picture.
+/// </summary>
+public enum CSTutorialTextType
+{
+	Icon = 1,
+}

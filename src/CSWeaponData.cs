@@ -87,3 +87,16 @@ public class CSWeaponData
 		return battleWeapon;
 	}
 }
+
+/// <summary>
+/// Index into CSPlayerData's seven equipment slots; minus one it is the battle weapon slot (Pistol, Rifle, Hand, Pelt).
+/// </summary>
+public enum CSEquipmentPart
+{
+	Pistol = 1,
+	Rifle = 2,
+	Hand = 3,
+	Pelt = 4,
+	Item_1 = 5,
+	Item_2 = 6,
+}

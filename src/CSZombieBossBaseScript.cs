@@ -67,7 +67,7 @@ public class CSZombieBossBaseScript : CSZombieBaseScript
 			return;
 		}
 
-		if(m_State == ZOMBIE_STATE.NONE)
+		if(m_State == ZOMBIE_STATE.FADEIN)
 			return;
 
 		// Defense is subtracted flat, so a hit weaker than the defense gives zero or negative

@@ -459,3 +459,11 @@ public class CSAudioManager : MonoBehaviour
 		}
 	}
 }
+
+/// <summary>
+/// Index into CSAudioManager.m_MusicList.
+/// </summary>
+public enum AUDIO_MUSIC
+{
+	OPENING_MUSIC = 0,
+}

@@ -45,3 +45,15 @@ public class CSItem
 		}
 	}
 }
+
+/// <summary>
+/// Item table column 2; ITEM, ACHIEVEMENT and WEAPON_STUFF match CSItemPanelManager.ITEMTYPE.
+/// </summary>
+public enum ITEM_TYPE
+{
+	COIN = 1,
+	SLOT_POINT = 2,
+	ITEM = 3,
+	ACHIEVEMENT = 5,
+	WEAPON_STUFF = 6,
+}

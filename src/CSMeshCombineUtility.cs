@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Joins the chosen sub-meshes of several meshes, each moved by its own matrix, into one mesh.
+/// </summary>
+public class CSMeshCombineUtility
+{
+	public struct MeshInstance
+	{
+		public Mesh mesh;
+		public int subMeshIndex;
+		public Matrix4x4 transform;
+	}
+
+	/// <summary>
+	/// The result is always a triangle list, so generateStrips changes nothing.
+	/// </summary>
+	public static Mesh Combine(MeshInstance[] combines, bool generateStrips)
+	{
+		List<Vector3> vertices = new List<Vector3>();
+		List<int> triangles = new List<int>();
+		foreach (MeshInstance combine in combines)
+		{
+			if (combine.mesh == null)
+			{
+				continue;
+			}
+			int offset = vertices.Count;
+			foreach (Vector3 vertex in combine.mesh.vertices)
+			{
+				vertices.Add(combine.transform.MultiplyPoint(vertex));
+			}
+			foreach (int index in combine.mesh.GetTriangles(combine.subMeshIndex))
+			{
+				triangles.Add(index + offset);
+			}
+		}
+
+		Mesh mesh = new Mesh();
+		mesh.name = "Combined Mesh";
+		mesh.vertices = vertices.ToArray();
+		mesh.triangles = triangles.ToArray();
+		return mesh;
+	}
+}
