@@ -19,9 +19,10 @@ public class GoogleSkuInfo
 
 public static class GoogleIAB
 {
+	// Binds to the billing service; the service itself answers from queryInventory on.
 	public static void init(string publicKey)
 	{
-		throw new NotImplementedException("GoogleIAB.init");
+		Debug.Log("GoogleIAB.init");
 	}
 
 	public static void queryInventory(string[] skus)

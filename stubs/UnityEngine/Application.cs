@@ -46,35 +46,64 @@ namespace UnityEngine
 			}
 		}
 
+		// Applied at the end of the frame.
 		public static void LoadLevel(string name)
 		{
-			throw new NotImplementedException("Application.LoadLevel");
+			Player.LoadLevel(name, null);
 		}
 
+		// The index is the order in which the scenes were first opened (the first scene is 0).
 		public static void LoadLevel(int index)
 		{
-			throw new NotImplementedException("Application.LoadLevel");
+			Player.LoadLevel(index);
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
-			throw new NotImplementedException("Application.LoadLevelAsync");
+			AsyncOperation operation = new AsyncOperation();
+			Player.LoadLevel(levelName, operation);
+			return operation;
 		}
 
+		// The host reads the request; the preferences are written as the engine does when it quits.
 		public static void Quit()
 		{
-			throw new NotImplementedException("Application.Quit");
+			Debug.Log("Application.Quit");
+			PlayerPrefs.SaveIfLoaded();
+			Player.s_Quit = true;
 		}
 	}
 
-	// Simulated time: the host advances it frame by frame.
+	// Simulated time: a fixed step of 0.02 s a frame, scaled by timeScale.
 	public static class Time
 	{
-		public static float time { get; set; }
-		public static float deltaTime { get; set; } = 0.02f;
+		internal const double k_Step = 0.02;
+		internal static double s_Time;
+		internal static double s_Realtime;
+
+		public static float time { get { return (float)s_Time; } }
+		public static float deltaTime { get; internal set; } = (float)k_Step;
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup { get; set; }
-		public static int frameCount { get; set; }
+		public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
+		public static int frameCount { get; internal set; }
+
+		internal static void BeginFrame()
+		{
+			double delta = k_Step * timeScale;
+			deltaTime = (float)delta;
+			s_Time += delta;
+			s_Realtime += k_Step;
+			frameCount++;
+		}
+
+		internal static void Reset()
+		{
+			s_Time = 0;
+			s_Realtime = 0;
+			timeScale = 1f;
+			deltaTime = (float)k_Step;
+			frameCount = 0;
+		}
 	}
 
 	public static class Debug

@@ -44,45 +44,85 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		private bool m_Enabled = true;
+		internal bool m_Enabled = true;
 
+		// A script gets OnEnable/OnDisable when this changes on an active object.
 		public bool enabled
 		{
 			get { return m_Enabled; }
-			set { m_Enabled = value; }
+			set
+			{
+				if (m_Enabled == value)
+				{
+					return;
+				}
+				m_Enabled = value;
+				MonoBehaviour behaviour = this as MonoBehaviour;
+				if (behaviour != null)
+				{
+					Player.EnabledChanged(behaviour);
+				}
+			}
 		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
+		internal bool m_Awoken;
+		internal bool m_Started;
+		internal bool m_OnEnableCalled;
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			throw new NotImplementedException("MonoBehaviour.StartCoroutine");
+			return Scheduler.StartCoroutine(this, routine, null);
 		}
 
+		// A parameterless method of this class returning IEnumerator, by name.
 		public Coroutine StartCoroutine(string methodName)
 		{
-			throw new NotImplementedException("MonoBehaviour.StartCoroutine");
+			System.Reflection.MethodInfo method = Messages.FindMethod(GetType(), methodName, 0);
+			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			IEnumerator routine = Messages.Call(this, method, null) as IEnumerator;
+			return routine == null ? null : Scheduler.StartCoroutine(this, routine, methodName);
+		}
+
+		internal void StopCoroutine(string methodName)
+		{
+			Scheduler.StopCoroutines(this, methodName);
 		}
 
 		public void StopAllCoroutines()
 		{
-			throw new NotImplementedException("MonoBehaviour.StopAllCoroutines");
+			Scheduler.StopCoroutines(this, null);
 		}
 
 		public void Invoke(string methodName, float time)
 		{
-			throw new NotImplementedException("MonoBehaviour.Invoke");
+			Scheduler.Invoke(this, methodName, time, -1f);
+		}
+
+		internal void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Scheduler.Invoke(this, methodName, time, repeatRate);
 		}
 
 		public void CancelInvoke(string methodName)
 		{
-			throw new NotImplementedException("MonoBehaviour.CancelInvoke");
+			Scheduler.CancelInvoke(this, methodName);
+		}
+
+		internal void CancelInvoke()
+		{
+			Scheduler.CancelInvoke(this, null);
 		}
 
 		public bool IsInvoking(string methodName)
 		{
-			throw new NotImplementedException("MonoBehaviour.IsInvoking");
+			return Scheduler.IsInvoking(this, methodName);
 		}
 
 		public static void print(object message)
@@ -105,8 +145,20 @@ namespace UnityEngine
 		}
 	}
 
+	// A running coroutine: what it waits for, and who waits for it.
 	public sealed class Coroutine : YieldInstruction
 	{
+		internal MonoBehaviour m_Owner;
+		internal IEnumerator m_Routine;
+		internal string m_MethodName;
+		internal bool m_Done;
+		internal bool m_Stopped;
+		internal Scheduler.Wait m_Wait;
+		internal int m_ResumeFrame;
+		internal double m_ResumeTime;
+		internal object m_WaitFor;
+		internal List<Coroutine> m_Waiters;
+
 		internal Coroutine()
 		{
 		}
@@ -117,5 +169,13 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
+
+		internal static AsyncOperation Done()
+		{
+			AsyncOperation op = new AsyncOperation();
+			op.isDone = true;
+			op.progress = 1f;
+			return op;
+		}
 	}
 }

@@ -18,26 +18,36 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		// Live root objects in the order they became roots.
+		// Live root objects of the scene in the order they became roots.
 		internal static readonly List<GameObject> s_Roots = new List<GameObject>();
 		private static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
+		private static bool s_ScannedFolder;
 
-		private readonly List<Component> m_Components = new List<Component>();
+		internal readonly List<Component> m_Components = new List<Component>();
 		private readonly Transform m_Transform;
-		private bool m_ActiveSelf = true;
+		internal bool m_ActiveSelf = true;
 		private string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object")
 		{
 		}
 
-		public GameObject(string name)
+		public GameObject(string name) : this(name, false)
+		{
+		}
+
+		// An asset object is built outside the scene (a view, or a clone or scene being made) and has no lifecycle.
+		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
+			m_IsAsset = asset;
 			m_Transform = new Transform();
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
-			s_Roots.Add(this);
+			if (!asset)
+			{
+				s_Roots.Add(this);
+			}
 		}
 
 		public Transform transform { get { return m_Transform; } }
@@ -62,17 +72,29 @@ namespace UnityEngine
 			}
 		}
 
+		// Runs the pending Awakes and OnEnable, or OnDisable, down the hierarchy.
 		public void SetActive(bool value)
 		{
+			if (m_ActiveSelf == value)
+			{
+				return;
+			}
 			m_ActiveSelf = value;
+			Player.HierarchyChanged(this);
 		}
 
 		public void SetActiveRecursively(bool state)
 		{
+			SetFlagRecursively(state);
+			Player.HierarchyChanged(this);
+		}
+
+		private void SetFlagRecursively(bool state)
+		{
 			m_ActiveSelf = state;
 			for (int i = 0; i < m_Transform.childCount; i++)
 			{
-				m_Transform.GetChild(i).gameObject.SetActiveRecursively(state);
+				m_Transform.GetChild(i).gameObject.SetFlagRecursively(state);
 			}
 		}
 
@@ -102,42 +124,77 @@ namespace UnityEngine
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			component.m_GameObject = this;
 			m_Components.Add(component);
+			MonoBehaviour behaviour = component as MonoBehaviour;
+			if (behaviour != null)
+			{
+				Player.Added(behaviour);
+			}
 			return component;
 		}
 
 		// The class is looked up by its name among the loaded assemblies.
 		public Component AddComponent(string className)
 		{
+			return AddComponent(FindComponentType(className));
+		}
+
+		// A component class by its simple name, in the loaded assemblies, else in the assemblies beside the program.
+		internal static Type FindComponentType(string className)
+		{
 			Type type;
-			if (!s_TypesByName.TryGetValue(className, out type))
+			if (s_TypesByName.TryGetValue(className, out type))
 			{
-				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				return type;
+			}
+			type = FindLoadedType(className);
+			if (type == null && !s_ScannedFolder)
+			{
+				s_ScannedFolder = true;
+				foreach (string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
 				{
-					Type[] types;
 					try
 					{
-						types = assembly.GetTypes();
+						Assembly.LoadFrom(file);
 					}
-					catch (ReflectionTypeLoadException e)
+					catch (Exception)
 					{
-						types = e.Types;
-					}
-					foreach (Type t in types)
-					{
-						if (t != null && t.Name == className && typeof(Component).IsAssignableFrom(t))
-						{
-							type = t;
-							break;
-						}
-					}
-					if (type != null)
-					{
-						break;
 					}
 				}
+				type = FindLoadedType(className);
+			}
+			if (type != null || s_ScannedFolder)
+			{
 				s_TypesByName[className] = type;
 			}
-			return AddComponent(type);
+			return type;
+		}
+
+		private static Type FindLoadedType(string className)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly.IsDynamic)
+				{
+					continue;
+				}
+				Type[] types;
+				try
+				{
+					types = assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = e.Types;
+				}
+				foreach (Type t in types)
+				{
+					if (t != null && t.Name == className && typeof(Component).IsAssignableFrom(t))
+					{
+						return t;
+					}
+				}
+			}
+			return null;
 		}
 
 		internal Component GetComponent(Type type)
@@ -248,7 +305,27 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			throw new NotImplementedException("GameObject.SendMessage");
+			Messages.Send(this, methodName, value, options, false);
+		}
+
+		internal void SendMessage(string methodName, SendMessageOptions options)
+		{
+			Messages.Send(this, methodName, null, options, false);
+		}
+
+		internal void SendMessage(string methodName, object value)
+		{
+			Messages.Send(this, methodName, value, Messages.RequireReceiver, false);
+		}
+
+		internal void SendMessage(string methodName)
+		{
+			Messages.Send(this, methodName, null, Messages.RequireReceiver, false);
+		}
+
+		internal void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Messages.Send(this, methodName, value, options, true);
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType type)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Input (keys, mouse, device sensors) and the immediate-mode GUI.
-using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -26,26 +26,51 @@ namespace UnityEngine
 		public Vector3 rotationRateUnbiased { get; internal set; }
 	}
 
+	// The host feeds it: a key it presses is down during the next frame only.
 	public static class Input
 	{
-		public static Vector3 mousePosition
-		{
-			get { throw new NotImplementedException("Input.mousePosition"); }
-		}
+		private static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
+		private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+		private static readonly Gyroscope s_Gyro = new Gyroscope();
 
-		public static DeviceOrientation deviceOrientation
-		{
-			get { throw new NotImplementedException("Input.deviceOrientation"); }
-		}
+		public static Vector3 mousePosition { get; internal set; }
+
+		public static DeviceOrientation deviceOrientation { get; internal set; }
 
 		public static Gyroscope gyro
 		{
-			get { throw new NotImplementedException("Input.gyro"); }
+			get { return s_Gyro; }
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			throw new NotImplementedException("Input.GetKeyDown");
+			return s_Down.Contains(key);
+		}
+
+		internal static void PressKey(KeyCode key)
+		{
+			s_Pressed.Add(key);
+		}
+
+		internal static void BeginFrame()
+		{
+			s_Down.Clear();
+			s_Down.UnionWith(s_Pressed);
+			s_Pressed.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			s_Down.Clear();
+		}
+
+		internal static void Reset()
+		{
+			s_Pressed.Clear();
+			s_Down.Clear();
+			mousePosition = Vector3.zero;
+			deviceOrientation = DeviceOrientation.Unknown;
+			s_Gyro.rotationRateUnbiased = Vector3.zero;
 		}
 	}
 
@@ -60,14 +85,14 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
+		// Nothing draws or clicks the immediate-mode GUI here.
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			throw new NotImplementedException("GUILayout.Button");
+			return false;
 		}
 
 		public static void Space(float pixels)
 		{
-			throw new NotImplementedException("GUILayout.Space");
 		}
 	}
 }

@@ -36,12 +36,12 @@ namespace UnityEngine
 
 		public static string EscapeURL(string s)
 		{
-			throw new NotImplementedException("WWW.EscapeURL");
+			return System.Net.WebUtility.UrlEncode(s);
 		}
 
 		public static string UnEscapeURL(string s)
 		{
-			throw new NotImplementedException("WWW.UnEscapeURL");
+			return System.Net.WebUtility.UrlDecode(s);
 		}
 
 		public bool isDone

@@ -14,6 +14,9 @@ namespace UnityEngine
 		private string m_Name = "";
 		internal bool m_Destroyed;
 		internal bool m_DontDestroyOnLoad;
+		// Loaded by Resources (a view's objects, a text, blank art): outside the scene, never updated.
+		internal bool m_IsAsset;
+		internal bool m_DestroyPending;
 
 		// A component's name is its GameObject's name.
 		public string name
@@ -40,7 +43,7 @@ namespace UnityEngine
 		public HideFlags hideFlags { get; set; }
 
 		// Destroyed objects, and components made with new that no GameObject carries, count as null.
-		private static bool IsNull(Object o)
+		internal static bool IsNull(Object o)
 		{
 			if (ReferenceEquals(o, null) || o.m_Destroyed)
 			{
@@ -98,46 +101,28 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			throw new NotImplementedException("Object.Instantiate");
+			return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			throw new NotImplementedException("Object.Instantiate");
+			return Cloner.Instantiate(original, true, position, rotation);
 		}
 
-		// A GameObject goes with its components and its whole subtree, out of its parent or the root list.
+		// Marks the object; it goes (OnDisable, OnDestroy, out of the hierarchy) at the end of the frame.
 		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj))
-			{
-				return;
-			}
-			GameObject go = obj as GameObject;
-			Component component = obj as Component;
-			if (!ReferenceEquals(go, null))
-			{
-				go.transform.Detach();
-				go.MarkDestroyed();
-			}
-			else if (component is Transform)
-			{
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-			}
-			else if (!ReferenceEquals(component, null))
-			{
-				component.m_GameObject.RemoveComponent(component);
-				component.m_Destroyed = true;
-			}
-			else
-			{
-				obj.m_Destroyed = true;
-			}
+			Player.Destroy(obj);
 		}
 
 		public static void DestroyObject(Object obj)
 		{
-			Destroy(obj);
+			Player.Destroy(obj);
+		}
+
+		internal Object ShallowCopy()
+		{
+			return (Object)MemberwiseClone();
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -17,14 +17,16 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
+		// No screen to play on: the movie is logged as played.
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
 		{
-			throw new NotImplementedException("Handheld.PlayFullScreenMovie");
+			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+			return true;
 		}
 
 		public static void Vibrate()
 		{
-			throw new NotImplementedException("Handheld.Vibrate");
+			Debug.Log("Handheld.Vibrate");
 		}
 	}
 
@@ -66,14 +68,20 @@ namespace UnityEngine
 		{
 		}
 
+		// The device's objects (the current activity) are plain handles here.
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
-			throw new NotImplementedException("AndroidJavaObject.GetStatic");
+			return (FieldType)(object)new AndroidJavaObject();
 		}
 
+		// The game's Android helper answers the device locale as Java writes it ("en_US").
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
-			throw new NotImplementedException("AndroidJavaObject.CallStatic");
+			if (methodName != "getCurrentLanguage")
+			{
+				throw new NotImplementedException("AndroidJavaObject.CallStatic " + methodName);
+			}
+			return (ReturnType)(object)System.Globalization.CultureInfo.CurrentUICulture.Name.Replace('-', '_');
 		}
 
 		public void Dispose()
@@ -85,7 +93,6 @@ namespace UnityEngine
 	{
 		public AndroidJavaClass(string className)
 		{
-			throw new NotImplementedException("AndroidJavaClass.AndroidJavaClass");
 		}
 	}
 }

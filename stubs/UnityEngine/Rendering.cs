@@ -341,24 +341,50 @@ namespace UnityEngine
 			}
 		}
 
+		// A perspective camera at its transform, looking along its forward axis, over the whole screen.
+		internal float m_FieldOfView = 60f;
+		internal float m_NearClipPlane = 0.3f;
+
+		private float TanHalfHeight { get { return (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		private float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
+
+		// Screen pixels from the bottom left; z is the distance in front of the camera.
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			throw new NotImplementedException("Camera.ScreenPointToRay");
+			return ViewportPointToRay(ToViewport(position));
 		}
 
 		public Ray ViewportPointToRay(Vector3 position)
 		{
-			throw new NotImplementedException("Camera.ViewportPointToRay");
+			Vector3 direction = transform.rotation * ViewportToLocal(position, 1f);
+			return new Ray(transform.position + direction * m_NearClipPlane, direction);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			throw new NotImplementedException("Camera.ScreenToWorldPoint");
+			return transform.position + transform.rotation * ViewportToLocal(ToViewport(position), position.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			throw new NotImplementedException("Camera.WorldToScreenPoint");
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			if (Math.Abs(local.z) < 1e-6f)
+			{
+				return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z);
+			}
+			float x = local.x / (local.z * TanHalfHeight * Aspect);
+			float y = local.y / (local.z * TanHalfHeight);
+			return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, local.z);
+		}
+
+		private static Vector3 ToViewport(Vector3 screen)
+		{
+			return new Vector3(screen.x / Math.Max(Screen.width, 1), screen.y / Math.Max(Screen.height, 1), screen.z);
+		}
+
+		private Vector3 ViewportToLocal(Vector3 viewport, float depth)
+		{
+			return new Vector3((viewport.x * 2f - 1f) * TanHalfHeight * Aspect * depth, (viewport.y * 2f - 1f) * TanHalfHeight * depth, depth);
 		}
 	}
 

@@ -120,7 +120,7 @@ namespace UnityEngine
 				{
 					value.m_Children.Add(this);
 				}
-				else if (!m_Destroyed)
+				else if (!m_Destroyed && !gameObject.m_IsAsset)
 				{
 					GameObject.s_Roots.Add(gameObject);
 				}
@@ -128,7 +128,15 @@ namespace UnityEngine
 				rotation = worldRotation;
 				Vector3 parentScale = value == null ? Vector3.one : value.lossyScale;
 				m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+				Player.HierarchyChanged(gameObject);
 			}
+		}
+
+		// Puts an object being built under its parent as it is, with no lifecycle.
+		internal void AttachRaw(Transform parent)
+		{
+			m_Parent = parent;
+			parent.m_Children.Add(this);
 		}
 
 		private static float Divide(float a, float b)
