@@ -58,6 +58,9 @@ namespace Host
 				case "release":
 					Touch(Find(words[1]), false);
 					break;
+				case "type":
+					Find(words[1]).GetComponent<UIInput>().Type(string.Join(" ", words, 2, words.Length - 2));
+					break;
 				case "drag":
 					Drag(Find(words[1]), Parse(words[2]), Parse(words[3]));
 					break;

@@ -179,8 +179,8 @@ public class CSLogin : MonoBehaviour
 
         m_Type = Type;
 
-        // A guest login makes a new random 10-character id, name and password each time.
-        if (m_Type == CSLoginType.Normal)
+        // A new guest gets a random 10-character id, name and password; a saved one logs in as itself.
+        if (m_Type == CSLoginType.Normal && CSPlayerData.Instance.GetLoginID() == null)
         {
             CSRandomString _RandomString = new CSRandomString();
             m_ID = _RandomString.GetRandomPassword(10);

@@ -136,3 +136,26 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID { get; internal set; } = -1;
 	public static Vector2 lastTouchPosition { get; internal set; }
 }
+
+// NGUI's text input: while selected its label shows the typed text and a caret; Enter sends
+// functionName to eventReceiver, then the caret goes.
+public class UIInput : MonoBehaviour
+{
+	const string Caret = "|";
+	public UILabel label;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+
+	internal void Type(string text)
+	{
+		label.text = text + Caret;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+		{
+			eventReceiver.SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
+		}
+		if (label.text == text + Caret)
+		{
+			label.text = text;
+		}
+	}
+}

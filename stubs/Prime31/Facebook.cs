@@ -36,9 +36,12 @@ public class Facebook
 		}
 	}
 
+	// Pictures are blank art named after the user, answered on the next frame as a download would be.
 	public void fetchProfileImageForUserId(string userId, Action<Texture2D> completionHandler)
 	{
-		throw new NotImplementedException("Facebook.fetchProfileImageForUserId");
+		Texture2D picture = new Texture2D(50, 50, TextureFormat.RGB24, false);
+		picture.name = userId;
+		FacebookManager.Answer(() => completionHandler(picture));
 	}
 
 	public void getFriends(Action<string, FacebookFriendsResult> completionHandler)
@@ -113,4 +116,24 @@ public class FacebookManager : MonoBehaviour
 	public static event Action reauthorizationSucceededEvent;
 	public static event Action<P31Error> shareDialogFailedEvent;
 	public static event Action<Dictionary<string, object>> shareDialogSucceededEvent;
+
+	static FacebookManager s_Manager;
+
+	// The plug-in's answers arrive through this object on a later frame.
+	internal static void Answer(Action answer)
+	{
+		if (s_Manager == null)
+		{
+			GameObject manager = new GameObject("FacebookManager");
+			DontDestroyOnLoad(manager);
+			s_Manager = manager.AddComponent<FacebookManager>();
+		}
+		s_Manager.StartCoroutine(NextFrame(answer));
+	}
+
+	static System.Collections.IEnumerator NextFrame(Action answer)
+	{
+		yield return null;
+		answer();
+	}
 }

@@ -1,32 +1,68 @@
 // Stand-in for the Unity engine (UnityEngine): WWW, WWWForm and AssetBundle.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	public sealed class WWWForm
 	{
+		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+
 		public void AddField(string fieldName, string value)
 		{
-			throw new NotImplementedException("WWWForm.AddField");
+			m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 	}
 
+	// A real request to this machine (http:// or file://), answered in the background while frames run.
 	public sealed class WWW : IDisposable
 	{
+		static readonly HttpClient s_Client = new HttpClient();
+		readonly Task<byte[]> m_Request;
+
 		public WWW(string url)
 		{
-			throw new NotImplementedException("WWW.WWW");
+			m_Request = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)
+				? File.ReadAllBytesAsync(new Uri(url).LocalPath)
+				: Send(new HttpRequestMessage(HttpMethod.Get, url));
 		}
 
 		public WWW(string url, WWWForm form)
 		{
-			throw new NotImplementedException("WWW.WWW");
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
+			request.Content = new FormUrlEncodedContent(form.m_Fields);
+			m_Request = Send(request);
 		}
 
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
-			throw new NotImplementedException("WWW.WWW");
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
+			request.Content = new ByteArrayContent(postData);
+			foreach (DictionaryEntry header in headers)
+			{
+				if (!request.Headers.TryAddWithoutValidation(header.Key.ToString(), header.Value.ToString()))
+				{
+					request.Content.Headers.TryAddWithoutValidation(header.Key.ToString(), header.Value.ToString());
+				}
+			}
+			m_Request = Send(request);
+		}
+
+		static async Task<byte[]> Send(HttpRequestMessage request)
+		{
+			using (HttpResponseMessage response = await s_Client.SendAsync(request))
+			{
+				if (!response.IsSuccessStatusCode)
+				{
+					throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
+				}
+				return await response.Content.ReadAsByteArrayAsync();
+			}
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -46,27 +82,27 @@ namespace UnityEngine
 
 		public bool isDone
 		{
-			get { throw new NotImplementedException("WWW.isDone"); }
+			get { return m_Request.IsCompleted; }
 		}
 
 		public float progress
 		{
-			get { throw new NotImplementedException("WWW.progress"); }
+			get { return m_Request.IsCompleted ? 1f : 0f; }
 		}
 
 		public string error
 		{
-			get { throw new NotImplementedException("WWW.error"); }
+			get { return m_Request.IsFaulted ? m_Request.Exception.GetBaseException().Message : null; }
 		}
 
 		public string text
 		{
-			get { throw new NotImplementedException("WWW.text"); }
+			get { return bytes != null ? Encoding.UTF8.GetString(bytes) : ""; }
 		}
 
 		public byte[] bytes
 		{
-			get { throw new NotImplementedException("WWW.bytes"); }
+			get { return m_Request.IsCompletedSuccessfully ? m_Request.Result : null; }
 		}
 
 		public AssetBundle assetBundle
@@ -76,7 +112,6 @@ namespace UnityEngine
 
 		public void Dispose()
 		{
-			throw new NotImplementedException("WWW.Dispose");
 		}
 	}
 
