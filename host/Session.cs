@@ -130,12 +130,23 @@ namespace Host
 			}
 		}
 
-		// The active object whose path is PATH or ends with "/PATH".
+		// The active object whose path is PATH or ends with "/PATH"; PATH#N is the Nth of them, in screen order.
 		public GameObject Find(string path)
 		{
+			int skip;
+			int mark = path.LastIndexOf('#');
+			if (mark > 0 && int.TryParse(path.Substring(mark + 1), out skip) && skip > 0)
+			{
+				path = path.Substring(0, mark);
+				skip--;
+			}
+			else
+			{
+				skip = 0;
+			}
 			foreach (GameObject root in Engine.Roots)
 			{
-				GameObject found = Find(root.transform, root.name, path);
+				GameObject found = Find(root.transform, root.name, path, ref skip);
 				if (found != null)
 				{
 					return found;
@@ -144,20 +155,20 @@ namespace Host
 			throw new ArgumentException("no active object at " + path);
 		}
 
-		static GameObject Find(Transform node, string fullPath, string path)
+		static GameObject Find(Transform node, string fullPath, string path, ref int skip)
 		{
 			if (!node.gameObject.activeInHierarchy)
 			{
 				return null;
 			}
-			if (fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal))
+			if ((fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal)) && skip-- == 0)
 			{
 				return node.gameObject;
 			}
 			for (int i = 0; i < node.childCount; i++)
 			{
 				Transform child = node.GetChild(i);
-				GameObject found = Find(child, fullPath + "/" + child.name, path);
+				GameObject found = Find(child, fullPath + "/" + child.name, path, ref skip);
 				if (found != null)
 				{
 					return found;
