@@ -66,10 +66,13 @@ public class CSRoleAttribute : MonoBehaviour
 	}
 }
 
+/// <summary>
+/// The stat a growth item raises: its Item table grow type.
+/// </summary>
 public enum CSRoleAbility
 {
-	STR,
-	VIT,
-	SPD,
-	HIT,
+	STR = 1,
+	VIT = 2,
+	HIT = 3,
+	SPD = 4,
 }
