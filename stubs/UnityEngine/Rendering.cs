@@ -341,9 +341,12 @@ namespace UnityEngine
 			}
 		}
 
-		// A perspective camera at its transform, looking along its forward axis, over the whole screen.
+		// A perspective camera at its transform, looking along its forward axis, over the whole screen;
+		// or orthographic (a UI camera), m_OrthographicSize world units from the centre to the top.
 		internal float m_FieldOfView = 60f;
 		internal float m_NearClipPlane = 0.3f;
+		internal bool m_Orthographic;
+		internal float m_OrthographicSize = 5f;
 
 		private float TanHalfHeight { get { return (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad); } }
 		private float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
@@ -356,6 +359,10 @@ namespace UnityEngine
 
 		public Ray ViewportPointToRay(Vector3 position)
 		{
+			if (m_Orthographic)
+			{
+				return new Ray(transform.position + transform.rotation * ViewportToLocal(position, m_NearClipPlane), transform.rotation * Vector3.forward);
+			}
 			Vector3 direction = transform.rotation * ViewportToLocal(position, 1f);
 			return new Ray(transform.position + direction * m_NearClipPlane, direction);
 		}
@@ -368,12 +375,13 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			if (Math.Abs(local.z) < 1e-6f)
+			if (!m_Orthographic && Math.Abs(local.z) < 1e-6f)
 			{
 				return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z);
 			}
-			float x = local.x / (local.z * TanHalfHeight * Aspect);
-			float y = local.y / (local.z * TanHalfHeight);
+			float half = m_Orthographic ? m_OrthographicSize : local.z * TanHalfHeight;
+			float x = local.x / (half * Aspect);
+			float y = local.y / half;
 			return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, local.z);
 		}
 
@@ -384,7 +392,8 @@ namespace UnityEngine
 
 		private Vector3 ViewportToLocal(Vector3 viewport, float depth)
 		{
-			return new Vector3((viewport.x * 2f - 1f) * TanHalfHeight * Aspect * depth, (viewport.y * 2f - 1f) * TanHalfHeight * depth, depth);
+			float half = m_Orthographic ? m_OrthographicSize : TanHalfHeight * depth;
+			return new Vector3((viewport.x * 2f - 1f) * half * Aspect, (viewport.y * 2f - 1f) * half, depth);
 		}
 	}
 
