@@ -67,8 +67,8 @@ public class CSMissionPanelItemScript : MonoBehaviour
             .OnComplete(TweenComplete)
             );
 
-        CSMissionPanelScript.Instance.OnGetReward(m_Data.m_ID);
         CSMissionPanelScript.Instance.m_click = false;
+        CSMissionPanelScript.Instance.OnGetReward(m_Data.m_ID);
     }
 
     private void TweenComplete()
