@@ -40,6 +40,8 @@ public class StoreMissionSettingTests : GameRun
 		Assert.Equal(11, Count("550010"));
 		Assert.Contains("Count \"x 1\"", bought);
 		Assert.Equal(MISSION_STATE.UNLOCK, CSMissionManager.Instance.GetDataByID(1006).m_State);
+		m_Session.Execute("click Tabs/Close");
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
 	}
 
 	[Fact]
@@ -111,7 +113,8 @@ public class StoreMissionSettingTests : GameRun
 	public void GoldComesOnlyFromTheServersReplyEvenForAPaidPurchase()
 	{
 		ToMenu();
-		m_Session.Execute("click Up/Purchase");
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.PURCHASE_MODULE);
+		Engine.Run(1f);
 		GoogleIAB.s_Paid = true;
 
 		m_Session.Execute("click PurchaseItem(Clone)");
@@ -142,7 +145,8 @@ public class StoreMissionSettingTests : GameRun
 		Assert.Equal(MISSION_STATE.RECEIVED, CSMissionManager.Instance.GetDataByID(1006).m_State);
 		Assert.Equal(MISSION_STATE.RECEIVED, CSMissionManager.Instance.GetDataByID(1002).m_State);
 		Assert.Equal(5200, CSPlayerData.Instance.Ticket);
-		Assert.Equal(0, CSMissionManager.Instance.CanGetRewardCount());
+		m_Session.Execute("click BackBar/Back");
+		Assert.DoesNotContain("Count", m_Session.Screen("Down/Mission"));
 	}
 
 	[Fact]
