@@ -1,5 +1,6 @@
-// The start: opens the first scene, runs it until the screen settles, prints it, then runs one
-// command a line from standard input (see README.md) and prints the screen after each.
+// The start: opens the first scene (or the scene its arguments name, with the settings they give), runs it until the
+// screen settles, prints it, then runs one command a line from standard input (see README.md) and prints the screen
+// after each.
 using System;
 
 namespace Host
@@ -8,7 +9,7 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
-			Session session = new Session();
+			Session session = new Session(args);
 			session.Shown = screen => Console.WriteLine("--- showing\n" + screen);
 			Console.WriteLine("--- screen\n" + session.Start());
 			string line;

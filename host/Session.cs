@@ -17,15 +17,60 @@ namespace Host
 
 		public bool Quit { get { return Engine.QuitRequested; } }
 
+		readonly string m_Scene = FirstScene;
+		readonly List<string> m_Settings = new List<string>();
+
+		// The start's arguments: a scene's name opens that scene instead of the first one; NAME=VALUE sets
+		// the field NAME of the scene's components (e.g. IsUseExternalGun=true) before they wake.
+		public Session(params string[] args)
+		{
+			foreach (string arg in args)
+			{
+				if (arg.Contains('='))
+				{
+					m_Settings.Add(arg);
+				}
+				else
+				{
+					m_Scene = arg;
+				}
+			}
+		}
+
 		// Called with the screen every half second of a settling run while it changes.
 		public Action<string> Shown;
 
 		public string Start()
 		{
 			Engine.Reset();
-			Engine.Open(FirstScene);
+			Engine.Open(m_Scene, Set);
 			Settle();
 			return Screen(null);
+		}
+
+		void Set(IList<GameObject> roots)
+		{
+			foreach (string setting in m_Settings)
+			{
+				string[] parts = setting.Split('=', 2);
+				bool found = false;
+				foreach (GameObject root in roots)
+				{
+					foreach (Component component in root.GetComponentsInChildren<Component>())
+					{
+						System.Reflection.FieldInfo field = component.GetType().GetField(parts[0]);
+						if (field != null)
+						{
+							field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, parts[1]) : Convert.ChangeType(parts[1], field.FieldType, CultureInfo.InvariantCulture));
+							found = true;
+						}
+					}
+				}
+				if (!found)
+				{
+					throw new ArgumentException("no field " + parts[0] + " in the scene " + m_Scene);
+				}
+			}
 		}
 
 		// Runs one command line and answers with the screen after it.

@@ -562,7 +562,7 @@ public class CSPlayerData : MonoBehaviour {
             foreach (ArrayList Info in ID_MapNo)
             {
                 string ID = Info[0].ToString();
-                string MapNo = Info[2].ToString();
+                string MapNo = Info[1].ToString();
                 CSLevelManager.Instance.AddFriendMapData(ID, MapNo);
             }
 
