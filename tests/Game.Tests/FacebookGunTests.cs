@@ -1,0 +1,141 @@
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// Facebook login, linking, inviting and pictures (offline), and the bluetooth gun's messages.
+public class FacebookGunTests : GameRun, IDisposable
+{
+	public FacebookGunTests()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", "100000000000009:Alice Lin,100000000000001:Bob,100000000000002:Carol");
+	}
+
+	void IDisposable.Dispose()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		Dispose();
+	}
+
+	void Create(string login)
+	{
+		m_Session.Start();
+		m_Session.Execute("click Buttons/" + login);
+		m_Session.Execute("click NamePage/OK");
+		m_Session.Execute("click Roles/Role1");
+		m_Session.Execute("click RolePage/OK");
+	}
+
+	[Fact]
+	public void FacebookLoginReachesTheMapWithTheUsersName()
+	{
+		Create("Facebook");
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
+		Assert.Contains("Name \"Alice Lin\"", m_Session.Screen("Up"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+		Assert.Equal("100000000000009", CSPlayerData.Instance.GetLoginID());
+	}
+
+	[Fact]
+	public void WithNoUserSignedInTheFacebookLoginFails()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		m_Session.Start();
+
+		string screen = m_Session.Execute("click Buttons/Facebook");
+
+		Assert.Contains("Text \"Facebook login failed.\"", screen);
+		Assert.Contains("Guest \"Guest\" [button]", screen);
+		Assert.Null(CSPlayerData.Instance.GetLoginID());
+	}
+
+	[Fact]
+	public void TheSettingsLinkAGuestToFacebook()
+	{
+		Create("Guest");
+		m_Session.Execute("click Up/Option");
+		Assert.DoesNotContain("Invite", m_Session.Screen("Setting"));
+
+		string screen = m_Session.Execute("click Setting/Link");
+
+		Assert.Contains("Text \"Your account is now linked to Facebook.\"", screen);
+		Assert.Contains("Invite \"Invite friends\" [button]", m_Session.Screen("Setting"));
+		Assert.DoesNotContain("Link", m_Session.Screen("Setting"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void AFailedSignInLeavesTheGuestUnlinked()
+	{
+		Create("Guest");
+		m_Session.Execute("click Up/Option");
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+
+		string screen = m_Session.Execute("click Setting/Link");
+
+		Assert.Contains("Text \"Facebook login failed.\"", screen);
+		Assert.Contains("Link \"Link Facebook\" [button]", m_Session.Screen("Setting"));
+		Assert.Equal(CSLoginType.Normal, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void TheMapsInviteButtonSendsTheAppRequestToTheFriends()
+	{
+		Create("Facebook");
+		m_Session.Execute("click 400101/MapItem(Clone)");
+
+		m_Session.Execute("click Rank/Invite");
+
+		var request = Facebook.s_Posts[Facebook.s_Posts.Count - 1];
+		Assert.Equal("Come and play with me!", request["message"]);
+		Assert.Equal("100000000000001,100000000000002", request["to"]);
+		Assert.Equal("InviteFriendsComplete !!", CSLog.Instance.m_LogLabel.text);
+	}
+
+	[Fact]
+	public void FriendsPicturesShowOnTheirLevels()
+	{
+		Create("Facebook");
+
+		Assert.Contains("2 <texture 100000000000002>", m_Session.Screen("400301/MapItem(Clone)"));
+		Assert.Contains("1 <texture 1000000003>", m_Session.Screen("400101/MapItem(Clone)"));
+		Assert.DoesNotContain("Friends", m_Session.Screen("400201/MapItem(Clone)"));
+	}
+
+	[Fact]
+	public void AGuestHasNoFriendsPicturesNorInviteButton()
+	{
+		Create("Guest");
+
+		Assert.DoesNotContain("Friends", m_Session.Screen("400301/MapItem(Clone)"));
+		Assert.DoesNotContain("Invite", m_Session.Execute("click 400101/MapItem(Clone)"));
+	}
+
+	[Fact]
+	public void TheGunsMessagesConnectFireAndDisconnect()
+	{
+		Session gun = new Session("IsUseExternalGun=true");
+		gun.Start();
+
+		gun.Execute("send ExternalAccessory AccessoryConnected gun");
+		Assert.True(ExternalAccessory.m_isConnected);
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		gun.Execute("send ExternalAccessory FireCommand 1");
+		Console.SetOut(console);
+		Assert.Contains("Press Fire command : KEY_DOWN !", log.ToString());
+		gun.Execute("send ExternalAccessory AccessoryDisconnected gun");
+		Assert.False(ExternalAccessory.m_isConnected);
+	}
+
+	[Fact]
+	public void WithoutTheGunSettingTheAccessoryIsOff()
+	{
+		m_Session.Start();
+
+		Assert.Throws<ArgumentException>(() => m_Session.Find("ExternalAccessory"));
+		Assert.False(ExternalAccessory.m_isConnected);
+	}
+}
