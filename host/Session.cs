@@ -93,9 +93,16 @@ namespace Host
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 					break;
 				case "click":
-					Touch(Find(words[1]), true);
-					Touch(Find(words[1]), false);
-					Find(words[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					string path = string.Join(" ", words, 1, words.Length - 1);
+					if (GUILayout.s_Buttons.Exists(button => button.Key == path) && !Exists(path))
+					{
+						GUILayout.s_Click = path;
+						Engine.Step();
+						break;
+					}
+					Touch(Find(path), true);
+					Touch(Find(path), false);
+					Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					break;
 				case "press":
 					Touch(Find(words[1]), true);
@@ -200,6 +207,18 @@ namespace Host
 			throw new ArgumentException("no active object at " + path);
 		}
 
+		bool Exists(string path)
+		{
+			try
+			{
+				return Find(path) != null;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
+		}
+
 		static GameObject Find(Transform node, string fullPath, string path, ref int skip)
 		{
 			if (!node.gameObject.activeInHierarchy)
@@ -223,7 +242,8 @@ namespace Host
 		}
 
 		// The active UI objects, indented by depth: panels with their alpha, labels with their text,
-		// sprites and textures with their picture, and what takes a click.
+		// sprites and textures with their picture (and how far a turned one is turned), and what takes
+		// a click; then the buttons the immediate-mode GUI drew ([off] when disabled).
 		public string Screen(string path)
 		{
 			StringBuilder text = new StringBuilder();
@@ -236,6 +256,14 @@ namespace Host
 				foreach (GameObject root in Engine.Roots)
 				{
 					Print(root.transform, 0, text);
+				}
+				if (GUILayout.s_Buttons.Count > 0)
+				{
+					text.Append("GUI\n");
+					foreach (KeyValuePair<string, bool> button in GUILayout.s_Buttons)
+					{
+						text.Append("  \"").Append(button.Key).Append(button.Value ? "\" [button]\n" : "\" [off]\n");
+					}
 				}
 			}
 			return text.ToString();
@@ -283,6 +311,11 @@ namespace Host
 				else if (component is UISprite)
 				{
 					text.Append(" <").Append(((UISprite)component).spriteName).Append('>');
+					float turned = item.transform.localEulerAngles.z;
+					if (Math.Round(turned) % 360 != 0)
+					{
+						text.Append(" turned ").Append(Math.Round(turned).ToString(CultureInfo.InvariantCulture)).Append('°');
+					}
 				}
 				else if (component is UITexture)
 				{

@@ -73,10 +73,11 @@ namespace UnityEngine
 			s_Quit = false;
 			Time.Reset();
 			Input.Reset();
+			GUILayout.Reset();
 			PlayerPrefs.Reset();
 		}
 
-		// One frame: time, Start, Update, coroutines, Invoke timers, LateUpdate, destruction, level load.
+		// One frame: time, Start, Update, coroutines, Invoke timers, LateUpdate, visibility, OnGUI, destruction, level load.
 		internal static void Step()
 		{
 			Time.BeginFrame();
@@ -110,6 +111,17 @@ namespace UnityEngine
 					Messages.Call(behaviour, "LateUpdate");
 				}
 			}
+			Renderer.Frame();
+			GUILayout.BeginFrame();
+			foreach (MonoBehaviour behaviour in all)
+			{
+				if (behaviour.m_Started && Runs(behaviour))
+				{
+					GUI.enabled = true;
+					Messages.Call(behaviour, "OnGUI");
+				}
+			}
+			GUILayout.EndFrame();
 			FlushDestroyed();
 			ApplyLoads();
 			Input.EndFrame();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Input (keys, mouse, device sensors) and the immediate-mode GUI.
+// Stand-in for the Unity engine (UnityEngine): Input (keys, mouse, device sensors) and the immediate-mode GUI (its buttons).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -83,16 +83,45 @@ namespace UnityEngine
 		public static bool enabled { get; set; } = true;
 	}
 
+	// The buttons drawn in a frame's OnGUI, listed for the host; the host's click on one's text is taken by it next frame.
 	public static class GUILayout
 	{
-		// Nothing draws or clicks the immediate-mode GUI here.
+		internal static List<KeyValuePair<string, bool>> s_Buttons = new List<KeyValuePair<string, bool>>();
+		private static List<KeyValuePair<string, bool>> s_Drawing = new List<KeyValuePair<string, bool>>();
+		internal static string s_Click;
+
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
+			s_Drawing.Add(new KeyValuePair<string, bool>(text, GUI.enabled));
+			if (GUI.enabled && s_Click == text)
+			{
+				s_Click = null;
+				return true;
+			}
 			return false;
 		}
 
 		public static void Space(float pixels)
 		{
+		}
+
+		internal static void BeginFrame()
+		{
+			s_Drawing = new List<KeyValuePair<string, bool>>();
+		}
+
+		// A click that no button took is lost, as a click beside the buttons is.
+		internal static void EndFrame()
+		{
+			s_Buttons = s_Drawing;
+			s_Click = null;
+		}
+
+		internal static void Reset()
+		{
+			s_Buttons = new List<KeyValuePair<string, bool>>();
+			s_Drawing = new List<KeyValuePair<string, bool>>();
+			s_Click = null;
 		}
 	}
 }

@@ -39,6 +39,42 @@ namespace UnityEngine
 		{
 			get { return (Material[])m_Materials.Clone(); }
 		}
+
+		internal bool m_Visible;
+
+		// After LateUpdate: a renderer that an enabled camera comes to see (or no longer sees) tells its object's scripts,
+		// and one in view is told each frame that it is about to be drawn.
+		internal static void Frame()
+		{
+			List<Camera> cameras = new List<Camera>();
+			List<Renderer> renderers = new List<Renderer>();
+			foreach (GameObject go in GameObject.All())
+			{
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				Camera camera = go.GetComponent<Camera>();
+				if (camera != null && camera.enabled)
+				{
+					cameras.Add(camera);
+				}
+				renderers.AddRange(go.GetComponents<Renderer>());
+			}
+			foreach (Renderer renderer in renderers)
+			{
+				bool visible = renderer.enabled && cameras.Exists(camera => camera.Sees(renderer.transform.position));
+				if (visible != renderer.m_Visible)
+				{
+					renderer.m_Visible = visible;
+					renderer.gameObject.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+				}
+				if (visible)
+				{
+					renderer.gameObject.SendMessage("OnWillRenderObject", SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -383,6 +419,13 @@ namespace UnityEngine
 			float x = local.x / (half * Aspect);
 			float y = local.y / half;
 			return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, local.z);
+		}
+
+		// In the view: on the screen, and in front of the near plane for a perspective camera.
+		internal bool Sees(Vector3 position)
+		{
+			Vector3 p = WorldToScreenPoint(position);
+			return p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height && (m_Orthographic || p.z >= m_NearClipPlane);
 		}
 
 		private static Vector3 ToViewport(Vector3 screen)

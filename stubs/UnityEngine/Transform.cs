@@ -59,7 +59,7 @@ namespace UnityEngine
 		}
 
 		// The scale along the local axes as seen from the world (no skew).
-		private Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
