@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// The example scene: the components that only a scene places, each running there.
+public class ExampleSceneTests : GameRun
+{
+	// The bundle host is a port where nothing listens, whatever else runs on this machine.
+	readonly Session m_Examples = new Session("Examples", "m_downloadHostURL=http://127.0.0.1:1/");
+
+	public ExampleSceneTests()
+	{
+		m_Examples.Start();
+	}
+
+	[Fact]
+	public void TheSpinnerTurnsTheFireStepsAndLoopsAndTheFpsCounts()
+	{
+		float before = m_Examples.Find("Spinner").transform.localEulerAngles.z;
+		m_Examples.Execute("wait 0.5");
+		Assert.Equal(45f, (m_Examples.Find("Spinner").transform.localEulerAngles.z - before + 360f) % 360f, 0);
+
+		List<string> frames = new List<string>();
+		for (int i = 0; i < 50; i++)
+		{
+			Engine.Step();
+			string frame = m_Examples.Find("Fire").GetComponent<UISprite>().spriteName;
+			if (frames.Count == 0 || frames[frames.Count - 1] != frame)
+			{
+				frames.Add(frame);
+			}
+		}
+		Assert.Contains("Fire3,Fire1,Fire2", string.Join(",", frames));
+		Assert.Contains("Fps \"50\"", m_Examples.Screen("Fps"));
+	}
+
+	[Fact]
+	public void SplinesVisibilityAndEffectsRun()
+	{
+		Assert.Equal(11, m_Examples.Screen("Path").Split("Line(Clone) <Line> turned").Length - 1);
+		Assert.Equal(5f, m_Examples.Find("Roaches/Cockroach(Clone)").transform.position.z, 3);
+		Assert.Contains("Seen \"Seen\"", m_Examples.Screen(null));
+		Assert.True(m_Examples.Find("Sparks").GetComponent<ParticleSystem>().m_IsPlaying);
+		Assert.InRange(m_Examples.Find("Credits/List").transform.localPosition.y, 200f, 203f);
+		Assert.NotEqual(m_Examples.Find("Neon/1").GetComponent<UISprite>().alpha, m_Examples.Find("Neon/2").GetComponent<UISprite>().alpha);
+	}
+
+	[Fact]
+	public void TheTestScreensButtonsStayOffWithoutTheBundleHost()
+	{
+		string screen = m_Examples.Execute("click Load bundles to local");
+
+		Assert.Contains("\"Load bundles to local\" [off]", screen);
+		Assert.Contains("\"Load scene\" [off]", screen);
+		Assert.False(AssetLoader.instance.isReady);
+	}
+}
