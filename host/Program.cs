@@ -1,5 +1,6 @@
 // The start: opens the first scene, runs it until the screen settles, prints it, then runs one
 // command a line from standard input (see README.md) and prints the screen after each.
+// Arguments switch on the first scene's settings: online, bundles, movie.
 using System;
 
 namespace Host
@@ -8,7 +9,16 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
-			Session session = new Session();
+			Session session;
+			try
+			{
+				session = new Session(args);
+			}
+			catch (ArgumentException e)
+			{
+				Console.WriteLine("! " + e.Message);
+				return 2;
+			}
 			session.Shown = screen => Console.WriteLine("--- showing\n" + screen);
 			Console.WriteLine("--- screen\n" + session.Start());
 			string line;

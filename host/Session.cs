@@ -2,8 +2,11 @@
 // plays the UI input that the commands ask for, and prints what the screen shows.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 namespace Host
@@ -14,8 +17,29 @@ namespace Host
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
 		const float Step = 0.02f;
+		// Real time a settled screen waits for a reply on the game's socket (microseconds), and for
+		// the game's requests in flight (milliseconds).
+		const int ReplyWait = 500000;
+		const int OutsideWait = 30000;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
+
+		// The first scene's settings that a run may switch on: "online" (the game server),
+		// "bundles" (asset bundles from the server), "movie" (the intro movie's download).
+		static readonly string[] s_Settings = { "online", "bundles", "movie" };
+		readonly List<string> m_Settings = new List<string>();
+
+		public Session(params string[] settings)
+		{
+			foreach (string setting in settings)
+			{
+				if (Array.IndexOf(s_Settings, setting) < 0)
+				{
+					throw new ArgumentException("unknown setting: " + setting + " (" + string.Join(", ", s_Settings) + ")");
+				}
+				m_Settings.Add(setting);
+			}
+		}
 
 		// Called with the screen every half second of a settling run while it changes.
 		public Action<string> Shown;
@@ -23,9 +47,29 @@ namespace Host
 		public string Start()
 		{
 			Engine.Reset();
-			Engine.Open(FirstScene);
+			// A start is a new run of the game: it has not heard from the game server yet.
+			CSSocketClientManager.s_IsConnect = false;
+			Engine.Open(FirstScene, Set);
 			Settle();
 			return Screen(null);
+		}
+
+		void Set(IList<GameObject> roots)
+		{
+			foreach (GameObject root in roots)
+			{
+				CSCoreObjectScript core = root.GetComponent<CSCoreObjectScript>();
+				CSMovie movie = root.GetComponent<CSMovie>();
+				if (core != null)
+				{
+					core.IsConnectToServer |= m_Settings.Contains("online");
+					core.UseAssetBoundle |= m_Settings.Contains("bundles");
+				}
+				if (movie != null)
+				{
+					movie.download |= m_Settings.Contains("movie");
+				}
+			}
 		}
 
 		// Runs one command line and answers with the screen after it.
@@ -109,15 +153,50 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// Runs frames until the screen has not changed for SettleTime (or MaxSettleTime has passed).
+		static bool Connecting()
+		{
+			CSSocketClient socket = CSSocketClient.Instance;
+			return socket != null && socket.m_Client != null && !socket.m_Client.Connected;
+		}
+
+		// Outside requests are answered in real time, not in frames: with the frames stopped, waits
+		// for the requests in flight (WWW, the socket's connect; OutsideWait at most), then for a reply
+		// on the game's socket (ReplyWait at most). Whether something came that the game should see.
+		static bool AwaitOutside()
+		{
+			Stopwatch wait = Stopwatch.StartNew();
+			bool waited = false;
+			while (WWW.InFlight > 0 || Connecting())
+			{
+				if (wait.ElapsedMilliseconds > OutsideWait)
+				{
+					return false;
+				}
+				Thread.Sleep(1);
+				waited = true;
+			}
+			CSSocketClient socket = CSSocketClient.Instance;
+			return waited || (socket != null && socket.m_Client != null && socket.m_Client.Client.Poll(ReplyWait, SelectMode.SelectRead));
+		}
+
+		// Runs frames until the screen has not changed for SettleTime and nothing more comes from
+		// outside (or MaxSettleTime has passed); what comes gives the game SettleTime again.
 		void Settle()
 		{
 			string last = Screen(null);
 			string shown = last;
 			float still = 0f;
 			int frame = 0;
-			for (float t = 0f; t < MaxSettleTime && still < SettleTime && !Quit; t += Step)
+			for (float t = 0f; t < MaxSettleTime && !Quit; t += Step)
 			{
+				if (still >= SettleTime)
+				{
+					if (!AwaitOutside())
+					{
+						break;
+					}
+					still = 0f;
+				}
 				Engine.Step();
 				string now = Screen(null);
 				still = now == last ? still + Step : 0f;

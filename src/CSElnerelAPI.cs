@@ -55,7 +55,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		Debug.Log("API login");
 		
-		string url = "http://logger-service.example/Logger";
+		string url = m_URL;
 		
 		string user_level = "1";
 		
@@ -96,7 +96,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		
 		Debug.Log("API tutorial_record");
-		string url = "http://logger-service.example/Logger";
+		string url = m_URL;
 		
 		WWWForm form = new WWWForm();
 		form.AddField("app_id", m_appid);
@@ -135,7 +135,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		
 		Debug.Log("API enter_store");
-		string url = "http://logger-service.example/Logger";
+		string url = m_URL;
 		
 		WWWForm form = new WWWForm();
 		form.AddField("app_id", m_appid);
@@ -173,7 +173,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		
 		Debug.Log("API buyMoney");
-		string url = "http://logger-service.example/Logger";
+		string url = m_URL;
 		
 		WWWForm form = new WWWForm();
 		form.AddField("app_id", m_appid);
@@ -209,7 +209,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		
 		Debug.Log("API updateGameTime");
-		string url = "http://logger-service.example/Logger";
+		string url = m_URL;
 		
 		WWWForm form = new WWWForm();
 		form.AddField("app_id", m_appid);
@@ -244,7 +244,7 @@ public class CSElnerelAPI : MonoBehaviour
 	{
 		
 		Debug.Log("API check_Board");
-		string url = "http://logger-service.example/News/getNews";
+		string url = m_URL.Substring(0, m_URL.LastIndexOf('/')) + "/News/getNews";
 		
 		WWWForm form = new WWWForm();
 		form.AddField("app_id", m_appid);

@@ -18,10 +18,11 @@ namespace UnityEngine
 			Player.Reset();
 		}
 
-		// Loads the scene now, as LoadLevel does at the end of a frame.
-		internal static void Open(string scene)
+		// Loads the scene now, as LoadLevel does at the end of a frame; set may change its objects' fields
+		// before they awake (as a build's settings would).
+		internal static void Open(string scene, Action<IList<GameObject>> set = null)
 		{
-			Player.OpenScene(scene);
+			Player.OpenScene(scene, set);
 		}
 
 		internal static void Step()
@@ -444,7 +445,7 @@ namespace UnityEngine
 		}
 
 		// Every root not kept by DontDestroyOnLoad goes (OnDestroy), then Scenes/<name>.json comes in (else nothing).
-		internal static void OpenScene(string name)
+		internal static void OpenScene(string name, Action<IList<GameObject>> set = null)
 		{
 			foreach (GameObject root in GameObject.s_Roots.ToArray())
 			{
@@ -460,7 +461,12 @@ namespace UnityEngine
 			string file = Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".json");
 			if (File.Exists(file))
 			{
-				Enter(ViewLoader.LoadScene(file));
+				List<GameObject> roots = ViewLoader.LoadScene(file);
+				if (set != null)
+				{
+					set(roots);
+				}
+				Enter(roots);
 			}
 			FlushDestroyed();
 		}

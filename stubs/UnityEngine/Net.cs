@@ -1,10 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm and AssetBundle.
+// Stand-in for the Unity engine (UnityEngine): WWW (with its download cache), WWWForm and AssetBundle.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net.Http;
+using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -23,20 +26,27 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient();
+		static int s_InFlight;
 		readonly Task<byte[]> m_Request;
+
+		// How many requests are not answered yet (the host lets real time pass for them).
+		internal static int InFlight
+		{
+			get { return s_InFlight; }
+		}
 
 		public WWW(string url)
 		{
-			m_Request = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)
-				? File.ReadAllBytesAsync(new Uri(url).LocalPath)
-				: Send(new HttpRequestMessage(HttpMethod.Get, url));
+			m_Request = Track(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)
+				? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath))
+				: Send(new HttpRequestMessage(HttpMethod.Get, url)));
 		}
 
 		public WWW(string url, WWWForm form)
 		{
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
 			request.Content = new FormUrlEncodedContent(form.m_Fields);
-			m_Request = Send(request);
+			m_Request = Track(Send(request));
 		}
 
 		public WWW(string url, byte[] postData, Hashtable headers)
@@ -50,7 +60,7 @@ namespace UnityEngine
 					request.Content.Headers.TryAddWithoutValidation(header.Key.ToString(), header.Value.ToString());
 				}
 			}
-			m_Request = Send(request);
+			m_Request = Track(Send(request));
 		}
 
 		static async Task<byte[]> Send(HttpRequestMessage request)
@@ -65,9 +75,32 @@ namespace UnityEngine
 			}
 		}
 
+		WWW(Task<byte[]> request)
+		{
+			m_Request = Track(request);
+		}
+
+		static Task<byte[]> Track(Task<byte[]> request)
+		{
+			Interlocked.Increment(ref s_InFlight);
+			request.ContinueWith(done => Interlocked.Decrement(ref s_InFlight));
+			return request;
+		}
+
+		// The cache keeps what a url gave for a version (a folder under persistentDataPath): from there
+		// when it has it, else downloaded and kept.
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			throw new NotImplementedException("WWW.LoadFromCacheOrDownload");
+			string file = Path.Combine(Application.persistentDataPath, "Cache", Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(url))) + "_" + version);
+			return new WWW(File.Exists(file) ? Task.Run(() => File.ReadAllBytes(file)) : Download(url, file));
+		}
+
+		static async Task<byte[]> Download(string url, string file)
+		{
+			byte[] data = await Send(new HttpRequestMessage(HttpMethod.Get, url));
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			await File.WriteAllBytesAsync(file, data);
+			return data;
 		}
 
 		public static string EscapeURL(string s)
@@ -105,9 +138,19 @@ namespace UnityEngine
 			get { return m_Request.IsCompletedSuccessfully ? m_Request.Result : null; }
 		}
 
+		AssetBundle m_Bundle;
+
+		// What was downloaded, read as a bundle; null when it is not one.
 		public AssetBundle assetBundle
 		{
-			get { throw new NotImplementedException("WWW.assetBundle"); }
+			get
+			{
+				if (m_Bundle == null && bytes != null)
+				{
+					m_Bundle = AssetBundle.Read(bytes);
+				}
+				return m_Bundle;
+			}
 		}
 
 		public void Dispose()
@@ -115,21 +158,109 @@ namespace UnityEngine
 		}
 	}
 
+	// A bundle as the stand-in server makes it: a zip of resource files under their folders (views .json,
+	// texts .txt); the files of a Scenes folder are scenes, which LoadLevel opens, not assets.
 	public sealed class AssetBundle : Object
 	{
+		readonly Dictionary<string, KeyValuePair<string, string>> m_Files = new Dictionary<string, KeyValuePair<string, string>>();
+		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+		bool m_Unloaded;
+
+		internal static AssetBundle Read(byte[] data)
+		{
+			try
+			{
+				AssetBundle bundle = new AssetBundle();
+				using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
+				{
+					foreach (ZipArchiveEntry entry in zip.Entries)
+					{
+						if (!entry.FullName.StartsWith("Scenes/", StringComparison.Ordinal))
+						{
+							using (StreamReader reader = new StreamReader(entry.Open()))
+							{
+								bundle.m_Files[Path.GetFileNameWithoutExtension(entry.Name)] = new KeyValuePair<string, string>(entry.Name, reader.ReadToEnd());
+							}
+						}
+					}
+				}
+				return bundle;
+			}
+			catch (InvalidDataException)
+			{
+				return null;
+			}
+		}
+
+		// The asset of that name (a view as a GameObject or a component of its root, a text as a TextAsset),
+		// the same object each time; null when the bundle has none of that type, or was unloaded.
 		public Object Load(string name, Type type)
 		{
-			throw new NotImplementedException("AssetBundle.Load");
+			KeyValuePair<string, string> file;
+			if (m_Unloaded || !m_Files.TryGetValue(name, out file))
+			{
+				return null;
+			}
+			Object asset;
+			if (!m_Loaded.TryGetValue(name, out asset))
+			{
+				if (file.Key.EndsWith(".json", StringComparison.Ordinal))
+				{
+					asset = ViewLoader.LoadView(file.Key, file.Value, view => { });
+				}
+				else
+				{
+					TextAsset text = new TextAsset();
+					text.name = name;
+					text.text = file.Value;
+					text.m_IsAsset = true;
+					asset = text;
+				}
+				m_Loaded[name] = asset;
+			}
+			type = type ?? typeof(Object);
+			GameObject view = asset as GameObject;
+			if (!ReferenceEquals(view, null) && typeof(Component).IsAssignableFrom(type))
+			{
+				return view.GetComponent(type);
+			}
+			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 
 		public Object[] LoadAll()
 		{
-			throw new NotImplementedException("AssetBundle.LoadAll");
+			List<Object> all = new List<Object>();
+			foreach (string name in m_Files.Keys)
+			{
+				Object asset = Load(name, typeof(Object));
+				if (!ReferenceEquals(asset, null))
+				{
+					all.Add(asset);
+				}
+			}
+			return all.ToArray();
 		}
 
+		// The bundle can load no more; with unloadAllLoadedObjects what it loaded goes too.
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			throw new NotImplementedException("AssetBundle.Unload");
+			if (unloadAllLoadedObjects)
+			{
+				foreach (Object asset in m_Loaded.Values)
+				{
+					GameObject view = asset as GameObject;
+					if (!ReferenceEquals(view, null))
+					{
+						view.MarkDestroyed();
+					}
+					else
+					{
+						asset.m_Destroyed = true;
+					}
+				}
+			}
+			m_Loaded.Clear();
+			m_Unloaded = true;
 		}
 	}
 }

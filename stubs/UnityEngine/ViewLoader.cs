@@ -27,9 +27,15 @@ namespace UnityEngine
 		// A view as an asset (outside the scene); made is told the root before the fields are set.
 		internal static GameObject LoadView(string file, Action<GameObject> made)
 		{
+			return LoadView(Path.GetFileName(file), File.ReadAllText(file), made);
+		}
+
+		// A view from its text (as an asset bundle holds it); name is its file's name.
+		internal static GameObject LoadView(string name, string text, Action<GameObject> made)
+		{
 			Build build = new Build();
-			build.m_File = Path.GetFileName(file);
-			using (JsonDocument doc = Parse(file))
+			build.m_File = name;
+			using (JsonDocument doc = Parse(name, text))
 			{
 				if (doc == null)
 				{
@@ -52,7 +58,7 @@ namespace UnityEngine
 			Build build = new Build();
 			build.m_File = Path.GetFileName(file);
 			build.m_Scene = true;
-			using (JsonDocument doc = Parse(file))
+			using (JsonDocument doc = Parse(build.m_File, File.ReadAllText(file)))
 			{
 				if (doc == null)
 				{
@@ -72,15 +78,15 @@ namespace UnityEngine
 			return build.m_Roots;
 		}
 
-		private static JsonDocument Parse(string file)
+		private static JsonDocument Parse(string name, string text)
 		{
 			try
 			{
-				return JsonDocument.Parse(File.ReadAllText(file), s_Options);
+				return JsonDocument.Parse(text, s_Options);
 			}
 			catch (JsonException e)
 			{
-				Debug.LogError(Path.GetFileName(file) + ": " + e.Message);
+				Debug.LogError(name + ": " + e.Message);
 				return null;
 			}
 		}

@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// The stand-in server (stubs/Server) for the tests that need it: started here unless one already
+// listens (.ci/run starts one), stopped after them.
+public class ServerRun : IDisposable
+{
+	static readonly HttpClient s_Http = new HttpClient();
+	readonly Action m_Stop;
+
+	public ServerRun()
+	{
+		try
+		{
+			new TcpClient("127.0.0.1", Server.Program.k_GamePort).Close();
+		}
+		catch (SocketException)
+		{
+			m_Stop = Server.Program.Start();
+		}
+	}
+
+	public void Dispose()
+	{
+		if (m_Stop != null)
+		{
+			m_Stop();
+		}
+	}
+
+	public static string Get(string path)
+	{
+		return s_Http.GetStringAsync("http://127.0.0.1:" + Server.Program.k_HttpPort + path).Result;
+	}
+
+	// How many times the HTTP services were asked for path.
+	public static int Asked(string path)
+	{
+		foreach (string line in Get("/status").Split('\n'))
+		{
+			if (line.StartsWith(path + " "))
+			{
+				return int.Parse(line.Substring(path.Length + 1));
+			}
+		}
+		return 0;
+	}
+}
+
+[CollectionDefinition("Server")]
+public class ServerCollection : ICollectionFixture<ServerRun>
+{
+}
+
+// Online mode against the stand-in server: login and the data chain, a second start, the logger,
+// SOAP, the movie download and asset bundles.
+[Collection("Server")]
+public class OnlineTests : GameRun
+{
+	readonly Session m_Online = new Session("online");
+
+	void CreateGuest(string name, string role)
+	{
+		m_Online.Start();
+		m_Online.Execute("click Buttons/Guest");
+		m_Online.Execute("type NamePage/Name " + name);
+		m_Online.Execute("click NamePage/OK");
+		m_Online.Execute("click Roles/" + role);
+		m_Online.Execute("click RolePage/OK");
+	}
+
+	static int Module()
+	{
+		return CSModuleControlScript.Instance.CurrentModule().ModuleID;
+	}
+
+	[Fact]
+	public void AGuestOnlineIsCreatedOnTheServerAndReachesTheMapWithItsData()
+	{
+		CreateGuest("Alice", "Role2");
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, Module());
+		Assert.Contains("Name \"Alice\"", m_Online.Screen("Up"));
+		Assert.Contains("Ticket \"5000\"", m_Online.Screen("Up"));
+		Assert.Equal(10, CSItemManager.Instance.GetDataByID("560010").m_NowUserAmount);
+		Assert.Contains("\"role_name\":\"Alice\",\"gold\":1000", Soap("getUserData", "{\"uid\":\"" + CSPlayerData.Instance.GetLoginID() + "\"}"));
+	}
+
+	[Fact]
+	public void ASecondStartLogsTheSameAccountInWithWhatTheServerKept()
+	{
+		CreateGuest("Alice", "Role2");
+		string id = CSPlayerData.Instance.GetLoginID();
+		m_Online.Execute("type Up/Name Bob");
+
+		Session again = new Session("online");
+		again.Start();
+		again.Execute("click Buttons/Login");
+
+		Assert.Equal(id, CSPlayerData.Instance.GetLoginID());
+		Assert.Equal("900002", CSPlayerData.Instance.Role);
+		Assert.Contains("Name \"Bob\"", again.Screen("Up"));
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, Module());
+	}
+
+	[Fact]
+	public void AWrongPasswordIsRefusedAndTheLoginScreenStays()
+	{
+		CreateGuest("Alice", "Role1");
+		CSPlayerData.Instance.SaveLoginPassword("wrong");
+
+		Session again = new Session("online");
+		again.Start();
+		string screen = again.Execute("click Buttons/Login");
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.LOGIN_MODULE, Module());
+		Assert.Contains("Login \"Login\" [button]", screen);
+		Assert.DoesNotContain("Up", screen);
+	}
+
+	[Fact]
+	public void TheLoggerReceivesTheLogin()
+	{
+		CreateGuest("Alice", "Role1");
+
+		Assert.Contains("log_login app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " user_level=1 time=" , ServerRun.Get("/Logger"));
+	}
+
+	// What the SOAP service answered (or the fault reported) to the request that start sends.
+	static string Soap(Action start)
+	{
+		string heard = null;
+		Action<string, string, string> answer = (op, response, error) => heard = op + " " + (response ?? error);
+		CSSOAPRequestor.Instance.OnServerResponse += answer;
+		start();
+		for (int i = 0; i < 10000 && heard == null; i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(1);
+		}
+		CSSOAPRequestor.Instance.OnServerResponse -= answer;
+		return heard;
+	}
+
+	static string Soap(string operation, string data)
+	{
+		return Soap(() => CSSOAPRequestor.Instance.SendRequest(operation, data));
+	}
+
+	[Fact]
+	public void TheSoapTestSceneGetsAnAnswerAndAnUnknownOperationAFault()
+	{
+		m_Online.Start();
+
+		string answer = Soap(() => Application.LoadLevel("SOAPTest"));
+
+		Assert.Equal("getUserData {\"uid\":\"YOUR_TEST_UID\",\"logs\":0,\"last_login\":\"\"}", answer);
+		Assert.Equal("getUserInfo faultcode:soap:Client, Unknown operation: getUserInfo", Soap("getUserInfo", "{}"));
+	}
+
+	[Fact]
+	public void WithDownloadOnTheMovieIsFetchedOnceAndThenPlayedFromItsFile()
+	{
+		int fetched = ServerRun.Asked("/west/ZFC.mp4");
+		string file = Path.Combine(Application.persistentDataPath, "ZFC.mp4");
+
+		new Session("movie").Start();
+		new Session("movie").Start();
+
+		Assert.Equal(fetched + 1, ServerRun.Asked("/west/ZFC.mp4"));
+		Assert.Equal(ServerRun.Get("/west/ZFC.mp4"), File.ReadAllText(file));
+	}
+
+	[Fact]
+	public void WithBundlesTheLoadingModuleLoadsThemOnceAndTheLoginScreenShows()
+	{
+		int fetched = ServerRun.Asked("/Android/data.unity3d");
+
+		string screen = new Session("bundles").Start();
+		new Session("bundles").Start();
+
+		Assert.Contains("Guest \"Guest\" [button]", screen);
+		Assert.Equal(fetched + 1, ServerRun.Asked("/Android/data.unity3d"));
+		Assert.Equal("Hero 1", CSRoleManager.Instance.GetDataByID("900001").m_Name);
+	}
+}
