@@ -47,8 +47,9 @@ namespace Server
 					{
 						client = m_Listener.AcceptTcpClient();
 					}
-					catch (SocketException)
+					catch (Exception)
 					{
+						// Stopped.
 						return;
 					}
 					Thread serve = new Thread(() => Serve(client));
@@ -77,8 +78,8 @@ namespace Server
 				while (Read(stream, header))
 				{
 					int length = header[0] << 24 | header[1] << 16 | header[2] << 8 | header[3];
-					byte[] data = new byte[length];
-					if (length < 0 || !Read(stream, data))
+					byte[] data = length < 0 ? null : new byte[length];
+					if (data == null || !Read(stream, data))
 					{
 						break;
 					}
@@ -94,6 +95,11 @@ namespace Server
 			}
 			catch (ObjectDisposedException)
 			{
+			}
+			catch (Exception e)
+			{
+				// A request the server cannot read ends its connection, not the server.
+				Console.WriteLine("server: dropping a connection: " + e.Message);
 			}
 			lock (s_Lock)
 			{

@@ -71,6 +71,19 @@ namespace Server
 
 		void Serve(HttpListenerContext context)
 		{
+			try
+			{
+				Answer(context);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("server: " + context.Request.Url.AbsolutePath + ": " + e.Message);
+				context.Response.Abort();
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
 			string path = context.Request.Url.AbsolutePath;
 			string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
 			byte[] answer;
