@@ -19,7 +19,7 @@ namespace Host
 		const float Step = 0.02f;
 		// Real time a settled screen waits for a reply on the game's socket (microseconds), and for
 		// the game's requests in flight (milliseconds).
-		const int ReplyWait = 500000;
+		const int ReplyWait = 1000000;
 		const int OutsideWait = 30000;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
@@ -153,10 +153,11 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The game's socket is connecting (a connect that ended, made or failed, polls writable).
 		static bool Connecting()
 		{
 			CSSocketClient socket = CSSocketClient.Instance;
-			return socket != null && socket.m_Client != null && !socket.m_Client.Connected;
+			return socket != null && socket.m_Client != null && !socket.m_Client.Connected && !socket.m_Client.Client.Poll(0, SelectMode.SelectWrite);
 		}
 
 		// Outside requests are answered in real time, not in frames: with the frames stopped, waits
