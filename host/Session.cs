@@ -17,10 +17,11 @@ namespace Host
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
 		const float Step = 0.02f;
-		// Real time a settled screen waits for a reply on the game's socket (microseconds), and for
-		// the game's requests in flight (milliseconds).
-		const int ReplyWait = 1000000;
+		// Real time a settled screen waits for a reply on the game's socket (microseconds), for the
+		// game's requests in flight, and a frame while its socket connects (milliseconds).
+		const int ReplyWait = 500000;
 		const int OutsideWait = 30000;
+		const int ConnectWait = 10;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
 
@@ -153,21 +154,22 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// The game's socket is connecting (a connect that ended, made or failed, polls writable).
+		// The game's socket is connecting: frames go on (it sees the end of the connect in a frame),
+		// each letting ConnectWait of real time pass.
 		static bool Connecting()
 		{
 			CSSocketClient socket = CSSocketClient.Instance;
-			return socket != null && socket.m_Client != null && !socket.m_Client.Connected && !socket.m_Client.Client.Poll(0, SelectMode.SelectWrite);
+			return socket != null && socket.m_Client != null && !socket.m_Client.Connected;
 		}
 
 		// Outside requests are answered in real time, not in frames: with the frames stopped, waits
-		// for the requests in flight (WWW, the socket's connect; OutsideWait at most), then for a reply
-		// on the game's socket (ReplyWait at most). Whether something came that the game should see.
+		// for the game's requests in flight (OutsideWait at most), then for a reply on its socket
+		// (ReplyWait at most; a closed one brings nothing). Whether something came for the game.
 		static bool AwaitOutside()
 		{
 			Stopwatch wait = Stopwatch.StartNew();
 			bool waited = false;
-			while (WWW.InFlight > 0 || Connecting())
+			while (WWW.InFlight > 0)
 			{
 				if (wait.ElapsedMilliseconds > OutsideWait)
 				{
@@ -177,11 +179,12 @@ namespace Host
 				waited = true;
 			}
 			CSSocketClient socket = CSSocketClient.Instance;
-			return waited || (socket != null && socket.m_Client != null && socket.m_Client.Client.Poll(ReplyWait, SelectMode.SelectRead));
+			return waited || (socket != null && socket.m_Client != null && socket.m_Client.Client.Poll(ReplyWait, SelectMode.SelectRead) && socket.m_Client.Available > 0);
 		}
 
 		// Runs frames until the screen has not changed for SettleTime and nothing more comes from
-		// outside (or MaxSettleTime has passed); what comes gives the game SettleTime again.
+		// outside (or MaxSettleTime has passed since the last that came); what comes is watched for
+		// SettleTime again.
 		void Settle()
 		{
 			string last = Screen(null);
@@ -192,11 +195,19 @@ namespace Host
 			{
 				if (still >= SettleTime)
 				{
-					if (!AwaitOutside())
+					if (Connecting())
+					{
+						Thread.Sleep(ConnectWait);
+					}
+					else if (AwaitOutside())
+					{
+						still = 0f;
+						t = 0f;
+					}
+					else
 					{
 						break;
 					}
-					still = 0f;
 				}
 				Engine.Step();
 				string now = Screen(null);
