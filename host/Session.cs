@@ -18,10 +18,10 @@ namespace Host
 		const float MaxSettleTime = 60f;
 		const float Step = 0.02f;
 		// Real time a settled screen waits for a reply on the game's socket (microseconds), for the
-		// game's requests in flight, and a frame while its socket connects (milliseconds).
+		// game's requests out, and a frame's real time (milliseconds).
 		const int ReplyWait = 500000;
 		const int OutsideWait = 30000;
-		const int ConnectWait = 10;
+		const int RealFrame = 20;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
 
@@ -154,17 +154,15 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// The game's socket is connecting: frames go on (it sees the end of the connect in a frame),
-		// each letting ConnectWait of real time pass.
 		static bool Connecting()
 		{
 			CSSocketClient socket = CSSocketClient.Instance;
 			return socket != null && socket.m_Client != null && !socket.m_Client.Connected;
 		}
 
-		// Outside requests are answered in real time, not in frames: with the frames stopped, waits
-		// for the game's requests in flight (OutsideWait at most), then for a reply on its socket
-		// (ReplyWait at most; a closed one brings nothing). Whether something came for the game.
+		// Waits, with the frames stopped, for the game's requests out (OutsideWait at most), then for
+		// a reply on its socket (ReplyWait at most; a closed one brings nothing). Whether something
+		// came for the game.
 		static bool AwaitOutside()
 		{
 			Stopwatch wait = Stopwatch.StartNew();
@@ -183,8 +181,10 @@ namespace Host
 		}
 
 		// Runs frames until the screen has not changed for SettleTime and nothing more comes from
-		// outside (or MaxSettleTime has passed since the last that came); what comes is watched for
-		// SettleTime again.
+		// outside (or MaxSettleTime has passed since the last that came). Outside requests are
+		// answered in real time, not in frames: while one is out (or the game's socket connects) a
+		// frame lasts its real time, and a settled screen waits for them (AwaitOutside); what comes
+		// is watched for SettleTime again.
 		void Settle()
 		{
 			string last = Screen(null);
@@ -193,21 +193,19 @@ namespace Host
 			int frame = 0;
 			for (float t = 0f; t < MaxSettleTime && !Quit; t += Step)
 			{
-				if (still >= SettleTime)
+				bool connecting = Connecting();
+				if (still >= SettleTime && !connecting)
 				{
-					if (Connecting())
-					{
-						Thread.Sleep(ConnectWait);
-					}
-					else if (AwaitOutside())
-					{
-						still = 0f;
-						t = 0f;
-					}
-					else
+					if (!AwaitOutside())
 					{
 						break;
 					}
+					still = 0f;
+					t = 0f;
+				}
+				else if (connecting || WWW.InFlight > 0)
+				{
+					Thread.Sleep(RealFrame);
 				}
 				Engine.Step();
 				string now = Screen(null);
