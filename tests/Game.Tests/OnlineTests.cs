@@ -128,7 +128,7 @@ public class OnlineTests : GameRun
 	{
 		CreateGuest("Alice", "Role1");
 
-		Assert.Contains("log_login app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " user_level=1 time=" , ServerRun.Get("/Logger"));
+		Assert.Contains("log_login app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " user_level=1 time=", ServerRun.Get("/Logger"));
 	}
 
 	// What the SOAP service answered (or the fault reported) to the request that start sends.
