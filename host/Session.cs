@@ -2,8 +2,11 @@
 // plays the UI input that the commands ask for, and prints what the screen shows.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 namespace Host
@@ -14,18 +17,32 @@ namespace Host
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
 		const float Step = 0.02f;
+		// Real time a settled screen waits for a reply on the game's socket (microseconds), for the
+		// game's requests out, and a frame's real time (milliseconds).
+		const int ReplyWait = 500000;
+		const int OutsideWait = 30000;
+		const int RealFrame = 20;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
 
 		readonly string m_Scene = FirstScene;
 		readonly List<string> m_Settings = new List<string>();
 
-		// The start's arguments: a scene's name opens that scene instead of the first one; NAME=VALUE sets
-		// the field NAME of the scene's components (e.g. IsUseExternalGun=true) before they wake.
+		// The first scene's settings that a word switches on: the game server, asset bundles from it,
+		// the intro movie's download.
+		static readonly Dictionary<string, string> s_Words = new Dictionary<string, string>
+		{
+			{ "online", "IsConnectToServer=true" }, { "bundles", "UseAssetBoundle=true" }, { "movie", "download=true" }
+		};
+
+		// The start's arguments: online, bundles, movie (above); a scene's name opens that scene instead of
+		// the first one; NAME=VALUE sets the field NAME of the scene's components (e.g.
+		// IsUseExternalGun=true) before they wake.
 		public Session(params string[] args)
 		{
-			foreach (string arg in args)
+			foreach (string word in args)
 			{
+				string arg = s_Words.ContainsKey(word) ? s_Words[word] : word;
 				if (arg.Contains('='))
 				{
 					m_Settings.Add(arg);
@@ -43,6 +60,8 @@ namespace Host
 		public string Start()
 		{
 			Engine.Reset();
+			// A start is a new run of the game: it has not heard from the game server yet.
+			CSSocketClientManager.s_IsConnect = false;
 			Engine.Open(m_Scene, Set);
 			Settle();
 			return Screen(null);
@@ -161,15 +180,59 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// Runs frames until the screen has not changed for SettleTime (or MaxSettleTime has passed).
+		static bool Connecting()
+		{
+			CSSocketClient socket = CSSocketClient.Instance;
+			return socket != null && socket.m_Client != null && !socket.m_Client.Connected;
+		}
+
+		// Waits, with the frames stopped, for the game's requests out (OutsideWait at most), then for
+		// a reply on its socket (ReplyWait at most; a closed one brings nothing). Whether something
+		// came for the game.
+		static bool AwaitOutside()
+		{
+			Stopwatch wait = Stopwatch.StartNew();
+			bool waited = false;
+			while (WWW.InFlight > 0)
+			{
+				if (wait.ElapsedMilliseconds > OutsideWait)
+				{
+					return false;
+				}
+				Thread.Sleep(1);
+				waited = true;
+			}
+			CSSocketClient socket = CSSocketClient.Instance;
+			return waited || (socket != null && socket.m_Client != null && socket.m_Client.Client.Poll(ReplyWait, SelectMode.SelectRead) && socket.m_Client.Available > 0);
+		}
+
+		// Runs frames until the screen has not changed for SettleTime and nothing more comes from
+		// outside (or MaxSettleTime has passed since the last that came). Outside requests are
+		// answered in real time, not in frames: while one is out (or the game's socket connects) a
+		// frame lasts its real time, and a settled screen waits for them (AwaitOutside); what comes
+		// is watched for SettleTime again.
 		void Settle()
 		{
 			string last = Screen(null);
 			string shown = last;
 			float still = 0f;
 			int frame = 0;
-			for (float t = 0f; t < MaxSettleTime && still < SettleTime && !Quit; t += Step)
+			for (float t = 0f; t < MaxSettleTime && !Quit; t += Step)
 			{
+				bool connecting = Connecting();
+				if (still >= SettleTime && !connecting)
+				{
+					if (!AwaitOutside())
+					{
+						break;
+					}
+					still = 0f;
+					t = 0f;
+				}
+				else if (connecting || WWW.InFlight > 0)
+				{
+					Thread.Sleep(RealFrame);
+				}
 				Engine.Step();
 				string now = Screen(null);
 				still = now == last ? still + Step : 0f;
