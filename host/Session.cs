@@ -13,6 +13,8 @@ namespace Host
 		public const string FirstScene = "Main";
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
+		// A command's run ends sooner: a battle never stands still (the crosshair blinks over a zombie).
+		const float MaxCommandTime = 10f;
 		const float Step = 0.02f;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
@@ -24,7 +26,7 @@ namespace Host
 		{
 			Engine.Reset();
 			Engine.Open(FirstScene);
-			Settle();
+			Settle(MaxSettleTime);
 			return Screen(null);
 		}
 
@@ -78,7 +80,7 @@ namespace Host
 				default:
 					throw new ArgumentException("unknown command: " + command);
 			}
-			Settle();
+			Settle(MaxCommandTime);
 			return Screen(null);
 		}
 
@@ -109,14 +111,14 @@ namespace Host
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// Runs frames until the screen has not changed for SettleTime (or MaxSettleTime has passed).
-		void Settle()
+		// Runs frames until the screen has not changed for SettleTime (or the most time has passed).
+		void Settle(float most)
 		{
 			string last = Screen(null);
 			string shown = last;
 			float still = 0f;
 			int frame = 0;
-			for (float t = 0f; t < MaxSettleTime && still < SettleTime && !Quit; t += Step)
+			for (float t = 0f; t < most && still < SettleTime && !Quit; t += Step)
 			{
 				Engine.Step();
 				string now = Screen(null);
@@ -167,7 +169,7 @@ namespace Host
 		}
 
 		// The active UI objects, indented by depth: panels with their alpha, labels with their text,
-		// sprites and textures with their picture, and what takes a click.
+		// sprites and textures with their picture (and their alpha when below 1), and what takes a click.
 		public string Screen(string path)
 		{
 			StringBuilder text = new StringBuilder();
@@ -236,6 +238,10 @@ namespace Host
 				else if (component != null && component.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
 				{
 					text.Append(" [button]");
+				}
+				if (component is UIWidget && ((UIWidget)component).alpha < 1f)
+				{
+					text.Append(" [alpha ").Append(((UIWidget)component).alpha.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
 				}
 			}
 			return text.ToString();

@@ -404,7 +404,9 @@ public class CSGameOverMananger : MonoBehaviour
         {
             Hashtable tempHashtable2 = new Hashtable();
             tempHashtable2.Add("itemid", tempGoal.m_RewardID);
-            tempHashtable2.Add("itemcount", tempGoal.m_RewardAmount);
+            // The reply carries the new total, as from the server: the reward plus what is held.
+            CSItem tempItem = CSItemManager.Instance.GetDataByID(tempGoal.m_RewardID.ToString());
+            tempHashtable2.Add("itemcount", tempGoal.m_RewardAmount + (tempItem.m_Type == ITEM_TYPE.SLOT_POINT ? CSPlayerData.Instance.Ticket : tempItem.m_Type == ITEM_TYPE.COIN ? CSPlayerData.Instance.Coin : tempItem.m_NowUserAmount));
             tempHashtable.Add("result", 0);
             // The "reword" key has to match the spelling the reply handler reads.
             tempHashtable.Add("reword", tempHashtable2);

@@ -1,4 +1,10 @@
-// Stand-in for UFPS events: values, activities and attempts hold the delegates the event handler binds.
+// Stand-in for UFPS events: values, activities and attempts hold the delegates the event handler binds. A component
+// registered with the handler gives an event of name N its members OnValue_N, OnAttempt_N, CanStart_N, CanStop_N,
+// OnStart_N and OnStop_N.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
 public abstract class vp_Event
 {
 	public readonly string EventName;
@@ -6,6 +12,22 @@ public abstract class vp_Event
 	protected vp_Event(string name)
 	{
 		EventName = name;
+	}
+
+	// Binds the target's members for the event of that name; undo gets what unbinds them.
+	internal abstract void Bind(object target, string name, List<Action> undo);
+
+	internal static T Method<T>(object target, string name) where T : class
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			MethodInfo method = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method != null)
+			{
+				return Delegate.CreateDelegate(typeof(T), target, method, false) as T;
+			}
+		}
+		return null;
 	}
 }
 
@@ -20,6 +42,22 @@ public class vp_Value<V> : vp_Event
 	public vp_Value(string name) : base(name)
 	{
 	}
+
+	internal override void Bind(object target, string name, List<Action> undo)
+	{
+		Getter<V> get = Method<Getter<V>>(target, "get_OnValue_" + name);
+		Setter<V> set = Method<Setter<V>>(target, "set_OnValue_" + name);
+		if (get != null)
+		{
+			Get = get;
+			undo.Add(() => { if (Get == get) { Get = null; } });
+		}
+		if (set != null)
+		{
+			Set = set;
+			undo.Add(() => { if (Set == set) { Set = null; } });
+		}
+	}
 }
 
 public class vp_Attempt : vp_Event
@@ -30,6 +68,16 @@ public class vp_Attempt : vp_Event
 
 	public vp_Attempt(string name) : base(name)
 	{
+	}
+
+	internal override void Bind(object target, string name, List<Action> undo)
+	{
+		Tryer attempt = Method<Tryer>(target, "OnAttempt_" + name);
+		if (attempt != null)
+		{
+			Try = attempt;
+			undo.Add(() => { if (Try == attempt) { Try = null; } });
+		}
 	}
 }
 
@@ -46,6 +94,19 @@ public class vp_Activity : vp_Event
 
 	public vp_Activity(string name) : base(name)
 	{
+	}
+
+	internal override void Bind(object target, string name, List<Action> undo)
+	{
+		Condition canStart = Method<Condition>(target, "CanStart_" + name);
+		Condition canStop = Method<Condition>(target, "CanStop_" + name);
+		Callback onStart = Method<Callback>(target, "OnStart_" + name);
+		Callback onStop = Method<Callback>(target, "OnStop_" + name);
+		StartConditions += canStart;
+		StopConditions += canStop;
+		StartCallbacks += onStart;
+		StopCallbacks += onStop;
+		undo.Add(() => { StartConditions -= canStart; StopConditions -= canStop; StartCallbacks -= onStart; StopCallbacks -= onStop; });
 	}
 
 	static bool Allowed(Condition conditions)
@@ -111,7 +172,7 @@ public class vp_Activity<V> : vp_Activity
 	{
 		object previous = Argument;
 		Argument = argument;
-		if (TryStart(true))
+		if (base.TryStart(true))
 		{
 			return true;
 		}

@@ -73,10 +73,11 @@ namespace UnityEngine
 			s_Quit = false;
 			Time.Reset();
 			Input.Reset();
+			Physics.Reset();
 			PlayerPrefs.Reset();
 		}
 
-		// One frame: time, Start, Update, coroutines, Invoke timers, LateUpdate, destruction, level load.
+		// One frame: time, Start, physics, Update, coroutines, Invoke timers, LateUpdate, destruction, level load.
 		internal static void Step()
 		{
 			Time.BeginFrame();
@@ -94,6 +95,7 @@ namespace UnityEngine
 					Messages.Call(behaviour, "Start");
 				}
 			}
+			Physics.Simulate(Time.deltaTime);
 			foreach (MonoBehaviour behaviour in all)
 			{
 				if (behaviour.m_Started && Runs(behaviour))
