@@ -14,7 +14,9 @@ namespace Host
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
 		// A command's run ends sooner: a battle never stands still (the crosshair blinks over a zombie).
-		const float MaxCommandTime = 10f;
+		const float MaxCommandTime = 5f;
+		// A finger's tap stays down a few frames (a fire button fires once).
+		const float TapTime = 0.08f;
 		const float Step = 0.02f;
 
 		public bool Quit { get { return Engine.QuitRequested; } }
@@ -51,6 +53,7 @@ namespace Host
 					break;
 				case "click":
 					Touch(Find(words[1]), true);
+					Engine.Run(TapTime);
 					Touch(Find(words[1]), false);
 					Find(words[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					break;
@@ -132,12 +135,20 @@ namespace Host
 			}
 		}
 
-		// The active object whose path is PATH or ends with "/PATH".
+		// The active object whose path is PATH or ends with "/PATH"; "PATH[N]" is the N-th of them (from 1), for
+		// objects of the same name side by side.
 		public GameObject Find(string path)
 		{
+			int skip = 0;
+			int open = path.LastIndexOf('[');
+			if (path.EndsWith("]") && open > 0 && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out skip))
+			{
+				path = path.Substring(0, open);
+				skip--;
+			}
 			foreach (GameObject root in Engine.Roots)
 			{
-				GameObject found = Find(root.transform, root.name, path);
+				GameObject found = Find(root.transform, root.name, path, ref skip);
 				if (found != null)
 				{
 					return found;
@@ -146,20 +157,20 @@ namespace Host
 			throw new ArgumentException("no active object at " + path);
 		}
 
-		static GameObject Find(Transform node, string fullPath, string path)
+		static GameObject Find(Transform node, string fullPath, string path, ref int skip)
 		{
 			if (!node.gameObject.activeInHierarchy)
 			{
 				return null;
 			}
-			if (fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal))
+			if ((fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal)) && skip-- <= 0)
 			{
 				return node.gameObject;
 			}
 			for (int i = 0; i < node.childCount; i++)
 			{
 				Transform child = node.GetChild(i);
-				GameObject found = Find(child, fullPath + "/" + child.name, path);
+				GameObject found = Find(child, fullPath + "/" + child.name, path, ref skip);
 				if (found != null)
 				{
 					return found;

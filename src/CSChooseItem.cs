@@ -129,7 +129,7 @@ public class CSChooseItem : MonoBehaviour
         }
         else if (Item.m_GrowType == 5)
         {
-            CSPlayerControllerScript.Instance.WeakenZombie(Item.m_Value, 0.5f,"lowDownDamage");
+            CSPlayerControllerScript.Instance.WeakenZombie(Item.m_Value, 0.5f,"LowDownDamage");
         }
         else if (Item.m_GrowType == 6)
         {

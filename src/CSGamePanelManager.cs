@@ -70,24 +70,24 @@ public class CSGamePanelManager : MonoBehaviour
     private void ChangePistol()
     {
         Debug.Log("In ChangePistol");
-        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Pelt);   
+        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Pistol - 1);   
     }
 
     private void ChangeRifle()
     {
         Debug.Log("In ChangeRifle");
-        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Rifle);    
+        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Rifle - 1);    
     }
 
     private void ChangeHand()
     {
         Debug.Log("In ChangeHand");
-        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Hand);    
+        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Hand - 1);    
     }
 
     private void ChangePelt()
     {
         Debug.Log("In ChangePelt");
-        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Pelt);  
+        CSGameManager.Instance.ChangeWeapon(CSEquipmentPart.Pelt - 1);  
     }
 }

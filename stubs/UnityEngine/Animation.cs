@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Animator, Animation and clips; they keep their state and animate nothing.
+// Stand-in for the Unity engine (UnityEngine): Animator, Animation and clips; they keep their state and pose nothing.
+// A playing legacy animation runs through its clip's length in game time and calls its events' functions on the
+// object, then stops.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -7,7 +9,16 @@ namespace UnityEngine
 {
 	public sealed class AnimationClip : Object
 	{
+		internal AnimationEvent[] m_Events = new AnimationEvent[0];
+
 		public float length { get; internal set; }
+	}
+
+	// A function of the animated object's scripts called when the clip reaches the time.
+	internal sealed class AnimationEvent
+	{
+		internal float time;
+		internal string functionName;
 	}
 
 	public sealed class AnimationCurve
@@ -53,6 +64,7 @@ namespace UnityEngine
 			}
 		}
 
+		// A clip that is not playing starts from its beginning.
 		public bool Play(string animation)
 		{
 			AnimationState state = this[animation];
@@ -60,8 +72,41 @@ namespace UnityEngine
 			{
 				return false;
 			}
+			if (m_Playing != state)
+			{
+				state.time = 0f;
+			}
 			m_Playing = state;
 			return true;
+		}
+
+		internal static void Advance(float dt)
+		{
+			foreach (GameObject go in GameObject.All())
+			{
+				Animation animation = go.GetComponent<Animation>();
+				if (animation != null && animation.enabled && animation.m_Playing != null && go.activeInHierarchy && !go.m_IsAsset)
+				{
+					animation.Advance(animation.m_Playing, dt);
+				}
+			}
+		}
+
+		private void Advance(AnimationState state, float dt)
+		{
+			float from = state.time;
+			state.time += dt;
+			foreach (AnimationEvent e in state.m_Clip.m_Events)
+			{
+				if (e.time >= from && e.time < state.time && !m_Destroyed)
+				{
+					Messages.Send(gameObject, e.functionName, null, SendMessageOptions.DontRequireReceiver, false);
+				}
+			}
+			if (state.time >= state.m_Clip.length && m_Playing == state)
+			{
+				m_Playing = null;
+			}
 		}
 
 		public int GetClipCount()

@@ -77,7 +77,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 		}
 
-		// One frame: time, Start, physics, Update, coroutines, Invoke timers, LateUpdate, destruction, level load.
+		// One frame: time, Start, physics, Update, animations, coroutines, Invoke timers, LateUpdate, destruction, level load.
 		internal static void Step()
 		{
 			Time.BeginFrame();
@@ -103,6 +103,7 @@ namespace UnityEngine
 					Messages.Call(behaviour, "Update");
 				}
 			}
+			Animation.Advance(Time.deltaTime);
 			Scheduler.RunCoroutines();
 			Scheduler.RunInvokes();
 			foreach (MonoBehaviour behaviour in all)

@@ -162,7 +162,9 @@ namespace UnityEngine
 			m_Velocity = m_Velocity + force * ((float)Time.k_Step / m_Mass);
 		}
 
-		internal bool Moves { get { return !isKinematic && (constraints & RigidbodyConstraints.FreezeAll) != RigidbodyConstraints.FreezeAll; } }
+		// Moved by physics (not kinematic); a frozen one stays where it is but still collides.
+		internal bool Dynamic { get { return !isKinematic; } }
+		internal bool Frozen { get { return (constraints & RigidbodyConstraints.FreezeAll) == RigidbodyConstraints.FreezeAll; } }
 	}
 
 	public struct RaycastHit
@@ -274,7 +276,7 @@ namespace UnityEngine
 					agent.Step(dt);
 				}
 				Rigidbody body = go.GetComponent<Rigidbody>();
-				if (body != null && body.Moves)
+				if (body != null && body.Dynamic && !body.Frozen)
 				{
 					if (body.useGravity)
 					{
@@ -312,7 +314,7 @@ namespace UnityEngine
 						continue;
 					}
 					Rigidbody ra = bodyA as Rigidbody, rb = bodyB as Rigidbody;
-					if ((ra == null || !ra.Moves) && (rb == null || !rb.Moves) || bodyA is CharacterController || bodyB is CharacterController)
+					if ((ra == null || !ra.Dynamic) && (rb == null || !rb.Dynamic) || bodyA is CharacterController || bodyB is CharacterController)
 					{
 						continue;
 					}
@@ -364,7 +366,7 @@ namespace UnityEngine
 				return;
 			}
 			Rigidbody rigidbody = body as Rigidbody;
-			if (rigidbody != null && rigidbody.Moves)
+			if (rigidbody != null && rigidbody.Dynamic)
 			{
 				rigidbody.m_Velocity = Vector3.zero;
 			}

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): its serialized prefabs and scenes, here JSON views (one tree of objects)
-// and scenes (a list of root trees); see DESIGN.md "Views and scenes". Objects are built without lifecycle, then every
+// and scenes (a list of root trees); see DESIGN.md "Views and scenes". An asset a field holds (an animation clip) may be
+// written in place as an object of its members. Objects are built without lifecycle, then every
 // field is set, so that "#path" references may point anywhere in the same file.
 using System;
 using System.Collections;
@@ -284,6 +285,17 @@ namespace UnityEngine
 			if (v.ValueKind == JsonValueKind.Null)
 			{
 				result = to.IsValueType ? Activator.CreateInstance(to) : null;
+				return true;
+			}
+			if (typeof(Object).IsAssignableFrom(to) && v.ValueKind == JsonValueKind.Object && !typeof(Component).IsAssignableFrom(to) && to != typeof(GameObject) && !to.IsAbstract)
+			{
+				// An asset written in place (an animation clip with its length and events): a new one with those members.
+				Object asset = (Object)Cloner.NewPlain(to);
+				foreach (JsonProperty p in v.EnumerateObject())
+				{
+					SetMember(asset, p.Name, p.Value, build);
+				}
+				result = asset;
 				return true;
 			}
 			if (typeof(Object).IsAssignableFrom(to))
