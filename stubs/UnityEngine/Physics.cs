@@ -260,8 +260,8 @@ namespace UnityEngine
 		}
 
 		// One step: agents, then bodies, then the messages of what touches. A pair needs a body on one side and not
-		// the same body on both; a trigger on either side makes trigger messages, else a moving rigidbody makes
-		// collision messages (once a pair of bodies) and comes to rest.
+		// the same body on both; a trigger on either side makes trigger messages, else a rigidbody that is not
+		// kinematic makes collision messages (once a pair of bodies; a character controller makes none) and stops.
 		internal static void Simulate(float dt)
 		{
 			foreach (GameObject go in GameObject.All())

@@ -5,15 +5,63 @@ using UnityEngine;
 using Xunit;
 
 // Battle, normal stage: from the map to the stop, the waves, the HUD's weapons and items, and the results.
-public class BattleTests : BattleTestsBase
+public class BattleTests : GameRun
 {
+	// A guest with the first role begins the first level from the map; the command runs until the wave's banner has gone.
+	string Begin()
+	{
+		m_Session.Start();
+		foreach (string command in new[] { "click Buttons/Guest", "click NamePage/OK", "click Roles/Role1", "click RolePage/OK", "click 400101/MapItem(Clone)" })
+		{
+			m_Session.Execute(command);
+		}
+		return m_Session.Execute("click Level/Begin");
+	}
+
+	static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
+
+	static CSGameData Data { get { return CSGameManager.Instance.GetGameData(); } }
+
+	static float Health { get { return Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth; } }
+
+	static List<CSZombieBaseScript> Zombies(Func<CSZombieBaseScript, bool> which)
+	{
+		return Engine.Roots.Select(r => r.GetComponent<CSZombieBaseScript>()).Where(z => z != null && z.m_CurrentHealth > 0 && which(z)).ToList();
+	}
+
+	// The zombies standing at the player to hit him.
+	static List<CSZombieBaseScript> Attackers()
+	{
+		return Zombies(z => z.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK || z.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK_AWAIT);
+	}
+
+	// A drag over the view turns it to that height of the zombie.
+	void Aim(CSZombieBaseScript zombie, float height)
+	{
+		vp_FPCamera camera = Player.m_FPCamera;
+		Vector3 to = zombie.transform.position + new Vector3(0f, height, 0f) - camera.transform.position;
+		double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
+		double pitch = -Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI;
+		m_Session.Execute(FormattableString.Invariant($"drag Camera {(yaw - camera.Yaw) * 10} {(camera.Pitch - pitch) * 10}"));
+	}
+
+	// Runs the command and reads the probe half a second into it (or at its end when the screen stood still).
+	T Probe<T>(string command, Func<T> probe)
+	{
+		List<T> seen = new List<T>();
+		m_Session.Shown = screen => seen.Add(probe());
+		m_Session.Execute(command);
+		m_Session.Shown = null;
+		return seen.Count > 0 ? seen[0] : probe();
+	}
+
 	[Fact]
 	public void ThePlayerWalksThePathToTheStopWhereTheWaveBannerShowsAndZombiesFadeIn()
 	{
 		List<string> shown = new List<string>();
 		m_Session.Shown = shown.Add;
 
-		string screen = Begin("400101");
+		string screen = Begin();
 
 		Assert.Contains(shown, s => s.Contains("Stage [panel alpha 1]"));
 		Assert.Contains("Number1 <1>", screen);
@@ -27,7 +75,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void ZombiesChaseThePlayerAndTheirAttacksTakeHisHealth()
 	{
-		Begin("400101");
+		Begin();
 
 		m_Session.Execute("wait 20");
 
@@ -41,7 +89,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void FiringThePistolAtAHeadOrTheBodyKillsForScoreKillsAndHeadShots()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("wait 12");
 
 		int shots = 0;
@@ -68,7 +116,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void TheWeaponButtonsSwitchRightAndLeftAndAnEmptyGrenadeReloads()
 	{
-		Begin("400101");
+		Begin();
 
 		string rifle = m_Session.Execute("click GamePlayPanel(Clone)/Right");
 		Assert.Contains("<Weapon_110101>", rifle);
@@ -87,7 +135,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void BattleItemsShieldSlowWeakenRaiseTheAttackAndHeal()
 	{
-		Begin("400101");
+		Begin();
 		CSZombieBaseScript zombie = Zombies(z => true)[0];
 		float attack = zombie.m_AttackDamage, move = zombie.m_MoveSpeed;
 
@@ -112,7 +160,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void PauseStopsTheBattleAndPlayGoesOn()
 	{
-		Begin("400101");
+		Begin();
 		CSZombieBaseScript zombie = Zombies(z => true)[0];
 
 		Assert.Contains("Retreat <Retreat> [button]", m_Session.Execute("click GamePlayPanel(Clone)/Pause"));
@@ -129,7 +177,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void RetreatingAsksThenLeavesForTheMapWithoutARecord()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("click GamePlayPanel(Clone)/Pause");
 
 		Assert.Contains("Text \"Leave the battle?\"", m_Session.Execute("click Paused/Retreat"));
@@ -145,7 +193,7 @@ public class BattleTests : BattleTestsBase
 	public void ClearingBothWavesEndsInTheResultsWhoseButtonReturnsToTheMapWithTheGoalMet()
 	{
 		List<string> shown = new List<string>();
-		Begin("400101");
+		Begin();
 		int ticket = CSPlayerData.Instance.Ticket;
 		m_Session.Execute("wait 10");
 		Aim(Attackers()[0], 0.8f);
@@ -191,7 +239,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void APlayerWithNoHealthLeftDiesAndIsOfferedTheDieSlot()
 	{
-		Begin("400101");
+		Begin();
 
 		string screen = m_Session.Execute("wait 150");
 
@@ -204,7 +252,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void DamageIsLessTheDefenceAndAHeadHitAlwaysKills()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("wait 3");
 		CSZombieBaseScript zombie = Zombies(z => z.m_State != CSZombieBaseScript.ZOMBIE_STATE.FADEIN)[0];
 		zombie.m_Defense = 2;
@@ -222,7 +270,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void AKillScoresByTheDistanceToThePlayerAndAHeadShotScoresHalfAgainMore()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("wait 3");
 		List<CSZombieBaseScript> zombies = Zombies(z => z.m_State != CSZombieBaseScript.ZOMBIE_STATE.FADEIN);
 		Vector3 target = GameObject.FindWithTag("Player").transform.position;
@@ -239,7 +287,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void AWaveSpawnsItsFirstCountThenOneAnIntervalUpToItsCapUntilItsTotal()
 	{
-		Begin("400101");
+		Begin();
 		HashSet<CSZombieBaseScript> seen = new HashSet<CSZombieBaseScript>();
 		int most = 0;
 
@@ -267,7 +315,7 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void WeaponDamageIsTheWeaponsLevelDamageAndTheRolesStrengthAndAShotDealsIt()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("wait 12");
 		CSWeaponData pistol = CSPlayerData.Instance.GetEquipmentWeapon(CSEquipmentPart.Pistol);
 		float damage = pistol.m_BaseDamageValue + pistol.m_NowDamageValue * pistol.m_AddDamageValue + CSPlayerData.Instance.GetRoleData().GetBattleSTR();
@@ -284,64 +332,11 @@ public class BattleTests : BattleTestsBase
 	[Fact]
 	public void TheWeaponBarsPistolButtonTakesThePistol()
 	{
-		Begin("400101");
+		Begin();
 		m_Session.Execute("click GamePlayPanel(Clone)/Right");
 
 		m_Session.Execute("click WeaponBar/Pistol");
 
 		Assert.Equal(0, CSGameManager.Instance.m_NowWeaponPart);
 	}
-}
-
-
-public class BattleTestsBase : GameRun
-{
-	// A guest with the first role begins the level from the map; the command runs until the wave's banner has gone.
-	protected string Begin(string level)
-	{
-		m_Session.Start();
-		foreach (string command in new[] { "click Buttons/Guest", "click NamePage/OK", "click Roles/Role1", "click RolePage/OK", "click " + level + "/MapItem(Clone)" })
-		{
-			m_Session.Execute(command);
-		}
-		return m_Session.Execute("click Level/Begin");
-	}
-
-	protected static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
-
-	protected static CSGameData Data { get { return CSGameManager.Instance.GetGameData(); } }
-
-	protected static float Health { get { return Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth; } }
-
-	protected static List<CSZombieBaseScript> Zombies(Func<CSZombieBaseScript, bool> which)
-	{
-		return Engine.Roots.Select(r => r.GetComponent<CSZombieBaseScript>()).Where(z => z != null && z.m_CurrentHealth > 0 && which(z)).ToList();
-	}
-
-	// The zombies standing at the player to hit him.
-	protected static List<CSZombieBaseScript> Attackers()
-	{
-		return Zombies(z => z.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK || z.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK_AWAIT);
-	}
-
-	// A drag over the view turns it to that height of the zombie.
-	protected void Aim(CSZombieBaseScript zombie, float height)
-	{
-		vp_FPCamera camera = Player.m_FPCamera;
-		Vector3 to = zombie.transform.position + new Vector3(0f, height, 0f) - camera.transform.position;
-		double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
-		double pitch = -Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI;
-		m_Session.Execute(FormattableString.Invariant($"drag Camera {(yaw - camera.Yaw) * 10} {(camera.Pitch - pitch) * 10}"));
-	}
-
-	// Runs the command and reads the probe half a second into it (or at its end when the screen stood still).
-	protected T Probe<T>(string command, Func<T> probe)
-	{
-		List<T> seen = new List<T>();
-		m_Session.Shown = screen => seen.Add(probe());
-		m_Session.Execute(command);
-		m_Session.Shown = null;
-		return seen.Count > 0 ? seen[0] : probe();
-	}
-
 }
