@@ -16,6 +16,10 @@ namespace Host
 		public const string FirstScene = "Main";
 		const float SettleTime = 2f;
 		const float MaxSettleTime = 60f;
+		// A command's run ends sooner: a battle never stands still (the crosshair blinks over a zombie).
+		const float MaxCommandTime = 5f;
+		// A finger's tap stays down a few frames (a fire button fires once).
+		const float TapTime = 0.08f;
 		const float Step = 0.02f;
 		// Real time a settled screen waits for a reply on the game's socket (microseconds), for the
 		// game's requests out, and a frame's real time (milliseconds).
@@ -63,7 +67,7 @@ namespace Host
 			// A start is a new run of the game: it has not heard from the game server yet.
 			CSSocketClientManager.s_IsConnect = false;
 			Engine.Open(m_Scene, Set);
-			Settle();
+			Settle(MaxSettleTime);
 			return Screen(null);
 		}
 
@@ -120,6 +124,7 @@ namespace Host
 						break;
 					}
 					Touch(Find(path), true);
+					Engine.Run(TapTime);
 					Touch(Find(path), false);
 					Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					break;
@@ -149,7 +154,7 @@ namespace Host
 				default:
 					throw new ArgumentException("unknown command: " + command);
 			}
-			Settle();
+			Settle(MaxCommandTime);
 			return Screen(null);
 		}
 
@@ -210,14 +215,14 @@ namespace Host
 		// outside (or MaxSettleTime has passed since the last that came). Outside requests are
 		// answered in real time, not in frames: while one is out (or the game's socket connects) a
 		// frame lasts its real time, and a settled screen waits for them (AwaitOutside); what comes
-		// is watched for SettleTime again.
-		void Settle()
+		// is watched for SettleTime again. A run lasts most (a battle never stands still).
+		void Settle(float most)
 		{
 			string last = Screen(null);
 			string shown = last;
 			float still = 0f;
 			int frame = 0;
-			for (float t = 0f; t < MaxSettleTime && !Quit; t += Step)
+			for (float t = 0f; t < most && !Quit; t += Step)
 			{
 				bool connecting = Connecting();
 				if (still >= SettleTime && !connecting)
@@ -245,19 +250,16 @@ namespace Host
 			}
 		}
 
-		// The active object whose path is PATH or ends with "/PATH"; PATH#N is the Nth of them, in screen order.
+		// The active object whose path is PATH or ends with "/PATH"; "PATH[N]" is the N-th of them (from 1), for
+		// objects of the same name side by side.
 		public GameObject Find(string path)
 		{
-			int skip;
-			int mark = path.LastIndexOf('#');
-			if (mark > 0 && int.TryParse(path.Substring(mark + 1), out skip) && skip > 0)
+			int skip = 0;
+			int open = path.LastIndexOf('[');
+			if (path.EndsWith("]") && open > 0 && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out skip))
 			{
-				path = path.Substring(0, mark);
+				path = path.Substring(0, open);
 				skip--;
-			}
-			else
-			{
-				skip = 0;
 			}
 			foreach (GameObject root in Engine.Roots)
 			{
@@ -288,7 +290,7 @@ namespace Host
 			{
 				return null;
 			}
-			if ((fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal)) && skip-- == 0)
+			if ((fullPath == path || fullPath.EndsWith("/" + path, StringComparison.Ordinal)) && skip-- <= 0)
 			{
 				return node.gameObject;
 			}
@@ -305,8 +307,8 @@ namespace Host
 		}
 
 		// The active UI objects, indented by depth: panels with their alpha, labels with their text,
-		// sprites and textures with their picture (and how far a turned one is turned), and what takes
-		// a click; then the buttons the immediate-mode GUI drew ([off] when disabled).
+		// sprites and textures with their picture (how far a turned one is turned, their alpha when below
+		// 1), and what takes a click; then the buttons the immediate-mode GUI drew ([off] when disabled).
 		public string Screen(string path)
 		{
 			StringBuilder text = new StringBuilder();
@@ -388,6 +390,10 @@ namespace Host
 				else if (component != null && component.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
 				{
 					text.Append(" [button]");
+				}
+				if (component is UIWidget && ((UIWidget)component).alpha < 1f)
+				{
+					text.Append(" [alpha ").Append(((UIWidget)component).alpha.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
 				}
 			}
 			return text.ToString();

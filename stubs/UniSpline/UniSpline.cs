@@ -1,74 +1,56 @@
-// Stand-in for UniSpline: the spline component (its control points are its children, in order, in its own space), a
-// Catmull-Rom curve through them measured by arc length, its iterator and the easing curves.
+// Stand-in for UniSpline: the spline component, its iterator and easing. The spline is a Catmull-Rom curve through
+// the component's children (its control points, in order), measured by length; an iterator's offset is a distance
+// along it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UniSplineComponent : MonoBehaviour
 {
-	BaseSpline m_Spline;
-
 	public BaseSpline Spline
 	{
-		get
-		{
-			if (m_Spline == null)
-			{
-				List<Vector3> points = new List<Vector3>();
-				foreach (Transform child in transform)
-				{
-					points.Add(child.localPosition);
-				}
-				m_Spline = new BaseSpline(points);
-			}
-			return m_Spline;
-		}
+		get { return new BaseSpline(this); }
 	}
 }
 
 public class BaseSpline
 {
-	const int k_Steps = 20;
-	readonly List<Vector3> m_Points;
-	// The curve sampled k_Steps times a segment, and the arc length up to each sample.
-	readonly List<Vector3> m_Samples = new List<Vector3>();
-	readonly List<float> m_Lengths = new List<float>();
+	private const int k_Samples = 16;
+	// Points along the curve in the component's local space, and the length up to each.
+	private readonly List<Vector3> m_Points = new List<Vector3>();
+	private readonly List<float> m_Lengths = new List<float>();
 
-	internal BaseSpline(List<Vector3> points)
+	internal BaseSpline(UniSplineComponent component)
 	{
-		m_Points = points;
-		if (points.Count < 2)
+		List<Vector3> nodes = new List<Vector3>();
+		foreach (Transform child in component.transform)
 		{
-			Add(points.Count == 0 ? Vector3.zero : points[0]);
-			return;
+			nodes.Add(child.localPosition);
 		}
-		for (int i = 0; i < points.Count - 1; i++)
+		for (int i = 0; i + 1 < nodes.Count; i++)
 		{
-			for (int k = 0; k < k_Steps; k++)
+			Vector3 p0 = nodes[Math.Max(i - 1, 0)], p1 = nodes[i], p2 = nodes[i + 1], p3 = nodes[Math.Min(i + 2, nodes.Count - 1)];
+			for (int s = i == 0 ? 0 : 1; s <= k_Samples; s++)
 			{
-				Add(At(i, k / (float)k_Steps));
+				float t = (float)s / k_Samples;
+				Add((p1 * 2f + (p2 - p0) * t + (p0 * 2f - p1 * 5f + p2 * 4f - p3) * (t * t) + (p1 * 3f - p0 - p2 * 3f + p3) * (t * t * t)) * 0.5f);
 			}
 		}
-		Add(points[points.Count - 1]);
+		if (nodes.Count == 1)
+		{
+			Add(nodes[0]);
+		}
 	}
 
-	void Add(Vector3 sample)
+	private void Add(Vector3 point)
 	{
-		m_Lengths.Add(m_Samples.Count == 0 ? 0f : m_Lengths[m_Lengths.Count - 1] + Vector3.Distance(m_Samples[m_Samples.Count - 1], sample));
-		m_Samples.Add(sample);
-	}
-
-	// Catmull-Rom on segment i (points i to i+1), the end points repeated.
-	Vector3 At(int i, float t)
-	{
-		Vector3 p0 = m_Points[Math.Max(i - 1, 0)], p1 = m_Points[i], p2 = m_Points[i + 1], p3 = m_Points[Math.Min(i + 2, m_Points.Count - 1)];
-		float t2 = t * t, t3 = t2 * t;
-		return (p1 * 2f + (p2 - p0) * t + (p0 * 2f - p1 * 5f + p2 * 4f - p3) * t2 + (p1 * 3f - p0 - p2 * 3f + p3) * t3) * 0.5f;
+		m_Lengths.Add(m_Points.Count == 0 ? 0f : m_Lengths[m_Lengths.Count - 1] + Vector3.Distance(m_Points[m_Points.Count - 1], point));
+		m_Points.Add(point);
 	}
 
 	public float Length
 	{
-		get { return m_Lengths[m_Lengths.Count - 1]; }
+		get { return m_Lengths.Count == 0 ? 0f : m_Lengths[m_Lengths.Count - 1]; }
 	}
 
 	public SplineIterator GetIterator()
@@ -76,36 +58,44 @@ public class BaseSpline
 		return new SplineIterator(this);
 	}
 
-	// The point (in the spline's space) and the direction of travel at that arc length, clamped to the curve.
-	internal void Sample(float offset, out Vector3 position, out Vector3 tangent)
+	// The local point at a distance along the curve (clamped to its ends), and the way the curve goes there.
+	private void At(float offset, out Vector3 point, out Vector3 tangent)
 	{
-		if (m_Samples.Count < 2)
+		point = Vector3.zero;
+		tangent = Vector3.forward;
+		if (m_Points.Count == 0)
 		{
-			position = m_Samples[0];
-			tangent = Vector3.forward;
 			return;
 		}
 		offset = Mathf.Clamp(offset, 0f, Length);
-		int i = m_Lengths.BinarySearch(offset);
-		i = Math.Clamp(i < 0 ? ~i : i, 1, m_Samples.Count - 1);
-		float span = m_Lengths[i] - m_Lengths[i - 1];
-		float f = span > 0f ? (offset - m_Lengths[i - 1]) / span : 0f;
-		position = m_Samples[i - 1] + (m_Samples[i] - m_Samples[i - 1]) * f;
-		tangent = (m_Samples[i] - m_Samples[i - 1]).normalized;
+		int i = 1;
+		while (i < m_Points.Count - 1 && m_Lengths[i] < offset)
+		{
+			i++;
+		}
+		if (m_Points.Count == 1)
+		{
+			point = m_Points[0];
+			return;
+		}
+		float piece = m_Lengths[i] - m_Lengths[i - 1];
+		float t = piece > 0f ? (offset - m_Lengths[i - 1]) / piece : 0f;
+		point = m_Points[i - 1] + (m_Points[i] - m_Points[i - 1]) * t;
+		tangent = (m_Points[i] - m_Points[i - 1]).normalized;
 	}
 
 	public class SplineIterator
 	{
-		readonly BaseSpline m_Spline;
-		Transform m_Transform;
-		float m_Offset;
+		private readonly BaseSpline m_Spline;
+		private Transform m_Transform;
+		private float m_Offset;
 
 		internal SplineIterator(BaseSpline spline)
 		{
 			m_Spline = spline;
 		}
 
-		// Positions come out in the space this transform places the spline in (world space).
+		// The transform the spline's points are relative to; without one they are world points.
 		public void SetTransform(Transform transform)
 		{
 			m_Transform = transform;
@@ -118,16 +108,16 @@ public class BaseSpline
 
 		public Vector3 GetPosition()
 		{
-			Vector3 position, tangent;
-			m_Spline.Sample(m_Offset, out position, out tangent);
-			return m_Transform == null ? position : m_Transform.position + m_Transform.rotation * Vector3.Scale(m_Transform.lossyScale, position);
+			Vector3 point, tangent;
+			m_Spline.At(m_Offset, out point, out tangent);
+			return m_Transform == null ? point : m_Transform.localToWorldMatrix.MultiplyPoint3x4(point);
 		}
 
 		public Vector3 GetTangent()
 		{
-			Vector3 position, tangent;
-			m_Spline.Sample(m_Offset, out position, out tangent);
-			return m_Transform == null ? tangent : (m_Transform.rotation * Vector3.Scale(m_Transform.lossyScale, tangent)).normalized;
+			Vector3 point, tangent;
+			m_Spline.At(m_Offset, out point, out tangent);
+			return m_Transform == null ? tangent : m_Transform.rotation * tangent;
 		}
 	}
 }
@@ -145,21 +135,32 @@ public class Ease
 		EaseInOutSine
 	}
 
-	// From start to end as value goes from 0 to 1, along the curve.
+	// From start to end as value goes from 0 to 1, along the easing curve.
 	public static float EaseByType(Easing type, float start, float end, float value)
 	{
-		float f;
+		float t = value;
 		switch (type)
 		{
-			case Easing.EaseInQuad: f = value * value; break;
-			case Easing.EaseOutQuad: f = -value * (value - 2f); break;
-			case Easing.EaseInOutQuad: f = value < 0.5f ? 2f * value * value : -1f + (4f - 2f * value) * value; break;
-			case Easing.EaseInSine: f = 1f - (float)Math.Cos(value * Math.PI / 2); break;
-			case Easing.EaseOutSine: f = (float)Math.Sin(value * Math.PI / 2); break;
-			case Easing.EaseInOutSine: f = -0.5f * ((float)Math.Cos(Math.PI * value) - 1f); break;
-			default: f = value; break;
+			case Easing.EaseInQuad:
+				t = value * value;
+				break;
+			case Easing.EaseOutQuad:
+				t = value * (2f - value);
+				break;
+			case Easing.EaseInOutQuad:
+				t = value < 0.5f ? 2f * value * value : -1f + (4f - 2f * value) * value;
+				break;
+			case Easing.EaseInSine:
+				t = 1f - (float)Math.Cos(value * Math.PI / 2);
+				break;
+			case Easing.EaseOutSine:
+				t = (float)Math.Sin(value * Math.PI / 2);
+				break;
+			case Easing.EaseInOutSine:
+				t = (1f - (float)Math.Cos(value * Math.PI)) / 2f;
+				break;
 		}
-		return start + (end - start) * f;
+		return start + (end - start) * t;
 	}
 }
 

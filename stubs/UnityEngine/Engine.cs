@@ -74,10 +74,12 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			GUILayout.Reset();
+			Physics.Reset();
 			PlayerPrefs.Reset();
 		}
 
-		// One frame: time, Start, Update, coroutines, Invoke timers, LateUpdate, visibility, OnGUI, destruction, level load.
+		// One frame: time, Start, physics, Update, animations, coroutines, Invoke timers, LateUpdate, visibility, OnGUI,
+		// destruction, level load.
 		internal static void Step()
 		{
 			Time.BeginFrame();
@@ -95,6 +97,7 @@ namespace UnityEngine
 					Messages.Call(behaviour, "Start");
 				}
 			}
+			Physics.Simulate(Time.deltaTime);
 			foreach (MonoBehaviour behaviour in all)
 			{
 				if (behaviour.m_Started && Runs(behaviour))
@@ -102,6 +105,7 @@ namespace UnityEngine
 					Messages.Call(behaviour, "Update");
 				}
 			}
+			Animation.Advance(Time.deltaTime);
 			Scheduler.RunCoroutines();
 			Scheduler.RunInvokes();
 			foreach (MonoBehaviour behaviour in all)

@@ -70,7 +70,7 @@ public class SlotTests : GameRun
 		string list = m_Session.Execute("click Cost");
 		Assert.Contains("Machine(Clone) \"100(Slot)\"", list);
 		Assert.Contains("Machine(Clone) \"300(Slot)\"", list);
-		string picked = m_Session.Execute("click List/Machine(Clone)#2");
+		string picked = m_Session.Execute("click List/Machine(Clone)[2]");
 		Assert.Contains("Cost \"300(Slot)\"", picked);
 		Assert.DoesNotContain("Machine(Clone)", picked);
 		m_Session.Execute("click Start");
