@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Sockets;
 using Host;
@@ -58,7 +59,8 @@ public class ServerCollection : ICollectionFixture<ServerRun>
 }
 
 // Online mode against the stand-in server: login and the data chain, a second start, the logger,
-// SOAP, the movie download and asset bundles.
+// SOAP, the movie download and asset bundles; the store, slot, missions, role feed and gold purchase
+// keep what they change on the server.
 [Collection("Server")]
 public class OnlineTests : GameRun
 {
@@ -72,6 +74,25 @@ public class OnlineTests : GameRun
 		m_Online.Execute("click NamePage/OK");
 		m_Online.Execute("click Roles/" + role);
 		m_Online.Execute("click RolePage/OK");
+	}
+
+	// A second start on the same device logging in again: what it shows comes from the server.
+	static Session Restart()
+	{
+		Session again = new Session("online");
+		again.Start();
+		again.Execute("click Buttons/Login");
+		return again;
+	}
+
+	static int Count(string id)
+	{
+		return CSItemManager.Instance.GetDataByID(id).m_NowUserAmount;
+	}
+
+	static string Items()
+	{
+		return string.Join(",", CSItemManager.Instance.GetAllData().Values.Select(i => i.m_NowUserAmount));
 	}
 
 	static int Module()
@@ -124,11 +145,103 @@ public class OnlineTests : GameRun
 	}
 
 	[Fact]
-	public void TheLoggerReceivesTheLogin()
+	public void TheLoggerReceivesTheLoginAndTheStoreEntry()
 	{
 		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Down/Store");
 
-		Assert.Contains("log_login app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " user_level=1 time=", ServerRun.Get("/Logger"));
+		string logs = ServerRun.Get("/Logger");
+		Assert.Contains("log_login app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " user_level=1 time=", logs);
+		Assert.Contains("log_access_game_store app_id= user_id=" + CSPlayerData.Instance.GetLoginID() + " time=", logs);
+	}
+
+	[Fact]
+	public void AStorePurchaseIsKeptByTheServer()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Down/Store");
+		m_Online.Execute("click Tabs/Capsule");
+		m_Online.Execute("click StoreItem(Clone)/Silver");
+
+		Session again = Restart();
+
+		Assert.Contains("Ticket \"4500\"", again.Screen("Up"));
+		Assert.Equal(11, Count("550010"));
+	}
+
+	[Fact]
+	public void ASlotSpinIsKeptByTheServer()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Down/Slot");
+		string before = Items();
+		m_Online.Execute("click Start");
+		string won = Items();
+		Assert.NotEqual(before, won);
+
+		Session again = Restart();
+
+		Assert.Contains("Coin \"900\"", again.Screen("Up"));
+		Assert.Equal(won, Items());
+	}
+
+	[Fact]
+	public void AMissionClaimIsKeptByTheServer()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Down/Store");
+		m_Online.Execute("click StoreItem(Clone)/Gold");
+		m_Online.Execute("click Down/Mission");
+		m_Online.Execute("click MissionItem(Clone)");
+
+		Session again = Restart();
+
+		Assert.Equal(MISSION_STATE.RECEIVED, CSMissionManager.Instance.GetDataByID(1006).m_State);
+		Assert.Contains("Ticket \"5100\"", again.Screen("Up"));
+		Assert.DoesNotContain("Count", again.Screen("Down/Mission"));
+	}
+
+	[Fact]
+	public void ARoleFeedIsKeptByTheServer()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Down/Role");
+		m_Online.Execute("click Upgrade");
+		m_Online.Execute("click Feed/Add");
+		m_Online.Execute("click Feed/Done");
+
+		Session again = Restart();
+
+		again.Execute("click Down/Role");
+		Assert.Contains("Value \"12\"", again.Screen("Stats/STR"));
+		Assert.Equal(9, Count("550010"));
+	}
+
+	[Fact]
+	public void AGoldPurchaseIsRefusedByTheStoreAndTheServerKeepsTheGold()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Up/Purchase");
+
+		Assert.Contains("Text \"Purchase failed.\"", m_Online.Execute("click PurchaseItem(Clone)"));
+
+		Assert.Equal(1000, CSPlayerData.Instance.Coin);
+		Assert.Contains("\"gold\":1000", Soap("getUserData", "{\"uid\":\"" + CSPlayerData.Instance.GetLoginID() + "\"}"));
+	}
+
+	[Fact]
+	public void APaidPurchaseOnlineIsCreditedByTheServer()
+	{
+		CreateGuest("Alice", "Role1");
+		m_Online.Execute("click Up/Purchase");
+		GoogleIAB.s_Paid = true;
+
+		m_Online.Execute("click PurchaseItem(Clone)");
+		int gold = CSPlayerData.Instance.Coin;
+		Assert.Equal(MISSION_STATE.UNLOCK, CSMissionManager.Instance.GetDataByID(1001).m_State);
+
+		Assert.Contains("Coin \"" + gold + "\"", Restart().Screen("Up"));
+		Assert.True(gold > 1000);
 	}
 
 	// What the SOAP service answered (or the fault reported) to the request that start sends.
