@@ -138,4 +138,25 @@ public class FacebookGunTests : GameRun, IDisposable
 		Assert.Throws<ArgumentException>(() => m_Session.Find("ExternalAccessory"));
 		Assert.False(ExternalAccessory.m_isConnected);
 	}
+
+	[Fact]
+	public void AFriendsFaceOnAZombieExplodesUnderTheChainsaw()
+	{
+		Create("Facebook");
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+		m_Session.Execute("wait 12");
+		GameObject face = System.Linq.Enumerable.Single(Engine.Roots, r => r.GetComponent<CSZombieBaseScript>() != null && r.GetComponent<CSZombieBaseScript>().m_HeadGraph.activeSelf).GetComponent<CSZombieBaseScript>().m_HeadGraph;
+		Assert.NotNull(face.renderer.material.mainTexture);
+
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		bool exploded = false;
+		m_Session.Shown = screen => exploded |= System.Linq.Enumerable.Any(Engine.Roots, r => r.name == "HeadGraph (Exploded)" && r.layer == 10);
+		m_Session.Execute("press Fire");
+		m_Session.Shown = null;
+
+		Assert.True(exploded);
+		Assert.False(face.activeSelf);
+	}
 }
