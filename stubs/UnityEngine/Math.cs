@@ -440,6 +440,11 @@ namespace UnityEngine
 			return w == 1f || w == 0f ? p : new Vector3(p.x / w, p.y / w, p.z / w);
 		}
 
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
 		internal Vector3 MultiplyPoint3x4(Vector3 v)
 		{
 			return new Vector3(

@@ -124,6 +124,20 @@ namespace UnityEngine
 	{
 		private Vector3[] m_Vertices = new Vector3[0];
 		private List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
+		private Vector3[] m_Normals = new Vector3[0];
+		private Vector2[] m_Uv = new Vector2[0];
+
+		public Vector3[] normals
+		{
+			get { return (Vector3[])m_Normals.Clone(); }
+			set { m_Normals = (Vector3[])value.Clone(); }
+		}
+
+		public Vector2[] uv
+		{
+			get { return (Vector2[])m_Uv.Clone(); }
+			set { m_Uv = (Vector2[])value.Clone(); }
+		}
 
 		public Vector3[] vertices
 		{
