@@ -21,6 +21,7 @@ namespace Server
 		static readonly HashSet<string> s_UsedTokens = new HashSet<string>();
 		static readonly Random s_Random = new Random();
 		const int k_MaxFrame = 8188;
+		const string k_InviteReward = "530010";
 
 		readonly TcpListener m_Listener;
 
@@ -178,6 +179,27 @@ namespace Server
 			return new JsonObject { ["result"] = result };
 		}
 
+		// Each friend invited for the first time earns a medkit (added to what is held).
+		static JsonObject Invite(Account account, JsonObject p)
+		{
+			int fresh = 0;
+			foreach (JsonNode id in p["invitelist"] as JsonArray ?? new JsonArray())
+			{
+				if (!account.m_Invited.Contains(id.ToString()))
+				{
+					account.m_Invited.Add(id.ToString());
+					fresh++;
+				}
+			}
+			JsonObject answer = Result(0);
+			if (fresh > 0)
+			{
+				account.Add(k_InviteReward, fresh);
+				answer["reward"] = new JsonArray(new JsonObject { ["itemid"] = k_InviteReward, ["itemcount"] = fresh });
+			}
+			return answer;
+		}
+
 		static void Login(Connection connection, Account account)
 		{
 			Logout(connection);
@@ -274,11 +296,7 @@ namespace Server
 				case "getFriendsLevelMapC2S":
 					return FriendsLevels(account);
 				case "updateInviteDataC2S":
-					foreach (JsonNode id in p["invitelist"] as JsonArray ?? new JsonArray())
-					{
-						account.m_Invited.Add(id.ToString());
-					}
-					return Result(0);
+					return Invite(account, p);
 				case "updateItemsDataC2S":
 					// Counts are what was used since the last sync (ammo spent, items used).
 					foreach (JsonNode item in p["itemlist"] as JsonArray ?? new JsonArray())

@@ -160,3 +160,63 @@ public class FacebookGunTests : GameRun, IDisposable
 		Assert.False(face.activeSelf);
 	}
 }
+
+// Facebook online: the login, linking a guest and the invite reward against the stand-in server.
+[Collection("Server")]
+public class FacebookOnlineTests : GameRun, IDisposable
+{
+	readonly Session m_Online = new Session("online");
+
+	public FacebookOnlineTests()
+	{
+		// A user of this run only: the server keeps accounts while it runs.
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", DateTime.UtcNow.Ticks + ":Alice Lin," + (DateTime.UtcNow.Ticks + 1) + ":Bob");
+	}
+
+	void IDisposable.Dispose()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		Dispose();
+	}
+
+	void Create(string login)
+	{
+		m_Online.Start();
+		m_Online.Execute("click Buttons/" + login);
+		m_Online.Execute("click NamePage/OK");
+		m_Online.Execute("click Roles/Role1");
+		m_Online.Execute("click RolePage/OK");
+	}
+
+	[Fact]
+	public void FacebookLoginOnlineReachesTheMapWithTheUsersName()
+	{
+		Create("Facebook");
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
+		Assert.Contains("Name \"Alice Lin\"", m_Online.Screen("Up"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void TheSettingsLinkAGuestOnTheServer()
+	{
+		Create("Guest");
+		m_Online.Execute("click Up/Option");
+
+		Assert.Contains("Text \"Your account is now linked to Facebook.\"", m_Online.Execute("click Setting/Link"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void InvitingFriendsOnlineBringsTheReward()
+	{
+		Create("Facebook");
+		int held = CSItemManager.Instance.GetDataByID("530010").m_NowUserAmount;
+		m_Online.Execute("click Up/Option");
+
+		m_Online.Execute("click Setting/Invite");
+
+		Assert.Equal(held + 1, CSItemManager.Instance.GetDataByID("530010").m_NowUserAmount);
+	}
+}
