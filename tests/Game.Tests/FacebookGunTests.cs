@@ -154,6 +154,14 @@ public class FacebookGunTests : GameRun, IDisposable
 		bool exploded = false;
 		m_Session.Shown = screen => exploded |= System.Linq.Enumerable.Any(Engine.Roots, r => r.name == "HeadGraph (Exploded)" && r.layer == 10);
 		m_Session.Execute("press Fire");
+		for (int i = 0; i < 20 && !exploded; i++)
+		{
+			// The view turns to the zombie with the face, whose head the chainsaw reaches once it is near.
+			vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
+			Vector3 to = face.transform.parent.position - camera.transform.position;
+			m_Session.Execute(FormattableString.Invariant($"drag Camera {(Math.Atan2(to.x, to.z) * 180 / Math.PI - camera.Yaw) * 10} 0"));
+			m_Session.Execute("wait 1");
+		}
 		m_Session.Shown = null;
 
 		Assert.True(exploded);
