@@ -138,4 +138,93 @@ public class FacebookGunTests : GameRun, IDisposable
 		Assert.Throws<ArgumentException>(() => m_Session.Find("ExternalAccessory"));
 		Assert.False(ExternalAccessory.m_isConnected);
 	}
+
+	[Fact]
+	public void AFriendsFaceOnAZombieExplodesUnderTheChainsaw()
+	{
+		Create("Facebook");
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+		m_Session.Execute("wait 12");
+		GameObject face = System.Linq.Enumerable.Single(Engine.Roots, r => r.GetComponent<CSZombieBaseScript>() != null && r.GetComponent<CSZombieBaseScript>().m_HeadGraph.activeSelf).GetComponent<CSZombieBaseScript>().m_HeadGraph;
+		Assert.NotNull(face.renderer.material.mainTexture);
+
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		bool exploded = false;
+		m_Session.Shown = screen => exploded |= System.Linq.Enumerable.Any(Engine.Roots, r => r.name == "HeadGraph (Exploded)" && r.layer == 10);
+		m_Session.Execute("press Fire");
+		for (int i = 0; i < 20 && !exploded; i++)
+		{
+			// The view turns to the zombie with the face, whose head the chainsaw reaches once it is near.
+			vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
+			Vector3 to = face.transform.parent.position - camera.transform.position;
+			m_Session.Execute(FormattableString.Invariant($"drag Camera {(Math.Atan2(to.x, to.z) * 180 / Math.PI - camera.Yaw) * 10} 0"));
+			m_Session.Execute("wait 1");
+		}
+		m_Session.Shown = null;
+
+		Assert.True(exploded);
+		Assert.False(face.activeSelf);
+	}
+}
+
+// Facebook online: the login, linking a guest and the invite reward against the stand-in server.
+[Collection("Server")]
+public class FacebookOnlineTests : GameRun, IDisposable
+{
+	readonly Session m_Online = new Session("online");
+
+	public FacebookOnlineTests()
+	{
+		// A user of this run only: the server keeps accounts while it runs.
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", DateTime.UtcNow.Ticks + ":Alice Lin," + (DateTime.UtcNow.Ticks + 1) + ":Bob");
+	}
+
+	void IDisposable.Dispose()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		Dispose();
+	}
+
+	void Create(string login)
+	{
+		m_Online.Start();
+		m_Online.Execute("click Buttons/" + login);
+		m_Online.Execute("click NamePage/OK");
+		m_Online.Execute("click Roles/Role1");
+		m_Online.Execute("click RolePage/OK");
+	}
+
+	[Fact]
+	public void FacebookLoginOnlineReachesTheMapWithTheUsersName()
+	{
+		Create("Facebook");
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
+		Assert.Contains("Name \"Alice Lin\"", m_Online.Screen("Up"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void TheSettingsLinkAGuestOnTheServer()
+	{
+		Create("Guest");
+		m_Online.Execute("click Up/Option");
+
+		Assert.Contains("Text \"Your account is now linked to Facebook.\"", m_Online.Execute("click Setting/Link"));
+		Assert.Equal(CSLoginType.Facebook, CSPlayerData.Instance.GetLoginType());
+	}
+
+	[Fact]
+	public void InvitingFriendsOnlineBringsTheReward()
+	{
+		Create("Facebook");
+		int held = CSItemManager.Instance.GetDataByID("530010").m_NowUserAmount;
+		m_Online.Execute("click Up/Option");
+
+		m_Online.Execute("click Setting/Invite");
+
+		Assert.Equal(held + 1, CSItemManager.Instance.GetDataByID("530010").m_NowUserAmount);
+	}
 }
