@@ -1006,7 +1006,7 @@ public class CSGameUIManager : MonoBehaviour {
 		ShowUI();
 		// Waves are looked up by ID + 1. When there is no next wave, the stage is cleared and the
 		// result screen follows after 1s.
-		CSLevel nextWaveLevel						= CSLevelManager.Instance.GetDataByID( m_WaveLevel.m_ID + 1 );
+		CSLevel nextWaveLevel						= CSLevelManager.Instance.GetDataByID( ( int.Parse( m_WaveLevel.m_ID ) + 1 ).ToString() );
 		if( nextWaveLevel == null )
 		{
 			m_DieBox.gameObject.SetActive(true);
