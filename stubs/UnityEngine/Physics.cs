@@ -115,12 +115,12 @@ namespace UnityEngine
 			foreach (Collider other in Physics.Colliders())
 			{
 				Vector3 otherMin, otherMax;
-				if (other.isTrigger || other.Body == this)
+				if (other.isTrigger || other.Body == this || other.Body == Body)
 				{
 					continue;
 				}
 				other.WorldBounds(out otherMin, out otherMax);
-				if (motion.y <= 0f && Physics.Overlap(min, max, otherMin, otherMax) && min.y < otherMax.y && max.y > otherMax.y)
+				if (motion.y <= 0f && Physics.Overlap(min, max, otherMin, otherMax) && min.y < otherMax.y && max.y > otherMax.y && otherMax.y - min.y <= NavMeshAgent.k_StepHeight)
 				{
 					transform.position = transform.position + new Vector3(0f, otherMax.y - min.y, 0f);
 					return CollisionFlags.Below;

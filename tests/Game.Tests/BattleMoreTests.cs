@@ -32,6 +32,11 @@ public class BattleMoreTests : GameRun
 	{
 		for (int second = 0; second < 120 && !m_Session.Screen(null).Contains(awaited); second++)
 		{
+			if (m_Session.Screen(null).Contains("LaBarRoot"))
+			{
+				m_Session.Execute("click Start");
+				m_Session.Execute("wait 15");
+			}
 			Zombies().ForEach(z => z.Damage(100000f));
 			Engine.Run(1f);
 		}
@@ -89,5 +94,140 @@ public class BattleMoreTests : GameRun
 		Assert.DoesNotContain("LaBarRoot", next);
 		Assert.Equal(2, CSStageManager.Instance.GetNowWaveNumber());
 		Assert.DoesNotContain("GameOverPanel", next);
+	}
+
+	string m_BossText;
+
+	// Plays the stage up to its boss wave (the other zombies fall as they come) until the boss has faded in.
+	CSZombieBossBaseScript Boss(string level)
+	{
+		Begin(level);
+		CSZombieBossBaseScript boss = null;
+		for (int second = 0; second < 120 && (boss == null || boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.FADEIN); second++)
+		{
+			if (m_Session.Screen(null).Contains("LaBarRoot"))
+			{
+				m_Session.Execute("click Start");
+				m_Session.Execute("wait 15");
+			}
+			if (m_Session.Screen(null).Contains("GameTextPanel(Clone) [panel alpha 1]"))
+			{
+				m_BossText = m_Session.Screen(null);
+				m_Session.Execute("click GameTextPanel(Clone)/Text");
+			}
+			Zombies().Where(z => !(z is CSZombieBossBaseScript)).ToList().ForEach(z => z.Damage(100000f));
+			boss = Zombies().OfType<CSZombieBossBaseScript>().FirstOrDefault();
+			Engine.Run(1f);
+		}
+		return boss;
+	}
+
+	void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Engine.Run(0.1f);
+		}
+	}
+
+	[Theory]
+	[InlineData("400201", "ButcherBoss")]
+	[InlineData("400301", "CuteBoss")]
+	[InlineData("400401", "NanaBoss")]
+	public void ABossSpawnsWithItsBarAndTextAndItsDeathCountsAndClearsTheStage(string level, string id)
+	{
+		CSZombieBossBaseScript boss = Boss(level);
+
+		Assert.Equal(id + "(Clone)", boss.name);
+		Assert.Contains("Pic <" + id + ">", m_Session.Screen("GamePlayPanel(Clone)/Boss"));
+		Assert.Matches("Words \"[^\"]+\"", m_BossText);
+		Assert.Equal(CSZombieBaseScript.ZOMBIE_TYPE.BOSS, boss.m_ZombieType);
+		for (int i = 0; i < 40 && boss.m_CurrentHealth > 0; i++)
+		{
+			Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth = 200f;
+			if (boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.FAKE_DIE)
+			{
+				m_Session.Execute("send CuteBoss(Clone) OnChangePhaseFinish");
+			}
+			boss.Damage(500f);
+			Engine.Run(1f);
+		}
+		Assert.Equal(1, CSGameManager.Instance.GetGameData().m_KillBossCount);
+		Assert.Contains("GameOverPanel", KillUntil("Return"));
+	}
+
+	[Fact]
+	public void TheButchersSpotsTakeHitsOnlyWhileItAttacksAndClearingThemDizziesIt()
+	{
+		CSZombieBossBaseScript boss = Boss("400201");
+		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.MOVE);
+		Look(boss.m_ZombieBullEye[0].m_BullEye.transform.position);
+		boss.Damage(10f);
+		Assert.All(boss.m_ZombieBullEye, e => Assert.Equal(3, e.m_Health));
+
+		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
+		Assert.Equal(2, boss.m_ZombieBullEye.Count(e => e.m_IsActive));
+		foreach (CSZombieBossBaseScript.ZombieBullEye eye in boss.m_ZombieBullEye.Where(e => e.m_IsActive).ToList())
+		{
+			Look(eye.m_BullEye.transform.position + Vector3.up * 0.5f);
+			boss.Damage(10f);
+			Assert.Equal(3, eye.m_Health);
+			Look(eye.m_BullEye.transform.position);
+			boss.Damage(10f);
+			Assert.Equal(2, eye.m_Health);
+			boss.Damage(10f);
+			boss.Damage(10f);
+		}
+		Engine.Run(0.1f);
+
+		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.DIZZY, boss.m_State);
+	}
+
+	// The view turned straight to that point, as a drag does.
+	void Look(Vector3 point)
+	{
+		vp_FPCamera camera = Player.m_FPCamera;
+		Vector3 to = point - camera.transform.position;
+		camera.Yaw = (float)(Math.Atan2(to.x, to.z) * 180 / Math.PI);
+		camera.Pitch = (float)(-Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI);
+		Engine.Run(0.02f);
+	}
+
+	[Fact]
+	public void TheCuteBossFakesItsDeathAtFourFifthsHealthAndGoesToItsSecondPhase()
+	{
+		CSCuteZombieBossScript boss = (CSCuteZombieBossScript)Boss("400301");
+
+		boss.Damage(boss.m_MaxHealth * 0.1f);
+		Assert.Equal(CSCuteZombieBossScript.PHASE_TYPE.PHASE_1, boss.m_PhaseType);
+		boss.Damage(boss.m_MaxHealth * 0.15f);
+
+		Assert.Equal(CSCuteZombieBossScript.PHASE_TYPE.PHASE_2, boss.m_PhaseType);
+		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.FAKE_DIE, boss.m_State);
+	}
+
+	[Fact]
+	public void NanaHitInAllItsSpotsRetreatsThenSummonsFiveMinionsOrSpews()
+	{
+		CSNanaZombieBossScript boss = (CSNanaZombieBossScript)Boss("400401");
+		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
+		boss.m_ZombieBullEye.ToList().ForEach(boss.RemoveBullEye);
+		Engine.Run(0.1f);
+		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.HIT, boss.m_State);
+
+		List<CSZombieBaseScript> before = Zombies();
+		m_Session.Execute("send NanaBoss(Clone) OnHitFinish");
+		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.WAIT_MINIONATK || boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
+
+		if (boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK)
+		{
+			m_Session.Execute("send NanaBoss(Clone) OnSpew");
+			Assert.True(boss.m_Spew.activeSelf);
+		}
+		else
+		{
+			Engine.Run(1f);
+			Assert.Equal(5, Zombies().Except(before).Count());
+		}
 	}
 }
