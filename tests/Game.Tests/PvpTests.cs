@@ -44,7 +44,10 @@ public class PvpTests : GameRun
 	// takes them until the screen shows what ends the battle.
 	string FightUntil(string end)
 	{
-		m_Online.Execute("wait 10");
+		for (int i = 0; i < 10 && Attacker() == null; i++)
+		{
+			m_Online.Execute("wait 1");
+		}
 		Aim(Attacker(), 0.8f);
 		m_Online.Execute("click Fire");
 		m_Online.Execute("click GamePlayPanel(Clone)/Right");
@@ -90,7 +93,11 @@ public class PvpTests : GameRun
 	{
 		Guest();
 		m_Online.Find("GoGamePanel(Clone)/Control").GetComponent<CSGoGamePanel>().ShowLevel(CSLevelManager.Instance.GetDataByID("420101"));
-		m_Online.Execute("wait 1");
+		// The panel's rank request is answered before the battle's own request goes out.
+		for (int i = 0; i < 10 && !m_Online.Screen("Level").Contains("MapRankItem(Clone)"); i++)
+		{
+			m_Online.Execute("wait 1");
+		}
 		return m_Online.Execute("click Level/Begin");
 	}
 
