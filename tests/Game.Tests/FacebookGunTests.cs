@@ -191,6 +191,7 @@ public class FacebookOnlineTests : GameRun, IDisposable
 	{
 		m_Online.Start();
 		m_Online.Execute("click Buttons/" + login);
+		m_Online.Execute("wait 2");
 		m_Online.Execute("click NamePage/OK");
 		m_Online.Execute("click Roles/Role1");
 		m_Online.Execute("click RolePage/OK");
