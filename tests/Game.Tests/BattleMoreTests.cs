@@ -216,18 +216,24 @@ public class BattleMoreTests : GameRun
 		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.HIT, boss.m_State);
 
 		List<CSZombieBaseScript> before = Zombies();
-		m_Session.Execute("send NanaBoss(Clone) OnHitFinish");
-		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.WAIT_MINIONATK || boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
+		HashSet<CSZombieBaseScript> minions = new HashSet<CSZombieBaseScript>();
+		boss.gameObject.SendMessage("OnHitFinish");
+		for (int i = 0; i < 300 && boss.m_State != CSZombieBaseScript.ZOMBIE_STATE.ATTACK && minions.Count < 5; i++)
+		{
+			Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth = 200f;
+			Engine.Run(0.1f);
+			minions.UnionWith(Zombies().Except(before).Where(z => Vector3.Distance(z.transform.position, boss.transform.position) < 3f));
+		}
 
 		if (boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK)
 		{
-			m_Session.Execute("send NanaBoss(Clone) OnSpew");
+			boss.gameObject.SendMessage("OnSpew");
 			Assert.True(boss.m_Spew.activeSelf);
 		}
 		else
 		{
-			Engine.Run(1f);
-			Assert.Equal(5, Zombies().Except(before).Count());
+			Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.WAIT_MINIONATK, boss.m_State);
+			Assert.Equal(5, minions.Count);
 		}
 	}
 }
