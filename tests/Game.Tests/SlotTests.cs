@@ -6,11 +6,7 @@ public class SlotTests : GameRun
 {
 	void OpenSlot()
 	{
-		m_Session.Start();
-		m_Session.Execute("click Buttons/Guest");
-		m_Session.Execute("click NamePage/OK");
-		m_Session.Execute("click Roles/Role1");
-		m_Session.Execute("click RolePage/OK");
+		StartAsGuest();
 		m_Session.Execute("click Down/Slot");
 	}
 

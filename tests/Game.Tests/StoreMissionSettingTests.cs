@@ -6,15 +6,6 @@ using Xunit;
 // The store, buying gold, missions, settings, and the rank and weapon screens (offline).
 public class StoreMissionSettingTests : GameRun
 {
-	void ToMenu()
-	{
-		m_Session.Start();
-		m_Session.Execute("click Buttons/Guest");
-		m_Session.Execute("click NamePage/OK");
-		m_Session.Execute("click Roles/Role1");
-		m_Session.Execute("click RolePage/OK");
-	}
-
 	static int Count(string id)
 	{
 		return CSItemManager.Instance.GetDataByID(id).m_NowUserAmount;
@@ -28,7 +19,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void AStoreItemBoughtWithSilverCostsItsPriceAndAddsTheItems()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Down/Store");
 		string tab = m_Session.Execute("click Tabs/Capsule");
 		Assert.Equal(4, CountOf(m_Session.Screen("Items"), "StoreItem(Clone)"));
@@ -47,7 +38,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void ABuyButtonTurnsOffWhenThePlayerCannotPayAndStaysRefused()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Down/Store");
 		m_Session.Execute("click Tabs/Capsule");
 		for (int i = 0; i < 10; i++)
@@ -66,7 +57,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TheItemScreensShortcutOpensItsTabWithTheItemFirst()
 	{
-		ToMenu();
+		StartAsGuest();
 		CSStoreModuleScript.s_StoreType = CSStoreType.Item;
 		CSStoreModuleScript.s_SelectItemID = "530030";
 
@@ -81,7 +72,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void AGoldPurchaseEndsInTheStoresRefusalWithTheGoldUnchanged()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Down/Store");
 		m_Session.Execute("click Tabs/Add");
 		Assert.Equal(3, CountOf(m_Session.Screen("PurchasePanel(Clone)/Items"), "PurchaseItem(Clone)"));
@@ -96,7 +87,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void AMyCardTradeAsksTheRegionAndGrantsNothing()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Up/Purchase");
 		m_Session.Execute("click Tabs/MyCard");
 		int trades = MyCard_SDK_Plugin.s_Trades.Count;
@@ -112,7 +103,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void GoldComesOnlyFromTheServersReplyEvenForAPaidPurchase()
 	{
-		ToMenu();
+		StartAsGuest();
 		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.PURCHASE_MODULE);
 		Engine.Run(1f);
 		GoogleIAB.s_Paid = true;
@@ -131,7 +122,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TwoMissionRewardsAreClaimedOneAfterTheOther()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Down/Store");
 		m_Session.Execute("click StoreItem(Clone)/Gold");
 		CSMissionManager.Instance.UnLockMissionByID(1002, 1);
@@ -152,7 +143,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void EachSettingIsKeptAcrossARestart()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Up/Option");
 		m_Session.Execute("click Music/Off");
 		m_Session.Execute("click Sound/Off");
@@ -175,7 +166,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TheMusicSwitchPausesAndPlaysTheMusic()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Up/Option");
 
 		m_Session.Execute("click Music/Off");
@@ -187,7 +178,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TheGyroscopeIsRefusedWithoutOne()
 	{
-		ToMenu();
+		StartAsGuest();
 		m_Session.Execute("click Up/Option");
 
 		m_Session.Execute("click Control/Gyro");
@@ -200,7 +191,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TheRankScreenOpensAndBackReturnsToTheMainMenu()
 	{
-		ToMenu();
+		StartAsGuest();
 		string rank = m_Session.Execute("click Down/Rank");
 		Assert.Contains("RankPanel(Clone)", rank);
 		Assert.Contains("Title \"Ranking\"", rank);
@@ -214,7 +205,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void TheWeaponScreenListsThePistolsAndCloses()
 	{
-		ToMenu();
+		StartAsGuest();
 		string weapons = m_Session.Execute("click Down/Weapon");
 		Assert.Equal(2, CountOf(m_Session.Screen("WeaponPanel(Clone)"), "WeaponItem(Clone)"));
 		Assert.Contains("Name \"Heavy Pistol\"", weapons);
@@ -226,7 +217,7 @@ public class StoreMissionSettingTests : GameRun
 	[Fact]
 	public void AWeaponIsLockedWhileTheLevelBeforeItsLockLevelHasNoScore()
 	{
-		ToMenu();
+		StartAsGuest();
 		CSLevelManager.Instance.GetDataByNumber(2).m_Score = 0;
 		CSWeaponDataManager.Instance.UpdateIsLock();
 
