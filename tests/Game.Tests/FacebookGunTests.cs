@@ -195,6 +195,11 @@ public class FacebookOnlineTests : GameRun, IDisposable
 		m_Online.Execute("click NamePage/OK");
 		m_Online.Execute("click Roles/Role1");
 		m_Online.Execute("click RolePage/OK");
+		// The server's data chain answers in real time: on a busy machine the menu may come later.
+		for (int i = 0; i < 10 && !m_Online.Screen(null).Contains("Option"); i++)
+		{
+			m_Online.Execute("wait 1");
+		}
 	}
 
 	[Fact]
