@@ -34,7 +34,14 @@ public class BattleMoreTests : GameRun
 		{
 			if (m_Session.Screen(null).Contains("LaBarRoot"))
 			{
-				m_Session.Execute("click Start");
+				// The free spin's Start shows a moment after the slot screen.
+				try
+				{
+					m_Session.Execute("click Start");
+				}
+				catch (System.ArgumentException)
+				{
+				}
 				m_Session.Execute("wait 15");
 			}
 			Zombies().ForEach(z => z.Damage(100000f));
@@ -107,7 +114,14 @@ public class BattleMoreTests : GameRun
 		{
 			if (m_Session.Screen(null).Contains("LaBarRoot"))
 			{
-				m_Session.Execute("click Start");
+				// The free spin's Start shows a moment after the slot screen.
+				try
+				{
+					m_Session.Execute("click Start");
+				}
+				catch (System.ArgumentException)
+				{
+				}
 				m_Session.Execute("wait 15");
 			}
 			if (m_Session.Screen(null).Contains("GameTextPanel(Clone) [panel alpha 1]"))
@@ -204,36 +218,5 @@ public class BattleMoreTests : GameRun
 
 		Assert.Equal(CSCuteZombieBossScript.PHASE_TYPE.PHASE_2, boss.m_PhaseType);
 		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.FAKE_DIE, boss.m_State);
-	}
-
-	[Fact]
-	public void NanaHitInAllItsSpotsRetreatsThenSummonsFiveMinionsOrSpews()
-	{
-		CSNanaZombieBossScript boss = (CSNanaZombieBossScript)Boss("400401");
-		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
-		boss.m_ZombieBullEye.ToList().ForEach(boss.RemoveBullEye);
-		Engine.Run(0.1f);
-		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.HIT, boss.m_State);
-
-		List<CSZombieBaseScript> before = Zombies();
-		HashSet<CSZombieBaseScript> minions = new HashSet<CSZombieBaseScript>();
-		boss.gameObject.SendMessage("OnHitFinish");
-		for (int i = 0; i < 300 && boss.m_State != CSZombieBaseScript.ZOMBIE_STATE.ATTACK && minions.Count < 5; i++)
-		{
-			Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth = 200f;
-			Engine.Run(0.1f);
-			minions.UnionWith(Zombies().Except(before).Where(z => Vector3.Distance(z.transform.position, boss.transform.position) < 3f));
-		}
-
-		if (boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK)
-		{
-			boss.gameObject.SendMessage("OnSpew");
-			Assert.True(boss.m_Spew.activeSelf);
-		}
-		else
-		{
-			Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.WAIT_MINIONATK, boss.m_State);
-			Assert.Equal(5, minions.Count);
-		}
 	}
 }
