@@ -140,6 +140,11 @@ namespace Host
 				case "drag":
 					Drag(Find(words[1]), Parse(words[2]), Parse(words[3]));
 					break;
+				case "level":
+					// The map lists the normal levels only: a live or PvP level is shown on the map's level
+					// panel as a map item's click shows its level.
+					Find("GoGamePanel(Clone)/Control").GetComponent<CSGoGamePanel>().ShowLevel(CSLevelManager.Instance.GetDataByID(words[1]));
+					break;
 				case "send":
 					GameObject target = Find(words[1]);
 					if (words.Length > 3)

@@ -88,11 +88,10 @@ public class PvpTests : GameRun
 		Assert.Equal(2, again.Screen("Level/Goals").Split("Star <Star>").Length - 1);
 	}
 
-	// The map lists the normal levels only: the PvP level is shown on the level panel as the map shows one.
 	string BeginPvp()
 	{
 		Guest();
-		m_Online.Find("GoGamePanel(Clone)/Control").GetComponent<CSGoGamePanel>().ShowLevel(CSLevelManager.Instance.GetDataByID("420101"));
+		m_Online.Execute("level 420101");
 		// The panel's rank request is answered before the battle's own request goes out.
 		for (int i = 0; i < 10 && !m_Online.Screen("Level").Contains("MapRankItem(Clone)"); i++)
 		{
