@@ -79,9 +79,15 @@ public class vp_FPCamera : vp_Component
 	// Degrees the view turns for a pixel of a touch drag.
 	internal float m_Sensitivity = 0.1f;
 
-	public void DoBomb(Vector3 force, float a, float b)
+	// A blast's shake: the view is thrown by a hundredth of the force (its spring holds it) and rolled by a random
+	// angle between the two, either way; both die away in about a second.
+	Vector3 m_BombShift, m_BombShown;
+	float m_BombRoll;
+
+	public void DoBomb(Vector3 force, float minRoll, float maxRoll)
 	{
-		throw new NotImplementedException("vp_FPCamera.DoBomb");
+		m_BombShift += force * 0.01f;
+		m_BombRoll += UnityEngine.Random.Range(minRoll, maxRoll) * (UnityEngine.Random.value < 0.5f ? -1f : 1f);
 	}
 
 	// The yaw (kept within m_YawRange of BaseYaw) turns the player, the pitch (within m_PitchRange of level) the camera.
@@ -93,7 +99,12 @@ public class vp_FPCamera : vp_Component
 		{
 			transform.parent.rotation = Quaternion.Euler(0f, Yaw, 0f);
 		}
-		transform.localRotation = Quaternion.Euler(Pitch, 0f, 0f);
+		transform.localRotation = Quaternion.Euler(Pitch, 0f, m_BombRoll);
+		transform.localPosition = transform.localPosition - m_BombShown + m_BombShift;
+		m_BombShown = m_BombShift;
+		float fade = Math.Max(0f, 1f - Time.deltaTime * 5f);
+		m_BombShift *= fade;
+		m_BombRoll *= fade;
 	}
 
 	static float Angle(float degrees)
