@@ -1,6 +1,6 @@
 // Stand-in for UFPS components: the shared base (registered with the player's event handler while enabled), the
-// camera (yaw turns the player, pitch the camera, within the game's ranges), input (pause), the weapon handler, the
-// weapons, their shooter and the melee attack, with the game's own additions.
+// camera (yaw turns the player, pitch the camera, within the game's ranges; a blast shakes it), input (pause), the
+// weapon handler, the weapons, their shooter and the melee attack, with the game's own additions.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
