@@ -10,7 +10,8 @@ public class TutorialTests : GameRun
 {
 	Session m_Run = new Session("ShowTutorial=true");
 
-	// The start with the tutorials on, then a new guest on the map; finished is the mask of tutorials done before.
+	// The start with the tutorials on, then a new guest on the map; finished is the mask of tutorials done before (a new
+	// device reads 1: none).
 	string StartAsGuest(int finished)
 	{
 		// A new run of the game has not aimed at a zombie in a tutorial yet.
@@ -45,7 +46,7 @@ public class TutorialTests : GameRun
 	[Fact]
 	public void ANewPlayersBattleTutorialRunsToItsEndAndDoesNotShowOnTheNextStart()
 	{
-		Assert.Contains("Tap the first level.", StartAsGuest(0));
+		Assert.Contains("Tap the first level.", StartAsGuest(1));
 		Assert.Contains("Tap Begin to fight.", m_Run.Execute("click 400101/MapItem(Clone)"));
 		Assert.Contains("Zombies ahead!", m_Run.Execute("click Level/Begin"));
 		Assert.True(CSGameManager.s_IsPause);
@@ -58,11 +59,56 @@ public class TutorialTests : GameRun
 		Assert.DoesNotContain("TutorialPanel", screen);
 		Assert.False(CSTutorialManager.Instance.IsInTutorial());
 		Assert.True(CSGameManager.s_IsMove);
-		Assert.Equal(2, CSPlayerData.Instance.GetTutorial());
+		Assert.Equal(1 | 2, CSPlayerData.Instance.GetTutorial());
 		Session again = new Session("ShowTutorial=true");
 		again.Start();
 		screen = again.Execute("click Buttons/Login");
 		Assert.Contains("Levels", screen);
 		Assert.DoesNotContain("Tap the first level.", screen);
+	}
+
+	[Fact]
+	public void AfterTheBattleTutorialTheMapStartsTheStoreTutorialWhoseOkStartsTheWeaponTutorial()
+	{
+		Assert.Contains("Visit the store", StartAsGuest(1 | 2));
+		Assert.Contains("Buy an item.", m_Run.Execute("click Down/Store"));
+		Assert.Contains("Tap OK to take it.", m_Run.Execute("click StoreItem(Clone)/Gold"));
+		Assert.Contains("Here are your weapons.", m_Run.Execute("click Receive/OK"));
+		Assert.Equal(1 | 2 | 16, CSPlayerData.Instance.GetTutorial());
+		Assert.Contains("WeaponPanel", m_Run.Screen(null));
+		Assert.Contains("Upgrade them", m_Run.Execute("click Mask/Full"));
+
+		Assert.DoesNotContain("TutorialPanel", m_Run.Execute("click Mask/Full"));
+		Assert.Equal(1 | 2 | 16 | 8, CSPlayerData.Instance.GetTutorial());
+	}
+
+	[Fact]
+	public void APlayerWhoFallsGetsTheDieSlotTutorialThroughTheSpin()
+	{
+		StartAsGuest(1 | 2 | 8 | 16);
+		m_Run.Execute("click 400101/MapItem(Clone)");
+		m_Run.Execute("click Level/Begin");
+		for (int i = 0; i < 30 && !m_Run.Screen(null).Contains("You fell!"); i++)
+		{
+			m_Run.Execute("wait 10");
+		}
+		Assert.Contains("Tap Start to spin.", m_Run.Execute("click DieSlot"));
+		m_Run.Execute("click Start");
+		m_Run.Execute("wait 15");
+		Assert.Contains("Tap to go on.", m_Run.Execute("wait 6"));
+		Assert.Equal(0f, Time.timeScale);
+
+		Assert.DoesNotContain("TutorialPanel", m_Run.Execute("click Mask/Full"));
+		Assert.NotEqual(0f, Time.timeScale);
+		Assert.Equal(1 | 2 | 4 | 8 | 16, CSPlayerData.Instance.GetTutorial());
+	}
+
+	[Fact]
+	public void WithTheFirstScenesShowTutorialOffANewPlayerGetsNoTutorial()
+	{
+		StartAsGuest();
+
+		Assert.DoesNotContain("TutorialPanel", m_Session.Execute("click 400101/MapItem(Clone)"));
+		Assert.False(CSTutorialManager.Instance.IsInTutorial());
 	}
 }
