@@ -8,7 +8,7 @@ using Xunit;
 // and die-slot tutorials where the game starts them; each one's end is saved and it does not show again.
 public class TutorialTests : GameRun
 {
-	Session m_Run = new Session("ShowTutorial=true");
+	readonly Session m_Run = new Session("ShowTutorial=true");
 
 	// The start with the tutorials on, then a new guest on the map; finished is the mask of tutorials done before (a new
 	// device reads 1: none).
@@ -24,14 +24,15 @@ public class TutorialTests : GameRun
 		return m_Run.Execute("click RolePage/OK");
 	}
 
-	// A drag over the view turns it to the first zombie standing, until the screen shows what is awaited.
+	// A drag over the view turns it to a zombie standing, another each time, until the screen shows what is awaited.
 	string AimUntil(string awaited)
 	{
 		for (int i = 0; i < 40 && !m_Run.Screen(null).Contains(awaited); i++)
 		{
-			CSZombieBaseScript zombie = Engine.Roots.Select(r => r.GetComponent<CSZombieBaseScript>()).FirstOrDefault(z => z != null && z.m_CurrentHealth > 0);
-			if (zombie != null)
+			CSZombieBaseScript[] zombies = Engine.Roots.Select(r => r.GetComponent<CSZombieBaseScript>()).Where(z => z != null && z.m_CurrentHealth > 0).ToArray();
+			if (zombies.Length > 0)
 			{
+				CSZombieBaseScript zombie = zombies[i % zombies.Length];
 				vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
 				Vector3 to = zombie.transform.position + new Vector3(0f, 1f, 0f) - camera.transform.position;
 				double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
