@@ -192,8 +192,9 @@ namespace UnityEngine
 			}
 		}
 
-		// The asset of that name (a view as a GameObject or a component of its root, a text as a TextAsset),
-		// the same object each time; null when the bundle has none of that type, or was unloaded.
+		// The asset of that name (a view as a GameObject or a component of its root, a picture as a blank
+		// Texture2D, a text as a TextAsset), the same object each time; null when the bundle has none of that
+		// type, or was unloaded.
 		public Object Load(string name, Type type)
 		{
 			KeyValuePair<string, string> file;
@@ -207,6 +208,13 @@ namespace UnityEngine
 				if (file.Key.EndsWith(".json", StringComparison.Ordinal))
 				{
 					asset = ViewLoader.LoadView(file.Key, file.Value, view => { });
+				}
+				else if (file.Key.EndsWith(".png", StringComparison.Ordinal))
+				{
+					// Art is blank: a picture is a texture named after it.
+					asset = new Texture2D(0, 0, TextureFormat.RGB24, false);
+					asset.name = name;
+					asset.m_IsAsset = true;
 				}
 				else
 				{

@@ -63,7 +63,7 @@ namespace UnityEngine
 			}
 			foreach (Renderer renderer in renderers)
 			{
-				bool visible = renderer.enabled && cameras.Exists(camera => camera.Sees(renderer.transform.position));
+				bool visible = renderer.enabled && cameras.Exists(camera => (camera.m_CullingMask & (1 << renderer.gameObject.layer)) != 0 && camera.Sees(renderer.transform.position));
 				if (visible != renderer.m_Visible)
 				{
 					renderer.m_Visible = visible;
@@ -397,6 +397,8 @@ namespace UnityEngine
 		internal float m_NearClipPlane = 0.3f;
 		internal bool m_Orthographic;
 		internal float m_OrthographicSize = 5f;
+		// The layers it draws (the inspector's culling mask; all by default).
+		internal int m_CullingMask = -1;
 
 		private float TanHalfHeight { get { return (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad); } }
 		private float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }

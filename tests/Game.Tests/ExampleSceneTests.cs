@@ -56,3 +56,24 @@ public class ExampleSceneTests : GameRun
 		Assert.False(AssetLoader.instance.isReady);
 	}
 }
+
+// Components that the battle's views place.
+public class BattleSceneTests : GameRun
+{
+	[Fact]
+	public void AZombieOutOfViewAfterATurnShowsItsArrow()
+	{
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+
+		string screen = m_Session.Execute("drag Camera 600 0");
+		for (int i = 0; i < 20 && !screen.Contains("ArrowLeft <ArrowLeft>"); i++)
+		{
+			screen = m_Session.Execute("wait 0.5");
+		}
+
+		Assert.Contains("ArrowLeft <ArrowLeft>", screen);
+		Assert.Contains(CSGameUIManager.Instance.m_ZombieList, z => !z.GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
+	}
+}
