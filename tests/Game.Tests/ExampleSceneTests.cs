@@ -57,9 +57,26 @@ public class ExampleSceneTests : GameRun
 	}
 }
 
-// Components that the battle's views place.
+// Components that the battle's views place, and the demo stage.
 public class BattleSceneTests : GameRun
 {
+	[Fact]
+	public void TheDemoStageSpawnsZombiesUpToItsLimit()
+	{
+		StartAsGuest();
+		m_Session.Execute("level 430101");
+		m_Session.Execute("click Level/Begin");
+		for (int i = 0; i < 10 && CSGameUIManager.Instance.m_ZombieList.Count < 4; i++)
+		{
+			m_Session.Execute("wait 2");
+		}
+		m_Session.Execute("wait 4");
+
+		Assert.Equal("Test", CSPlayerControllerScript.Instance.m_NowPlayMode);
+		Assert.Equal(4, CSGameUIManager.Instance.m_ZombieList.Count);
+		Assert.Equal(4, CSDemoStageManager.Instance.m_LevelZombieCount);
+	}
+
 	[Fact]
 	public void AZombieOutOfViewAfterATurnShowsItsArrow()
 	{
