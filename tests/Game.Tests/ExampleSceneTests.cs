@@ -78,6 +78,23 @@ public class BattleSceneTests : GameRun
 	}
 
 	[Fact]
+	public void TheFloorsStaticMeshesAreCombinedIntoOne()
+	{
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+
+		Transform floor = GameObject.Find("Static").transform;
+		Mesh mesh = floor.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(0, floor.childCount);
+		Assert.Equal(new[] { 0, 2, 1, 2, 3, 1, 4, 6, 5, 6, 7, 5 }, mesh.triangles);
+		Assert.True(mesh.vertices[3] == new Vector3(6f, 2f, 26f));
+		Assert.True(mesh.vertices[4] == new Vector3(4f, 0f, 15f));
+		Assert.True(mesh.normals[4] == new Vector3(-1f, 0f, 0f));
+		Assert.Equal(8, mesh.uv.Length);
+	}
+
+	[Fact]
 	public void AZombieOutOfViewAfterATurnShowsItsArrow()
 	{
 		StartAsGuest();
