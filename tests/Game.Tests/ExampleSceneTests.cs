@@ -56,3 +56,58 @@ public class ExampleSceneTests : GameRun
 		Assert.False(AssetLoader.instance.isReady);
 	}
 }
+
+// Components that the battle's views place, and the demo stage.
+public class BattleSceneTests : GameRun
+{
+	[Fact]
+	public void TheDemoStageSpawnsZombiesUpToItsLimit()
+	{
+		StartAsGuest();
+		m_Session.Execute("level 430101");
+		m_Session.Execute("click Level/Begin");
+		for (int i = 0; i < 10 && CSGameUIManager.Instance.m_ZombieList.Count < 4; i++)
+		{
+			m_Session.Execute("wait 2");
+		}
+		m_Session.Execute("wait 4");
+
+		Assert.Equal("Test", CSPlayerControllerScript.Instance.m_NowPlayMode);
+		Assert.Equal(4, CSGameUIManager.Instance.m_ZombieList.Count);
+		Assert.Equal(4, CSDemoStageManager.Instance.m_LevelZombieCount);
+	}
+
+	[Fact]
+	public void TheFloorsStaticMeshesAreCombinedIntoOne()
+	{
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+
+		Transform floor = GameObject.Find("Static").transform;
+		Mesh mesh = floor.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(0, floor.childCount);
+		Assert.Equal(new[] { 0, 2, 1, 2, 3, 1, 4, 6, 5, 6, 7, 5 }, mesh.triangles);
+		Assert.True(mesh.vertices[3] == new Vector3(6f, 2f, 26f));
+		Assert.True(mesh.vertices[4] == new Vector3(4f, 0f, 15f));
+		Assert.True(mesh.normals[4] == new Vector3(-1f, 0f, 0f));
+		Assert.Equal(8, mesh.uv.Length);
+	}
+
+	[Fact]
+	public void AZombieOutOfViewAfterATurnShowsItsArrow()
+	{
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+
+		string screen = m_Session.Execute("drag Camera 600 0");
+		for (int i = 0; i < 20 && !screen.Contains("ArrowLeft <ArrowLeft>"); i++)
+		{
+			screen = m_Session.Execute("wait 0.5");
+		}
+
+		Assert.Contains("ArrowLeft <ArrowLeft>", screen);
+		Assert.Contains(CSGameUIManager.Instance.m_ZombieList, z => !z.GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
+	}
+}
