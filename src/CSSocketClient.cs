@@ -324,9 +324,9 @@ public class CSSocketClient : MonoBehaviour {
 		String jsonString = MiniJSON.jsonEncode(sendData);
 		if (_debug && Debug.isDebugBuild)
 			Debug.Log("send:" + jsonString);
-		// A socket that polls readable before a send is taken as closed by the peer, or as holding
-		// data not yet read; either way the send is refused as broken.
-		if (! m_Client.Client.Poll(0, SelectMode.SelectRead))
+		// A socket that polls readable before a send with nothing to read is closed by the peer: the
+		// send is refused as broken (a reply not yet read is no loss).
+		if (! m_Client.Client.Poll(0, SelectMode.SelectRead) || m_Client.Available > 0)
         {
 		    byte[] data = Encoding.UTF8.GetBytes(jsonString);      
 			byte[] lengthInfo = BitConverter.GetBytes (data.Length);
@@ -377,7 +377,7 @@ public class CSSocketClient : MonoBehaviour {
 		if (_debug && Debug.isDebugBuild)
 			Debug.Log("send:" + jsonString);
 
-		if (!m_Client.Client.Poll(0, SelectMode.SelectRead))
+		if (!m_Client.Client.Poll(0, SelectMode.SelectRead) || m_Client.Available > 0)
 		{        
 			byte[] data = Encoding.UTF8.GetBytes(jsonString);
 			byte[] lengthInfo = BitConverter.GetBytes(data.Length);

@@ -118,7 +118,7 @@ public class Facebook
 
 public static class FacebookAndroid
 {
-	static long s_Requests;
+	internal static long s_Requests;
 
 	// The open session's file: its access token, then the permissions granted, one a line.
 	static string SessionFile
@@ -247,6 +247,31 @@ public class FacebookManager : MonoBehaviour
 
 	static FacebookManager s_Manager;
 	const float k_RoundTrip = 0.5f;
+
+	static FacebookManager()
+	{
+		Engine.Resetting += Reset;
+	}
+
+	// A new start of the game is a new process: no listeners, posts or requests of the run before; the session
+	// kept in the data folder stays, as the SDK keeps its token.
+	static void Reset()
+	{
+		sessionOpenedEvent = null;
+		loginFailedEvent = null;
+		dialogCompletedWithUrlEvent = null;
+		dialogFailedEvent = null;
+		graphRequestCompletedEvent = null;
+		graphRequestFailedEvent = null;
+		facebookComposerCompletedEvent = null;
+		reauthorizationFailedEvent = null;
+		reauthorizationSucceededEvent = null;
+		shareDialogFailedEvent = null;
+		shareDialogSucceededEvent = null;
+		s_Manager = null;
+		Facebook.s_Posts.Clear();
+		FacebookAndroid.s_Requests = 0;
+	}
 
 	// The plug-in's answers arrive through this object after a round trip to the service.
 	internal static void Answer(Action answer)

@@ -12,10 +12,17 @@ namespace UnityEngine
 {
 	internal static class Engine
 	{
+		// A library stand-in's own state of a run, forgotten with the engine's (a new start is a new process).
+		internal static event Action Resetting;
+
 		// Forgets every object, asset, coroutine, timer, pending load and key; time starts again at 0.
 		internal static void Reset()
 		{
 			Player.Reset();
+			if (Resetting != null)
+			{
+				Resetting();
+			}
 		}
 
 		// Loads the scene now, as LoadLevel does at the end of a frame; prepare sees its roots before they wake.

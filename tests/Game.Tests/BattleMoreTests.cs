@@ -219,4 +219,56 @@ public class BattleMoreTests : GameRun
 		Assert.Equal(CSCuteZombieBossScript.PHASE_TYPE.PHASE_2, boss.m_PhaseType);
 		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.FAKE_DIE, boss.m_State);
 	}
+
+	// Nana's retreat ends at random in a summons or a spew (or a chase where the way is blocked): her spots are cleared
+	// again, a frame at a time, until she has summoned; then she falls.
+	[Fact]
+	public void NanaHitInAllItsSpotsRetreatsThenSummonsFiveMinionsOrSpews()
+	{
+		CSNanaZombieBossScript boss = (CSNanaZombieBossScript)Boss("400401");
+		Dictionary<CSZombieBaseScript, Vector3> minions = new Dictionary<CSZombieBaseScript, Vector3>();
+		for (int tries = 0; tries < 30 && minions.Count == 0; tries++)
+		{
+			Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK && boss.m_ZombieBullEye.Any(e => e.m_IsActive));
+			boss.m_ZombieBullEye.ToList().ForEach(boss.RemoveBullEye);
+			Engine.Run(0.02f);
+			Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.HIT, boss.m_State);
+			boss.gameObject.SendMessage("OnHitFinish");
+			Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.RETREAT, boss.m_State);
+			List<CSZombieBaseScript> before = Zombies();
+			for (int i = 0; i < 1500 && boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.RETREAT; i++)
+			{
+				Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth = 200f;
+				Engine.Run(0.02f);
+			}
+			if (boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK)
+			{
+				Assert.DoesNotContain(boss.m_ZombieBullEye, e => e.m_IsActive);
+				boss.gameObject.SendMessage("OnSpew");
+				Assert.True(boss.m_Spew.activeSelf);
+				boss.gameObject.SendMessage("OnAttackFinish");
+			}
+			else if (boss.m_State != CSZombieBaseScript.ZOMBIE_STATE.MOVE)
+			{
+				// Each minion comes with its effect at its place in the row before her; where each zombie first stood.
+				for (int i = 0; i < 500 && Engine.Roots.Count(r => r.name == "SpawnMinionFX(Clone)") < 5; i++)
+				{
+					Zombies().Except(before).Where(z => !minions.ContainsKey(z)).ToList().ForEach(z => minions[z] = z.transform.position);
+					Engine.Run(0.02f);
+				}
+				Zombies().Except(before).Where(z => !minions.ContainsKey(z)).ToList().ForEach(z => minions[z] = z.transform.position);
+			}
+		}
+
+		List<GameObject> effects = Engine.Roots.Where(r => r.name == "SpawnMinionFX(Clone)").ToList();
+		Assert.Equal(5, effects.Count);
+		Assert.All(effects, fx => Assert.Contains(minions.Values, at => Vector3.Distance(at, fx.transform.position) < 0.1f));
+		for (int i = 0; i < 100 && boss.m_CurrentHealth > 0; i++)
+		{
+			Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth = 200f;
+			boss.Damage(500f);
+			Engine.Run(0.1f);
+		}
+		Assert.Equal(1, CSGameManager.Instance.GetGameData().m_KillBossCount);
+	}
 }
