@@ -197,16 +197,6 @@ public class BattleMoreTests : GameRun
 		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.DIZZY, boss.m_State);
 	}
 
-	// The view turned straight to that point, as a drag does.
-	void Look(Vector3 point)
-	{
-		vp_FPCamera camera = Player.m_FPCamera;
-		Vector3 to = point - camera.transform.position;
-		camera.Yaw = (float)(Math.Atan2(to.x, to.z) * 180 / Math.PI);
-		camera.Pitch = (float)(-Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI);
-		Engine.Run(0.02f);
-	}
-
 	[Fact]
 	public void TheCuteBossFakesItsDeathAtFourFifthsHealthAndGoesToItsSecondPhase()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Host;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +25,16 @@ public class GameRun : IDisposable
 		m_Session.Execute("click NamePage/OK");
 		m_Session.Execute("click Roles/Role1");
 		m_Session.Execute("click RolePage/OK");
+	}
+
+	// The view turned straight to that point, as a drag does.
+	protected static void Look(Vector3 point)
+	{
+		vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
+		Vector3 to = point - camera.transform.position;
+		camera.Yaw = (float)(Math.Atan2(to.x, to.z) * 180 / Math.PI);
+		camera.Pitch = (float)(-Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI);
+		Engine.Run(0.02f);
 	}
 
 	public void Dispose()
