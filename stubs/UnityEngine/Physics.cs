@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, rigidbodies, collisions, ray casts and navigation agents.
 // Each frame, before Update, agents walk, rigidbodies move under their forces and gravity, and the colliders whose
-// world bounds overlap get their trigger and collision messages.
+// turned boxes overlap get their trigger and collision messages.
 using System;
 using System.Collections.Generic;
 
@@ -32,6 +32,54 @@ namespace UnityEngine
 				min = new Vector3(Math.Min(min.x, corner.x), Math.Min(min.y, corner.y), Math.Min(min.z, corner.z));
 				max = new Vector3(Math.Max(max.x, corner.x), Math.Max(max.y, corner.y), Math.Max(max.z, corner.z));
 			}
+		}
+
+		// Whether the two boxes, turned as their objects are, share a point: no face normal of either and no cross of
+		// their edges parts their shadows.
+		internal bool Overlaps(Collider other)
+		{
+			Vector3 a, b;
+			Vector3[] ea = WorldAxes(out a), eb = other.WorldAxes(out b);
+			List<Vector3> normals = new List<Vector3>(ea);
+			normals.AddRange(eb);
+			foreach (Vector3 u in ea)
+			{
+				foreach (Vector3 v in eb)
+				{
+					Vector3 n = Vector3.Cross(u, v);
+					if (n.magnitude > 1e-4f * u.magnitude * v.magnitude)
+					{
+						normals.Add(n);
+					}
+				}
+			}
+			foreach (Vector3 n in normals)
+			{
+				float reach = 0f;
+				foreach (Vector3 e in ea)
+				{
+					reach += Math.Abs(Vector3.Dot(e, n));
+				}
+				foreach (Vector3 e in eb)
+				{
+					reach += Math.Abs(Vector3.Dot(e, n));
+				}
+				if (Math.Abs(Vector3.Dot(b - a, n)) > reach)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		// The box's centre in the world and its three half edges.
+		private Vector3[] WorldAxes(out Vector3 center)
+		{
+			Vector3 c, size;
+			LocalBox(out c, out size);
+			Matrix4x4 m = transform.localToWorldMatrix;
+			center = m.MultiplyPoint3x4(c);
+			return new[] { m.MultiplyVector(new Vector3(size.x / 2f, 0f, 0f)), m.MultiplyVector(new Vector3(0f, size.y / 2f, 0f)), m.MultiplyVector(new Vector3(0f, 0f, size.z / 2f)) };
 		}
 
 		// The rigidbody (or character controller) the collider moves with: on its object or above it.
@@ -259,7 +307,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		// One step: agents, then bodies, then the messages of what touches. A pair needs a body on one side and not
+		// One step: agents, then bodies, then the messages of what touches (boxes as turned). A pair needs a body on one side and not
 		// the same body on both; a trigger on either side makes trigger messages, else a rigidbody that is not
 		// kinematic makes collision messages (once a pair of bodies; a character controller makes none) and stops.
 		internal static void Simulate(float dt)
@@ -301,7 +349,7 @@ namespace UnityEngine
 				{
 					Collider a = colliders[i], b = colliders[j];
 					Component bodyA = bodies[i], bodyB = bodies[j];
-					if ((bodyA == null && bodyB == null) || bodyA == bodyB || !Overlap(mins[i], maxs[i], mins[j], maxs[j]))
+					if ((bodyA == null && bodyB == null) || bodyA == bodyB || !Overlap(mins[i], maxs[i], mins[j], maxs[j]) || !a.Overlaps(b))
 					{
 						continue;
 					}
