@@ -63,7 +63,7 @@ namespace UnityEngine
 			}
 			foreach (Renderer renderer in renderers)
 			{
-				bool visible = renderer.enabled && cameras.Exists(camera => (camera.m_CullingMask & (1 << renderer.gameObject.layer)) != 0 && camera.Sees(renderer.transform.position));
+				bool visible = renderer.enabled && cameras.Exists(camera => (camera.m_CullingMask & (1 << renderer.gameObject.layer)) != 0 && camera.Sees(Centre(renderer)));
 				if (visible != renderer.m_Visible)
 				{
 					renderer.m_Visible = visible;
@@ -74,6 +74,20 @@ namespace UnityEngine
 					renderer.gameObject.SendMessage("OnWillRenderObject", SendMessageOptions.DontRequireReceiver);
 				}
 			}
+		}
+
+		// What a renderer draws stands around its object's collider where it has one (a zombie's body
+		// above its feet), else at its object.
+		static Vector3 Centre(Renderer renderer)
+		{
+			Collider collider = renderer.GetComponent<Collider>();
+			if (collider == null)
+			{
+				return renderer.transform.position;
+			}
+			Vector3 min, max;
+			collider.WorldBounds(out min, out max);
+			return (min + max) * 0.5f;
 		}
 	}
 

@@ -100,6 +100,14 @@ public class BattleSceneTests : GameRun
 		StartAsGuest();
 		m_Session.Execute("click 400101/MapItem(Clone)");
 		m_Session.Execute("click Level/Begin");
+		// A zombie come up to the player stands in view, its feet below it.
+		Vector3 player = CSPlayerControllerScript.Instance.transform.position;
+		for (int i = 0; i < 30 && !CSGameUIManager.Instance.m_ZombieList.Exists(z => Vector3.Distance(z.transform.position, player) < 2f); i++)
+		{
+			m_Session.Execute("wait 1");
+		}
+		Assert.DoesNotContain("ArrowLeft <ArrowLeft>", m_Session.Screen(null));
+		Assert.DoesNotContain("ArrowRight <ArrowRight>", m_Session.Screen(null));
 
 		string screen = m_Session.Execute("drag Camera 600 0");
 		for (int i = 0; i < 20 && !screen.Contains("ArrowLeft <ArrowLeft>"); i++)
