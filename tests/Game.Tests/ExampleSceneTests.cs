@@ -94,20 +94,26 @@ public class BattleSceneTests : GameRun
 		Assert.Equal(8, mesh.uv.Length);
 	}
 
+	static Vector3 Level(Vector3 direction)
+	{
+		return new Vector3(direction.x, 0f, direction.z).normalized;
+	}
+
 	[Fact]
 	public void AZombieOutOfViewAfterATurnShowsItsArrow()
 	{
 		StartAsGuest();
 		m_Session.Execute("click 400101/MapItem(Clone)");
 		m_Session.Execute("click Level/Begin");
-		// A zombie come up to the player stands in view, its feet below it.
-		Vector3 player = CSPlayerControllerScript.Instance.transform.position;
-		for (int i = 0; i < 30 && !CSGameUIManager.Instance.m_ZombieList.Exists(z => Vector3.Distance(z.transform.position, player) < 2f); i++)
+		// A zombie come up in front of the player is in view, its feet below the view.
+		Transform camera = CSPlayerControllerScript.Instance.m_FPCamera.transform;
+		System.Predicate<GameObject> near = z => Vector3.Distance(z.transform.position, camera.position) < 2.5f
+			&& Vector3.Dot(Level(camera.forward), Level(z.transform.position - camera.position)) > 0.9f;
+		for (int i = 0; i < 30 && !CSGameUIManager.Instance.m_ZombieList.Exists(near); i++)
 		{
 			m_Session.Execute("wait 1");
 		}
-		Assert.DoesNotContain("ArrowLeft <ArrowLeft>", m_Session.Screen(null));
-		Assert.DoesNotContain("ArrowRight <ArrowRight>", m_Session.Screen(null));
+		Assert.True(CSGameUIManager.Instance.m_ZombieList.Find(near).GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
 
 		string screen = m_Session.Execute("drag Camera 600 0");
 		for (int i = 0; i < 20 && !screen.Contains("ArrowLeft <ArrowLeft>"); i++)
