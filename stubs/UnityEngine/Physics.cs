@@ -307,8 +307,8 @@ namespace UnityEngine
 			return found;
 		}
 
-		// One step: agents, then bodies, then the messages of what touches (boxes as turned). A pair needs a body on one side and not
-		// the same body on both; a trigger on either side makes trigger messages, else a rigidbody that is not
+		// One step: agents, then bodies, then the messages of what touches (boxes as turned). A pair needs a body on
+		// one side and not the same body on both; a trigger on either side makes trigger messages, else a rigidbody that is not
 		// kinematic makes collision messages (once a pair of bodies; a character controller makes none) and stops.
 		internal static void Simulate(float dt)
 		{

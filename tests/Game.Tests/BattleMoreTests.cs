@@ -10,15 +10,10 @@ public class BattleMoreTests : GameRun
 	// A guest with the first role begins the level from the map; the command runs until the wave's banner has gone.
 	string Begin(string level)
 	{
-		m_Session.Start();
-		foreach (string command in new[] { "click Buttons/Guest", "click NamePage/OK", "click Roles/Role1", "click RolePage/OK", "click " + level + "/MapItem(Clone)" })
-		{
-			m_Session.Execute(command);
-		}
+		StartAsGuest();
+		m_Session.Execute("click " + level + "/MapItem(Clone)");
 		return m_Session.Execute("click Level/Begin");
 	}
-
-	static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
 
 	static float Health { get { return Player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth; } }
 

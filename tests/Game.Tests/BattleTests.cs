@@ -10,15 +10,10 @@ public class BattleTests : GameRun
 	// A guest with the first role begins the first level from the map; the command runs until the wave's banner has gone.
 	string Begin()
 	{
-		m_Session.Start();
-		foreach (string command in new[] { "click Buttons/Guest", "click NamePage/OK", "click Roles/Role1", "click RolePage/OK", "click 400101/MapItem(Clone)" })
-		{
-			m_Session.Execute(command);
-		}
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
 		return m_Session.Execute("click Level/Begin");
 	}
-
-	static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
 
 	static CSGameData Data { get { return CSGameManager.Instance.GetGameData(); } }
 
@@ -38,11 +33,7 @@ public class BattleTests : GameRun
 	// A drag over the view turns it to that height of the zombie.
 	void Aim(CSZombieBaseScript zombie, float height)
 	{
-		vp_FPCamera camera = Player.m_FPCamera;
-		Vector3 to = zombie.transform.position + new Vector3(0f, height, 0f) - camera.transform.position;
-		double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
-		double pitch = -Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI;
-		m_Session.Execute(FormattableString.Invariant($"drag Camera {(yaw - camera.Yaw) * 10} {(camera.Pitch - pitch) * 10}"));
+		Aim(m_Session, zombie.transform.position + new Vector3(0f, height, 0f));
 	}
 
 	// Runs the command and reads the probe half a second into it (or at its end when the screen stood still).

@@ -7,8 +7,6 @@ using Xunit;
 // Death (live) mode: the run from block to block to its results, the kill missions, and the Fat boss of its fifth wave.
 public class DeathModeTests : GameRun
 {
-	static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
-
 	static CSDeathModeStageManger Stage { get { return CSDeathModeStageManger.Instance; } }
 
 	static CSGameData Data { get { return CSGameManager.Instance.GetGameData(); } }

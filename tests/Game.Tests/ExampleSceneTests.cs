@@ -105,16 +105,6 @@ public class BattleSceneTests : GameRun
 		StartAsGuest();
 		m_Session.Execute("click 400101/MapItem(Clone)");
 		m_Session.Execute("click Level/Begin");
-		// A zombie come up in front of the player is in view, its feet below the view.
-		Transform camera = CSPlayerControllerScript.Instance.m_FPCamera.transform;
-		System.Predicate<GameObject> near = z => Vector3.Distance(z.transform.position, camera.position) < 2.5f
-			&& Vector3.Dot(Level(camera.forward), Level(z.transform.position - camera.position)) > 0.9f;
-		for (int i = 0; i < 30 && !CSGameUIManager.Instance.m_ZombieList.Exists(near); i++)
-		{
-			m_Session.Execute("wait 1");
-		}
-		Assert.True(CSGameUIManager.Instance.m_ZombieList.Find(near).GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
-
 		string screen = m_Session.Execute("drag Camera 600 0");
 		for (int i = 0; i < 20 && !screen.Contains("ArrowLeft <ArrowLeft>"); i++)
 		{
@@ -123,5 +113,16 @@ public class BattleSceneTests : GameRun
 
 		Assert.Contains("ArrowLeft <ArrowLeft>", screen);
 		Assert.Contains(CSGameUIManager.Instance.m_ZombieList, z => !z.GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
+
+		// Turned back, a zombie come up in front of the player is in view, its feet below the view.
+		m_Session.Execute("drag Camera -600 0");
+		Transform camera = CSPlayerControllerScript.Instance.m_FPCamera.transform;
+		System.Predicate<GameObject> near = z => Vector3.Distance(z.transform.position, camera.position) < 2.5f
+			&& Vector3.Dot(Level(camera.forward), Level(z.transform.position - camera.position)) > 0.9f;
+		for (int i = 0; i < 30 && !CSGameUIManager.Instance.m_ZombieList.Exists(near); i++)
+		{
+			m_Session.Execute("wait 1");
+		}
+		Assert.True(CSGameUIManager.Instance.m_ZombieList.Find(near).GetComponent<CSZombieBaseScript>().m_IsZombieVisible);
 	}
 }

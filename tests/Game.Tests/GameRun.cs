@@ -17,20 +17,42 @@ public class GameRun : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_Data);
 	}
 
+	protected static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
+
 	// The start, then a new guest with the offered name and the first role, on the map.
 	protected void StartAsGuest()
 	{
-		m_Session.Start();
-		m_Session.Execute("click Buttons/Guest");
-		m_Session.Execute("click NamePage/OK");
-		m_Session.Execute("click Roles/Role1");
-		m_Session.Execute("click RolePage/OK");
+		CreateGuest(m_Session, null, "Role1");
+	}
+
+	// The start, then a new guest named so (or with the offered name) with that role, on the map.
+	protected static void CreateGuest(Session session, string name, string role)
+	{
+		session.Start();
+		session.Execute("click Buttons/Guest");
+		if (name != null)
+		{
+			session.Execute("type NamePage/Name " + name);
+		}
+		session.Execute("click NamePage/OK");
+		session.Execute("click Roles/" + role);
+		session.Execute("click RolePage/OK");
+	}
+
+	// A drag over the view turns it to that point.
+	protected static void Aim(Session session, Vector3 point)
+	{
+		vp_FPCamera camera = Player.m_FPCamera;
+		Vector3 to = point - camera.transform.position;
+		double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
+		double pitch = -Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI;
+		session.Execute(FormattableString.Invariant($"drag Camera {(yaw - camera.Yaw) * 10} {(camera.Pitch - pitch) * 10}"));
 	}
 
 	// The view turned straight to that point, as a drag does.
 	protected static void Look(Vector3 point)
 	{
-		vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
+		vp_FPCamera camera = Player.m_FPCamera;
 		Vector3 to = point - camera.transform.position;
 		camera.Yaw = (float)(Math.Atan2(to.x, to.z) * 180 / Math.PI);
 		camera.Pitch = (float)(-Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI);

@@ -5,20 +5,10 @@ using Xunit;
 // Guest login, character creation, auto-login and the menu bar (offline).
 public class LoginTests : GameRun
 {
-	void CreateGuest(string name, string role)
-	{
-		m_Session.Start();
-		m_Session.Execute("click Buttons/Guest");
-		m_Session.Execute("type NamePage/Name " + name);
-		m_Session.Execute("click NamePage/OK");
-		m_Session.Execute("click Roles/" + role);
-		m_Session.Execute("click RolePage/OK");
-	}
-
 	[Fact]
 	public void AGuestNamesTheCharacterPicksARoleAndReachesTheMap()
 	{
-		CreateGuest("Alice", "Role2");
+		CreateGuest(m_Session, "Alice", "Role2");
 
 		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
 		Assert.Equal("900002", CSPlayerData.Instance.Role);
@@ -30,7 +20,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void ALevelOnTheMapShowsItsGoalsAndTheRankStrip()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 
 		string level = m_Session.Execute("click 400201/MapItem(Clone)");
 
@@ -44,7 +34,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void TheWeaponButtonsCycleThePictureAroundTheFourParts()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 		m_Session.Execute("click 400101/MapItem(Clone)");
 
 		Assert.Contains("<Weapon_110101>", m_Session.Execute("click Weapon/Right"));
@@ -61,7 +51,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void ASecondStartLogsTheSavedAccountInAsItself()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 		string id = CSPlayerData.Instance.GetLoginID();
 
 		Session again = new Session();
@@ -77,7 +67,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void TheNameFieldRenamesButAnEmptyNameKeepsTheOldOne()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 
 		m_Session.Execute("type Up/Name Bob");
 		Assert.Equal("Bob", CSPlayerData.Instance.PlayerName);
@@ -98,7 +88,7 @@ public class LoginTests : GameRun
 	[InlineData("Down/Store", CSGlobalEnum.MODULE_TYPE.STORE_MODULE)]
 	public void EachMenuButtonReachesItsModule(string button, CSGlobalEnum.MODULE_TYPE module)
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 
 		m_Session.Execute("click " + button);
 
@@ -108,7 +98,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void BackRunsTheModulesBackCallbackOnce()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 		m_Session.Execute("click Down/Role");
 
 		m_Session.Execute("click BackBar/Back");
@@ -119,7 +109,7 @@ public class LoginTests : GameRun
 	[Fact]
 	public void AnUnlockedMissionShowsItsToastAndTheBadge()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Session, "Alice", "Role1");
 
 		CSMissionManager.Instance.UnLockMissionByID(1002, 1);
 		Engine.Step();

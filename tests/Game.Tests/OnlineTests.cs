@@ -66,16 +66,6 @@ public class OnlineTests : GameRun
 {
 	readonly Session m_Online = new Session("online");
 
-	void CreateGuest(string name, string role)
-	{
-		m_Online.Start();
-		m_Online.Execute("click Buttons/Guest");
-		m_Online.Execute("type NamePage/Name " + name);
-		m_Online.Execute("click NamePage/OK");
-		m_Online.Execute("click Roles/" + role);
-		m_Online.Execute("click RolePage/OK");
-	}
-
 	// A second start on the same device logging in again: what it shows comes from the server.
 	static Session Restart()
 	{
@@ -103,7 +93,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void AGuestOnlineIsCreatedOnTheServerAndReachesTheMapWithItsData()
 	{
-		CreateGuest("Alice", "Role2");
+		CreateGuest(m_Online, "Alice", "Role2");
 
 		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, Module());
 		Assert.Contains("Name \"Alice\"", m_Online.Screen("Up"));
@@ -115,7 +105,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void ASecondStartLogsTheSameAccountInWithWhatTheServerKept()
 	{
-		CreateGuest("Alice", "Role2");
+		CreateGuest(m_Online, "Alice", "Role2");
 		string id = CSPlayerData.Instance.GetLoginID();
 		m_Online.Execute("type Up/Name Bob");
 
@@ -132,7 +122,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void AWrongPasswordIsRefusedAndTheLoginScreenStays()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		CSPlayerData.Instance.SaveLoginPassword("wrong");
 
 		Session again = new Session("online");
@@ -147,7 +137,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void TheLoggerReceivesTheLoginAndTheStoreEntry()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Down/Store");
 
 		string logs = ServerRun.Get("/Logger");
@@ -158,7 +148,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void AStorePurchaseIsKeptByTheServer()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Down/Store");
 		m_Online.Execute("click Tabs/Capsule");
 		m_Online.Execute("click StoreItem(Clone)/Silver");
@@ -172,7 +162,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void ASlotSpinIsKeptByTheServer()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Down/Slot");
 		string before = Items();
 		m_Online.Execute("click Start");
@@ -188,7 +178,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void AMissionClaimIsKeptByTheServer()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Down/Store");
 		m_Online.Execute("click StoreItem(Clone)/Gold");
 		m_Online.Execute("click Down/Mission");
@@ -204,7 +194,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void ARoleFeedIsKeptByTheServer()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Down/Role");
 		m_Online.Execute("click Upgrade");
 		m_Online.Execute("click Feed/Add");
@@ -220,7 +210,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void AGoldPurchaseIsRefusedByTheStoreAndTheServerKeepsTheGold()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Up/Purchase");
 
 		Assert.Contains("Text \"Purchase failed.\"", m_Online.Execute("click PurchaseItem(Clone)"));
@@ -232,7 +222,7 @@ public class OnlineTests : GameRun
 	[Fact]
 	public void APaidPurchaseOnlineIsCreditedByTheServer()
 	{
-		CreateGuest("Alice", "Role1");
+		CreateGuest(m_Online, "Alice", "Role1");
 		m_Online.Execute("click Up/Purchase");
 		GoogleIAB.s_Paid = true;
 

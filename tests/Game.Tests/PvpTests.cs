@@ -11,17 +11,6 @@ public class PvpTests : GameRun
 {
 	readonly Session m_Online = new Session("online");
 
-	void Guest()
-	{
-		m_Online.Start();
-		foreach (string command in new[] { "click Buttons/Guest", "click NamePage/OK", "click Roles/Role1", "click RolePage/OK" })
-		{
-			m_Online.Execute(command);
-		}
-	}
-
-	static CSPlayerControllerScript Player { get { return CSPlayerControllerScript.Instance; } }
-
 	// The nearest living zombie standing at the player, or none.
 	static CSZombieBaseScript Attacker()
 	{
@@ -33,11 +22,7 @@ public class PvpTests : GameRun
 	// A drag over the view turns it to that height of the zombie.
 	void Aim(CSZombieBaseScript zombie, float height)
 	{
-		vp_FPCamera camera = Player.m_FPCamera;
-		Vector3 to = zombie.transform.position + new Vector3(0f, height, 0f) - camera.transform.position;
-		double yaw = Math.Atan2(to.x, to.z) * 180 / Math.PI;
-		double pitch = -Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI;
-		m_Online.Execute(FormattableString.Invariant($"drag Camera {(yaw - camera.Yaw) * 10} {(camera.Pitch - pitch) * 10}"));
+		Aim(m_Online, zombie.transform.position + new Vector3(0f, height, 0f));
 	}
 
 	// Once the zombies stand at the player, a pistol shot hits one, then the chainsaw's held fire
@@ -71,7 +56,7 @@ public class PvpTests : GameRun
 	[Fact]
 	public void AFinishedLevelIsKeptOnTheServerAndShowsAfterARestart()
 	{
-		Guest();
+		CreateGuest(m_Online, null, "Role1");
 		m_Online.Execute("click 400101/MapItem(Clone)");
 		m_Online.Execute("click Level/Begin");
 		Assert.Contains("Star1 <Star>\n", FightUntil("GameOverPanel"));
@@ -90,7 +75,7 @@ public class PvpTests : GameRun
 
 	string BeginPvp()
 	{
-		Guest();
+		CreateGuest(m_Online, null, "Role1");
 		m_Online.Execute("level 420101");
 		// The panel's rank request is answered before the battle's own request goes out.
 		for (int i = 0; i < 10 && !m_Online.Screen("Level").Contains("MapRankItem(Clone)"); i++)
