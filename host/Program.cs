@@ -10,17 +10,19 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			Session session;
+			string screen;
 			try
 			{
 				session = new Session(args);
+				session.Shown = shown => Console.WriteLine("--- showing\n" + shown);
+				screen = session.Start();
 			}
 			catch (ArgumentException e)
 			{
 				Console.WriteLine("! " + e.Message);
 				return 2;
 			}
-			session.Shown = screen => Console.WriteLine("--- showing\n" + screen);
-			Console.WriteLine("--- screen\n" + session.Start());
+			Console.WriteLine("--- screen\n" + screen);
 			string line;
 			while (!session.Quit && (line = Console.ReadLine()) != null)
 			{

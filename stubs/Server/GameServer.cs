@@ -465,7 +465,7 @@ namespace Server
 			}
 		}
 
-		// [friend's shown id, role name, last level cleared] for each friend who plays.
+		// [friend's shown id, last level cleared] for each friend who plays.
 		static JsonObject FriendsLevels(Account account)
 		{
 			JsonArray friends = new JsonArray();
@@ -474,7 +474,7 @@ namespace Server
 				Account friend;
 				if (s_Accounts.TryGetValue(id, out friend) && friend.LastLevel().Length > 0)
 				{
-					friends.Add(new JsonArray(id, friend.m_RoleName, friend.LastLevel()));
+					friends.Add(new JsonArray(id, friend.LastLevel()));
 				}
 			}
 			return new JsonObject { ["result"] = 0, ["friendslevel"] = friends };

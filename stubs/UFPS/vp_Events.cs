@@ -36,8 +36,18 @@ public class vp_Value<V> : vp_Event
 	public delegate T Getter<T>();
 	public delegate void Setter<T>(T o);
 
-	public Getter<V> Get;
-	public Setter<V> Set;
+	// Unbound, Get gives the default value and Set does nothing.
+	public Getter<V> Get = Nothing;
+	public Setter<V> Set = Ignore;
+
+	static V Nothing()
+	{
+		return default(V);
+	}
+
+	static void Ignore(V value)
+	{
+	}
 
 	public vp_Value(string name) : base(name)
 	{
@@ -50,12 +60,12 @@ public class vp_Value<V> : vp_Event
 		if (get != null)
 		{
 			Get = get;
-			undo.Add(() => { if (Get == get) { Get = null; } });
+			undo.Add(() => { if (Get == get) { Get = Nothing; } });
 		}
 		if (set != null)
 		{
 			Set = set;
-			undo.Add(() => { if (Set == set) { Set = null; } });
+			undo.Add(() => { if (Set == set) { Set = Ignore; } });
 		}
 	}
 }

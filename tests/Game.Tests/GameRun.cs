@@ -59,6 +59,23 @@ public class GameRun : IDisposable
 		Engine.Run(0.02f);
 	}
 
+	// What the run printed (the game's log, the start's lines); run may read it as it grows.
+	protected static string Output(Action<StringWriter> run)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			run(output);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
 	public void Dispose()
 	{
 		Directory.Delete(m_Data, true);

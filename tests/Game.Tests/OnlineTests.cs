@@ -256,13 +256,19 @@ public class OnlineTests : GameRun
 	}
 
 	[Fact]
-	public void TheSoapTestSceneGetsAnAnswerAndAnUnknownOperationAFault()
+	public void TheSoapTestSceneStartsOnItsOwnGetsAnAnswerAndAnUnknownOperationAFault()
 	{
-		m_Online.Start();
+		string answer = Output(log =>
+		{
+			new Session("SOAPTest").Start();
+			for (int i = 0; i < 10000 && !log.ToString().Contains("response:"); i++)
+			{
+				Engine.Step();
+				System.Threading.Thread.Sleep(1);
+			}
+		});
 
-		string answer = Soap(() => Application.LoadLevel("SOAPTest"));
-
-		Assert.Equal("getUserData {\"uid\":\"YOUR_TEST_UID\",\"logs\":0,\"last_login\":\"\"}", answer);
+		Assert.Contains("functionName:getUserData\nresponse:{\"uid\":\"YOUR_TEST_UID\",\"logs\":0,\"last_login\":\"\"}", answer);
 		Assert.Equal("getUserInfo faultcode:soap:Client, Unknown operation: getUserInfo", Soap("getUserInfo", "{}"));
 	}
 

@@ -73,6 +73,42 @@ public class PvpTests : GameRun
 		Assert.Equal(2, again.Screen("Level/Goals").Split("Star <Star>").Length - 1);
 	}
 
+	// Facebook users of this run only, signed in from the login screen to the map.
+	static void SignIn(Session session, string user)
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", user);
+		session.Start();
+		session.Execute("click Buttons/Facebook");
+		session.Execute("click NamePage/OK");
+		session.Execute("click Roles/Role1");
+		session.Execute("click RolePage/OK");
+	}
+
+	[Fact]
+	public void AFriendWhoClearedALevelShowsOnItsMapItem()
+	{
+		string bob = DateTime.UtcNow.Ticks.ToString(), alice = (DateTime.UtcNow.Ticks + 1).ToString();
+		try
+		{
+			SignIn(m_Online, bob + ":Bob," + alice + ":Alice");
+			m_Online.Execute("click 400101/MapItem(Clone)");
+			m_Online.Execute("click Level/Begin");
+			FightUntil("GameOverPanel");
+			m_Online.Execute("click Panel/Return");
+
+			// The friend plays on another device.
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory("game-test").FullName);
+			Session friend = new Session("online");
+			SignIn(friend, alice + ":Alice," + bob + ":Bob");
+
+			Assert.Contains("<texture " + bob + ">", friend.Screen("400101/MapItem(Clone)"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		}
+	}
+
 	string BeginPvp()
 	{
 		CreateGuest(m_Online, null, "Role1");
@@ -97,5 +133,7 @@ public class PvpTests : GameRun
 		Assert.Equal(1.2f, roster[3].m_ZombieHp);
 		Assert.Contains("Kill \"8\"", results);
 		Assert.Contains("Score \"" + CSGameManager.Instance.GetGameData().m_ScoreValue + "\"", results);
+		// The player is gone before the results; Return still leads to the map.
+		Assert.Contains("MapItem(Clone)", m_Online.Execute("click Panel/Return"));
 	}
 }

@@ -34,6 +34,23 @@ public class SlotTests : GameRun
 	}
 
 	[Fact]
+	public void AWinAfterABattleTurnsTheMenuCamerasGlowOn()
+	{
+		StartAsGuest();
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+		m_Session.Execute("click GamePlayPanel(Clone)/Pause");
+		m_Session.Execute("click Paused/Retreat");
+		m_Session.Execute("click Choose/Yes");
+		m_Session.Execute("click Down/Slot");
+
+		m_Session.Execute("click Start");
+		m_Session.Execute("wait 15");
+
+		Assert.True(m_Session.Find("UICamera").GetComponent<Glow11.Glow11>().enabled);
+	}
+
+	[Fact]
 	public void ASpinWithoutTheCoinsDoesNothing()
 	{
 		OpenSlot();

@@ -39,6 +39,17 @@ public class StartTests : GameRun
 	}
 
 	[Fact]
+	public void AnUnknownStartFieldEndsTheStartWithOneLine()
+	{
+		int code = 0;
+
+		string output = Output(log => code = Host.Program.Main(new[] { "m_IsShowScreenLogg=true" }));
+
+		Assert.Equal(2, code);
+		Assert.Contains("! no field m_IsShowScreenLogg in the scene", output);
+	}
+
+	[Fact]
 	public void AnUnknownModuleIsIgnored()
 	{
 		m_Session.Start();
