@@ -143,7 +143,7 @@ public class BattleMoreTests : GameRun
 	[InlineData("400201", "ButcherBoss")]
 	[InlineData("400301", "CuteBoss")]
 	[InlineData("400401", "NanaBoss")]
-	public void ABossSpawnsWithItsBarAndTextAndItsDeathCountsAndClearsTheStage(string level, string id)
+	public void ABossSpawnsWithItsBarAndTextAndItsDeathCountsAndClearsTheStageWithItsThirdGoalMet(string level, string id)
 	{
 		CSZombieBossBaseScript boss = Boss(level);
 
@@ -163,6 +163,12 @@ public class BattleMoreTests : GameRun
 		}
 		Assert.Equal(1, CSGameManager.Instance.GetGameData().m_KillBossCount);
 		Assert.Contains("GameOverPanel", KillUntil("Return"));
+
+		// The third goal (no items, or no hit) is met: no item was used and the player took no hit.
+		m_Session.Execute("wait 5");
+		m_Session.Execute("click Panel/Return");
+		m_Session.Execute("click " + level + "/MapItem(Clone)");
+		Assert.Contains("Star <Star>", m_Session.Screen("Level/Goals/3"));
 	}
 
 	[Fact]
