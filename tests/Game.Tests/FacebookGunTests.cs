@@ -156,10 +156,9 @@ public class FacebookGunTests : GameRun, IDisposable
 		m_Session.Execute("press Fire");
 		for (int i = 0; i < 20 && !exploded; i++)
 		{
-			// The view turns to the zombie with the face, whose head the chainsaw reaches once it is near.
-			vp_FPCamera camera = CSPlayerControllerScript.Instance.m_FPCamera;
-			Vector3 to = face.transform.parent.position - camera.transform.position;
-			m_Session.Execute(FormattableString.Invariant($"drag Camera {(Math.Atan2(to.x, to.z) * 180 / Math.PI - camera.Yaw) * 10} 0"));
+			// The view turns up to the face (the head's height), which the chainsaw reaches once the zombie is near;
+			// held level, the chainsaw may kill the body first.
+			Aim(m_Session, face.transform.parent.position + new Vector3(0f, 1.65f, 0f));
 			m_Session.Execute("wait 1");
 		}
 		m_Session.Shown = null;
