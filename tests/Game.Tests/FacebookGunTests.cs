@@ -19,11 +19,7 @@ public class FacebookGunTests : GameRun, IDisposable
 
 	void Create(string login)
 	{
-		m_Session.Start();
-		m_Session.Execute("click Buttons/" + login);
-		m_Session.Execute("click NamePage/OK");
-		m_Session.Execute("click Roles/Role1");
-		m_Session.Execute("click RolePage/OK");
+		SignUp(m_Session, login, null, "Role1");
 	}
 
 	[Fact]

@@ -28,8 +28,14 @@ public class GameRun : IDisposable
 	// The start, then a new guest named so (or with the offered name) with that role, on the map.
 	protected static void CreateGuest(Session session, string name, string role)
 	{
+		SignUp(session, "Guest", name, role);
+	}
+
+	// The start, then a new player by that login button, named so (or with the offered name), with that role.
+	protected static void SignUp(Session session, string login, string name, string role)
+	{
 		session.Start();
-		session.Execute("click Buttons/Guest");
+		session.Execute("click Buttons/" + login);
 		if (name != null)
 		{
 			session.Execute("type NamePage/Name " + name);

@@ -77,11 +77,7 @@ public class PvpTests : GameRun
 	static void SignIn(Session session, string user)
 	{
 		Environment.SetEnvironmentVariable("FACEBOOK_USER", user);
-		session.Start();
-		session.Execute("click Buttons/Facebook");
-		session.Execute("click NamePage/OK");
-		session.Execute("click Roles/Role1");
-		session.Execute("click RolePage/OK");
+		SignUp(session, "Facebook", null, "Role1");
 	}
 
 	[Fact]
@@ -96,8 +92,8 @@ public class PvpTests : GameRun
 			FightUntil("GameOverPanel");
 			m_Online.Execute("click Panel/Return");
 
-			// The friend plays on another device.
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory("game-test").FullName);
+			// The friend plays on another device (a folder in this run's, removed with it).
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(Application.persistentDataPath, "friend"));
 			Session friend = new Session("online");
 			SignIn(friend, alice + ":Alice," + bob + ":Bob");
 
