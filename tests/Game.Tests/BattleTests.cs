@@ -175,7 +175,7 @@ public class BattleTests : GameRun
 		m_Session.Execute("click Choose/Yes");
 
 		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
-		Assert.Contains("400101", m_Session.Screen("Levels"));
+		Assert.Contains("400101", m_Session.Screen("Map"));
 		Assert.Equal(1000, CSLevelManager.Instance.GetDataByID("400101").m_Score);
 		Assert.Equal(1f, Time.timeScale);
 	}

@@ -286,15 +286,20 @@ public class OnlineTests : GameRun
 	}
 
 	[Fact]
-	public void WithBundlesTheLoadingModuleLoadsThemOnceAndTheLoginScreenShows()
+	public void WithBundlesTheLoadingModuleLoadsThemOnceAndTheMapBeginsTheFirstLevel()
 	{
 		int fetched = ServerRun.Asked("/Android/data.unity3d");
+		Session bundles = new Session("bundles");
 
 		string screen = new Session("bundles").Start();
-		new Session("bundles").Start();
+		CreateGuest(bundles, null, "Role1");
 
 		Assert.Contains("Guest \"Guest\" [button]", screen);
 		Assert.Equal(fetched + 1, ServerRun.Asked("/Android/data.unity3d"));
 		Assert.Equal("Hero 1", CSRoleManager.Instance.GetDataByID("900001").m_Name);
+		bundles.Execute("click 400101/MapItem(Clone)");
+		bundles.Execute("click Level/Begin");
+		bundles.Execute("click Fire");
+		Assert.Contains("Ammo \"9\"", bundles.Screen("GamePlayPanel(Clone)"));
 	}
 }

@@ -64,7 +64,7 @@ public class TutorialTests : GameRun
 		Session again = new Session("ShowTutorial=true");
 		again.Start();
 		screen = again.Execute("click Buttons/Login");
-		Assert.Contains("Levels", screen);
+		Assert.Contains("400101", screen);
 		Assert.DoesNotContain("Tap the first level.", screen);
 	}
 
