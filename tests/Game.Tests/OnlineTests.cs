@@ -289,9 +289,9 @@ public class OnlineTests : GameRun
 	public void WithBundlesTheLoadingModuleLoadsThemOnceAndTheMapBeginsTheFirstLevel()
 	{
 		int fetched = ServerRun.Asked("/Android/data.unity3d");
-		Session bundles = new Session("bundles");
 
 		string screen = new Session("bundles").Start();
+		Session bundles = new Session("bundles");
 		CreateGuest(bundles, null, "Role1");
 
 		Assert.Contains("Guest \"Guest\" [button]", screen);
