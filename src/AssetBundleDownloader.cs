@@ -61,7 +61,9 @@ public class AssetBundleDownloader : IDisposable {
 		{
 			WWW tempWWW = tempPair.Value;
 			
-			tempWWW.assetBundle.Unload(false); //include instantiated Object
+			// A request still in flight (or failed) has no bundle to unload.
+			if(tempWWW.isDone && tempWWW.assetBundle != null)
+				tempWWW.assetBundle.Unload(false); //include instantiated Object
 			
 			tempWWW.Dispose();
 		}
@@ -80,7 +82,8 @@ public class AssetBundleDownloader : IDisposable {
 			assetBundlesCache.Remove(bundleURL);
 		}
 		if(wwwDownloading.ContainsKey(bundleURL)) {
-			wwwDownloading[bundleURL].assetBundle.Unload(false);
+			if(wwwDownloading[bundleURL].isDone && wwwDownloading[bundleURL].assetBundle != null)
+				wwwDownloading[bundleURL].assetBundle.Unload(false);
 			wwwDownloading[bundleURL].Dispose();
 			wwwDownloading.Remove(bundleURL);
 		}

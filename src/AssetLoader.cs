@@ -170,7 +170,8 @@ public class AssetLoader : MonoBehaviour {
 					
 					// The cache is filled only when m_useCache is set.
 					if(m_useCache) {
-						assetCache.Add(assetName, asset);
+						// Another load of the same asset may have finished first.
+						assetCache[assetName] = asset;
 					}
 				}
 				

@@ -94,6 +94,7 @@ public class CSBGMManager : MonoBehaviour {
 					// setting is on.
 					if (CSPlayerData.Instance.GetMusic ())
 						PlayBGM();
+					m_NowBGMType = m_BGMSource[i].m_BGMType;
 				}
 				break;
 			}

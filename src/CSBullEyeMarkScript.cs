@@ -83,10 +83,6 @@ public class CSBullEyeMarkScript : MonoBehaviour {
 
     void Update()
     {
-        // Origin is re-read every frame, so each shake offset lands on top of the last frame's
-        // offset rather than the spot saved in Start.
-        m_OriginPos = transform.localPosition;
-
         m_HealthLabel.text = m_Health.ToString();
 
         if(m_CanShake)

@@ -53,9 +53,10 @@ public class CSCombineChildren : MonoBehaviour
             DestroyEmpty(item);
         }
         CSCombineChildren rCombine = node.GetComponent<CSCombineChildren>();
-        // Every descendant without CSCombineChildren, other than "Combined mesh" objects, is
-        // destroyed; the root running this survives.
-        if (rCombine == null && !node.name.Equals("Combined mesh"))
+        // Every descendant without CSCombineChildren, other than "Combined mesh" objects and those
+        // holding a mesh still shown (one left out of the combining), is destroyed; the root
+        // running this survives.
+        if (rCombine == null && !node.name.Equals("Combined mesh") && !System.Array.Exists(node.gameObject.GetComponentsInChildren<Renderer>(), r => r.enabled))
         {
             Destroy(node.gameObject);
         }
@@ -126,9 +127,9 @@ public class CSCombineChildren : MonoBehaviour
 			{
 				if(parent.gameObject.layer == Layer) 
 					return false;
-				if(parent.animation!=null && parent.animation.GetClipCount()>0)
-					return false;
 			}
+			if(parent.animation!=null && parent.animation.GetClipCount()>0)
+				return false;
 			parent = parent.parent;
 		}	
 		return true;
@@ -146,7 +147,7 @@ public class CSCombineChildren : MonoBehaviour
         {
             MeshFilter rMeshFilter = (MeshFilter)MeshArray[i];
             Renderer MeshRender = MeshArray[i].renderer;
-            if (!IsCombieMesh(MeshRender.transform))
+            if (!IsCombieMesh(rMeshFilter.transform))
             { 
                 continue;
             }
@@ -251,8 +252,8 @@ public class CSCombineChildren : MonoBehaviour
             MeshFilter rMeshFilter = (MeshFilter)MeshArray[i];
             Renderer MeshRender = MeshArray[i].renderer;
             // Any disabled renderer counts as merged here, including ones disabled before
-            // combining.
-            if (!MeshRender.enabled)
+            // combining; a filter without a renderer was not merged.
+            if (MeshRender != null && !MeshRender.enabled)
             {
                 Transform parent = MeshRender.transform;
                 while (true)

@@ -29,6 +29,12 @@ public class CSFilterScript : MonoBehaviour
 		m_Material2 = new Material( Shader.Find( "Unlit/Transparent Colored" ) );
 	}
 	
+	void OnDestroy ()
+	{
+		Destroy( m_Material1 );
+		Destroy( m_Material2 );
+	}
+	
 	void Update ()
 	{
 		if( m_PreAmount == m_Amount )

@@ -94,7 +94,7 @@ public class CSMovie : MonoBehaviour {
 			
 			Msg += "www_Local.error\n";
 		}else{
-			while( !www_Local.isDone ) { }
+			while( !www_Local.isDone ) { yield return null; }
 			
 			string result = www_Local.text;
 			
@@ -129,7 +129,6 @@ public class CSMovie : MonoBehaviour {
 			Msg += "www.error\n\n";
 		}else{
 			StartCoroutine( "DownloadMovie" );
-			SaveData();
 		}
 	}
 	
@@ -147,11 +146,18 @@ public class CSMovie : MonoBehaviour {
     {	
 		while( !www.isDone ) { yield return null; }
 		
+		if( www.error != null ){
+			Msg += "www.error\n\n";
+			yield break;
+		}
+		
 		Msg += "SaveMovie " + videoFileLoc + videoName + "\n";
 		
 		FileStream fs = new FileStream(videoFileLoc + videoName,FileMode.Create);
 		fs.Write( www.bytes, 0, www.bytes.Length );
 		fs.Close();
+		// The new version counts only once its movie is saved, so a failed download is tried again.
+		SaveData();
 		
 		StopAllCoroutines();
 		

@@ -66,8 +66,12 @@ public class CSNeonLight : MonoBehaviour
 
 		if (m_SoftEffect != null)
 		{
-			m_NowSoftEffect = m_SoftEffect[m_Index] as CSSoftEffect;
-			m_NowSoftEffect.SoftStart();
+			// m_SoftEffect holds only the objects that have one, so it is not indexed by m_Index.
+			m_NowSoftEffect = m_NowGameObject.GetComponent<CSSoftEffect>();
+			if (m_NowSoftEffect != null)
+			{
+				m_NowSoftEffect.SoftStart();
+			}
 		}
 
 

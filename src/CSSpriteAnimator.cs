@@ -103,12 +103,6 @@ public class CSSpriteAnimator : MonoBehaviour
 
     void Update()
     {
-        // m_Index stays on the end frame between ticks, so the callback fires every frame there,
-        // not only once.
-        if (m_Index == m_EndIndex && m_PlayEndCallback != null)//播完呼叫一次
-        {
-            m_PlayEndCallback();
-        }
         //用循環的方式就不用片頭用Update嗎是Midtime轉場用
         if (!m_InWaitLoop && m_Active && m_SpriteNames.Count > 1 && m_FPS > 0f)
         {
@@ -159,7 +153,7 @@ public class CSSpriteAnimator : MonoBehaviour
                 }
                 else
                 {
-                    ++m_Index;
+                    m_Index = (m_Index + 1) % m_SpriteNames.Count;
                     iEndFrameIndex = m_SpriteNames.Count - 1;
 
                     // With no range, the end is flagged on reaching the last index, so the last
@@ -174,9 +168,9 @@ public class CSSpriteAnimator : MonoBehaviour
                 {//銜接的設置
                     if (m_StartIndex >= 0)
                     {
-                        // Without a start index m_Index is not reset here, and it wraps only
-                        // through Reset, which runs because looping leaves m_Active false on a
-                        // non-loop end.
+                        // Without a start index m_Index is not reset here: a loop wraps it at the
+                        // next step, and a non-loop end goes back through Reset, which runs
+                        // because m_Active is left false.
                         m_Index = m_StartIndex;
                     }
 
@@ -204,6 +198,13 @@ public class CSSpriteAnimator : MonoBehaviour
                         m_Sprite.MakePixelPerfect();
                     }
                     m_IsInit = false;
+
+                    // Checked only when a frame is set, so the end frame calls back once, not on every
+                    // Update that it stays.
+                    if (m_Index == m_EndIndex && m_PlayEndCallback != null)//播完呼叫一次
+                    {
+                        m_PlayEndCallback();
+                    }
                 }
             }
         }

@@ -160,8 +160,8 @@ public class CSAudioManager : MonoBehaviour
         {
             // With fade on, the clip goes into the idle source at volume 0 and Update ramps it up.
             // Play is skipped when player data has music off or the requested clip is already on
-            // the current source.
-            m_IsFade = true;
+            // the current source, and then no fade starts, so that source keeps playing.
+            m_IsFade = m_CurrentMusicSource.clip != m_MusicList[index];
             m_Timer = Time.time;
             
             if (m_CurrentMusicSource == m_MusicSource1)

@@ -262,4 +262,19 @@ public class BattleMoreTests : GameRun
 		}
 		Assert.Equal(1, CSGameManager.Instance.GetGameData().m_KillBossCount);
 	}
+
+	// A weak spot's marker, shown as the Butcher attacks, shakes about its place, then rests on it again.
+	[Fact]
+	public void TheButchersSpotMarkerRestsWhereItStoodAfterItsShake()
+	{
+		CSZombieBossBaseScript boss = Boss("400201");
+		Until(() => boss.m_State == CSZombieBaseScript.ZOMBIE_STATE.ATTACK);
+		CSBullEyeMarkScript mark = boss.m_ZombieBullEye.First(e => e.m_IsActive).m_BullEye.GetComponentInChildren<CSBullEyeMarkScript>();
+		Vector3 place = mark.transform.localPosition;
+		Until(() => mark.m_CanShake);
+		Until(() => !mark.m_CanShake);
+		Engine.Step();
+
+		Assert.True(mark.transform.localPosition == place);
+	}
 }

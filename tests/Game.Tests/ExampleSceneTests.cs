@@ -55,6 +55,26 @@ public class ExampleSceneTests : GameRun
 		Assert.Contains("\"Load scene\" [off]", screen);
 		Assert.False(AssetLoader.instance.isReady);
 	}
+
+	// Started with no frame range, the fire steps through every sprite of its atlas and loops.
+	[Fact]
+	public void WithNoRangeTheFireStepsThroughTheWholeAtlasAndLoops()
+	{
+		Session examples = new Session("Examples", "m_downloadHostURL=http://127.0.0.1:1/", "m_StartIndex=-1", "m_EndIndex=-1");
+		examples.Start();
+
+		List<string> frames = new List<string>();
+		for (int i = 0; i < 50; i++)
+		{
+			Engine.Step();
+			string frame = examples.Find("Fire").GetComponent<UISprite>().spriteName;
+			if (frames.Count == 0 || frames[frames.Count - 1] != frame)
+			{
+				frames.Add(frame);
+			}
+		}
+		Assert.Contains("Fire1,Fire2,Fire3,Fire1,Fire2", string.Join(",", frames));
+	}
 }
 
 // Components that the battle's views place, and the demo stage.

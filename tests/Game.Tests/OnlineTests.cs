@@ -302,4 +302,23 @@ public class OnlineTests : GameRun
 		bundles.Execute("click Fire");
 		Assert.Contains("Ammo \"9\"", bundles.Screen("GamePlayPanel(Clone)"));
 	}
+
+	// The movie's folder has the new version's number before the movie itself: the first start gets no movie and
+	// keeps no file; the next start, with the movie there, fetches it.
+	[Fact]
+	public void AMovieThatFailsToComeIsFetchedAtTheNextStart()
+	{
+		string site = Directory.CreateTempSubdirectory("movie-site").FullName;
+		string url = "downloadUrl=" + new Uri(site + "/").AbsoluteUri;
+		string file = Path.Combine(Application.persistentDataPath, "ZFC.mp4");
+		File.WriteAllText(Path.Combine(site, "MovieVersion.txt"), "1\n");
+
+		new Session("movie", url).Start();
+		Assert.False(File.Exists(file));
+
+		File.WriteAllText(Path.Combine(site, "ZFC.mp4"), "ZFC.mp4 movie, version 1\n");
+		new Session("movie", url).Start();
+		Directory.Delete(site, true);
+		Assert.Equal("ZFC.mp4 movie, version 1\n", File.ReadAllText(file));
+	}
 }
