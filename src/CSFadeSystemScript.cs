@@ -109,22 +109,25 @@ public class CSFadeSystemScript : MonoBehaviour {
     }
 
     protected void FadeInFinish() {
-        // The callback is cleared after it runs, so each one fires at most once.
-        if (m_FadeInDelegate != null) {
-            m_FadeInDelegate();
-            m_FadeInDelegate = null;
-        }
-
         s_FadeType = FADE_TYPE.FADE_NONE;
+
+        // The callback is cleared before it runs, so each one fires at most once and a fade it
+        // starts keeps its own callback and type.
+        if (m_FadeInDelegate != null) {
+            Action act = m_FadeInDelegate;
+            m_FadeInDelegate = null;
+            act();
+        }
     }
 
     protected void FadeOutFinish() {
-        if (m_FadeOutDelegate != null) {
-            m_FadeOutDelegate();
-            m_FadeOutDelegate = null;
-        }
-
         s_FadeType = FADE_TYPE.FADE_NONE;
+
+        if (m_FadeOutDelegate != null) {
+            Action act = m_FadeOutDelegate;
+            m_FadeOutDelegate = null;
+            act();
+        }
     }
 
     /// <summary>

@@ -209,7 +209,10 @@ public class CSGameOverMananger : MonoBehaviour
         {
             m_Share_Btn.gameObject.SetActive(true);
         } 
-        m_Share_Btn.gameObject.SetActive(false);
+        else
+        {
+            m_Share_Btn.gameObject.SetActive(false);
+        }
     }
 
     void completionHandler(string error, object result)

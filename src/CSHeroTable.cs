@@ -152,7 +152,8 @@ public class CSHeroTable : MonoBehaviour
                 Vector3 setPosition2 = new Vector3(setPosition.x, mTrans.position.y, mTrans.position.z);
                 mTrans.position = setPosition2;
 
-                int maxNum = Mathf.RoundToInt(-mTrans.localPosition.x / 190);
+                // The cell under the centre, measured and clamped as SetSequence does.
+                int maxNum = Mathf.RoundToInt(Mathf.Clamp((mLocalPosition.x - mTrans.localPosition.x) / cellWidth, 0, cellTotal - 1));
                 if (mNowIndex == maxNum)
                 {
                     return;

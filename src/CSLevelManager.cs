@@ -229,7 +229,7 @@ public class CSLevelManager : MonoBehaviour
 
     /// <summary>
     /// Only the Normal type is resolved; every other type returns int.MaxValue, meaning no cap. For
-    /// Normal, this throws if no level is finished yet, because Level is null.
+    /// Normal, it is -1 if no level is finished yet, as in GetLastFinishLevelID.
     /// </summary>
     public int GetLastFinishLevel(CSLevelPlayType LevelPlayType)
     {
@@ -238,7 +238,7 @@ public class CSLevelManager : MonoBehaviour
         if (LevelPlayType == CSLevelPlayType.Normal)
         {
             CSLevel Level = CSLevelManager.Instance.GetLastFinishLevel();
-            LastLevel = int.Parse(Level.m_ID);
+            LastLevel = Level != null ? int.Parse(Level.m_ID) : -1;
         }
 
         return LastLevel;

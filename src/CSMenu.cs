@@ -26,7 +26,7 @@ public class CSMenu : MonoBehaviour {
 		
 		m_InitCallBack = InitCallBack ;
 		
-		// When the panel already exists the init callback is not invoked.
+		// When the panel already exists the init callback is invoked at once.
 		if( m_MenuPanel == null ) {
 			CSLoadingGameObject.LoadPrefabAndInstanceByAsync( 
 				"MenuPanel" , 
@@ -35,6 +35,8 @@ public class CSMenu : MonoBehaviour {
 				LoadingCallBack , 
 				CSCoreObjectScript.Instance.UIRoot
 				);
+		} else {
+			m_InitCallBack();
 		}
 	}
 	
@@ -48,7 +50,7 @@ public class CSMenu : MonoBehaviour {
 		
 	}
 	
-	void Destroy(){
+	void OnDestroy(){
 		if( m_MenuPanel != null ) {
 			Destroy(m_MenuPanel);
 			m_MenuPanel = null ;

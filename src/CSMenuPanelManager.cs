@@ -221,9 +221,11 @@ public class CSMenuPanelManager : MonoBehaviour {
 	
 	void ClickBackButton(){
 		if( m_CloseCallback != null ){
-			m_CloseCallback() ;
-			// The back callback runs at most once per ShowBackUI.
+			// The back callback runs at most once per ShowBackUI; it is cleared first so a
+			// ShowBackUI it calls keeps its new callback.
+			System.Action _Callback = m_CloseCallback ;
 			m_CloseCallback = null ;
+			_Callback() ;
 		}
 	}
 	

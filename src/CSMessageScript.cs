@@ -129,17 +129,20 @@ public class CSMessageScript : MonoBehaviour {
 		CSMessage.Instance.Hide();
 		
 		if( m_ClickYesCallback != null ){
-			m_ClickYesCallback() ;
-			// Cleared after one use so a second press runs nothing.
+			// Cleared before its use so a second press runs nothing, and a choice message the
+			// callback opens keeps its own callback.
+			System.Action _Callback = m_ClickYesCallback ;
 			m_ClickYesCallback = null ;
+			_Callback() ;
 		}
 	}
 	
 	public void ClickChooseNoButton(){
 		CSMessage.Instance.Hide();
 		if( m_ClickNoCallback != null ){
-			m_ClickNoCallback() ;
+			System.Action _Callback = m_ClickNoCallback ;
 			m_ClickNoCallback = null ;
+			_Callback() ;
 		}
 	}
 	

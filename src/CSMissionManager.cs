@@ -237,8 +237,8 @@ public class CSMissionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every non-zero queued ID calls ShowMission, and all of them share m_ShowMissionID, so a
-    /// popup's callback reads whichever ID was set last.
+    /// Only the first non-zero queued ID calls ShowMission, since all popups share m_ShowMissionID;
+    /// the rest wait for its popup to end.
     /// </summary>
     private void CheckShowMission()
     {
@@ -247,6 +247,7 @@ public class CSMissionManager : MonoBehaviour
             if (m_ShowMissionList[i] != 0)
             {
                 ShowMission(m_ShowMissionList[i]);
+                break;
             }
         }
     }

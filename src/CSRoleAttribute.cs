@@ -50,8 +50,9 @@ public class CSRoleAttribute : MonoBehaviour
 
         m_ValueLabel.text = m_Value.ToString();
         
-        // The divisor is 0.7 × max. A value of 0 still gives 0.3, so the bar never draws empty.
-        float _Value = s_InitValue + m_Value / (m_MaxValue - (m_MaxValue * s_InitValue));
+        // The value fills the 0.7 above the start. A value of 0 still gives 0.3, so the bar never
+        // draws empty, and the max gives 1.
+        float _Value = s_InitValue + m_Value * (1 - s_InitValue) / m_MaxValue;
 		m_Slider.SetValue(_Value);
 
 		if (m_Value >= m_MaxValue)

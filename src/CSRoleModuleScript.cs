@@ -36,6 +36,12 @@ public class CSRoleModuleScript : CSModuleBaseScript
 
 	private void LoadingCallBack(GameObject _Panel)
 	{
+		// A panel that comes after the module was left is destroyed, as DoLastRun would have.
+		if (CSModuleControlScript.Instance.CurrentModule() != this)
+		{
+			GameObject.Destroy(_Panel);
+			return;
+		}
 		m_Panel = _Panel;
 
 		CSFadeSystemScript.Instance.FadeOut(FadeOutToLaBarFinish, CSCoreObjectScript.s_FadeTime);

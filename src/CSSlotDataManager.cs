@@ -69,13 +69,12 @@ public class CSSlotDataManager : MonoBehaviour {
 				// A weight of zero or less leaves that package out of the slot.
 				if(persent > 0)
 				{
-					Data.m_PersentsArray.Add(persent);
-
-					// A weight whose package was not found is still recorded, so m_PersentsArray
-					// can be longer than the package and item lists.
+					// A weight whose package was not found is left out with it, so the three lists
+					// stay side by side.
 					itemPackage = m_ItemPackageArray[j] as CSItemPackage;
 					if(itemPackage != null)
 					{
+						Data.m_PersentsArray.Add(persent);
 						Data.m_ItemPackageArray.Add(itemPackage);
 						Data.m_ItemArray.Add(itemPackage.m_Item.m_ID);
 					}

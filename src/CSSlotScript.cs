@@ -204,8 +204,7 @@ public class CSSlotScript : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// result 0 is success; 1 and 2 only log, so m_IsInSlot stays true and further spins and popups
-	/// are refused.
+	/// result 0 is success; 1 and 2 log and end the spin, so a later spin or popup is taken again.
 	/// </summary>
 	public void slotActionS2C(Hashtable parameter){
 
@@ -240,8 +239,10 @@ public class CSSlotScript : MonoBehaviour {
 			Invoke("BeginPlay",0.5f);
 		}else if (iFlag==1){
 			CSLog.Instance.ShowLog("slotActionS2C 失敗");
+			m_IsInSlot=false;
 		}else if (iFlag==2){
 			CSLog.Instance.ShowLog("slotActionS2C slot 或 Gold不足");
+			m_IsInSlot=false;
 		}
 	}
 	public AudioSource m_Audio_Slot;
@@ -328,6 +329,7 @@ public class CSSlotScript : MonoBehaviour {
 				if (iBouns > 0){
 					UILabel Bouns=m_BounsValue[i];
 					Bouns.text = "x"+iBouns.ToString();
+					Bouns.gameObject.SetActive(true);
 					SetLineActive(i,true);
 				}
 			}

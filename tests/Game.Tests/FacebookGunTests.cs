@@ -162,4 +162,18 @@ public class FacebookGunTests : GameRun, IDisposable
 		Assert.True(exploded);
 		Assert.False(face.activeSelf);
 	}
+
+	[Fact]
+	public void AFacebookPlayersResultsOfferTheShareButton()
+	{
+		Create("Facebook");
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+		m_Session.Execute("wait 150");
+		m_Session.Execute("click DieSlot");
+
+		m_Session.Execute("click BackBar/Back");
+
+		Assert.Contains("Share \"Share\" [button]", m_Session.Execute("wait 5"));
+	}
 }

@@ -169,4 +169,27 @@ public class HeroItemTests : GameRun
 	{
 		return text.Split(part).Length - 1;
 	}
+
+	[Fact]
+	public void DraggingFarPastEitherEndStopsAtTheEndCell()
+	{
+		Guest("Down/Role");
+
+		string log = Output(_ => m_Session.Execute("drag Heroes 1000 0"));
+		Assert.Contains("Name <NameRole_900001>", m_Session.Screen("RolePanel(Clone)"));
+		log += Output(_ => m_Session.Execute("drag Heroes -2000 0"));
+
+		Assert.Contains("Name <NameRole_900004>", m_Session.Screen("RolePanel(Clone)"));
+		Assert.DoesNotContain("Error:", log);
+	}
+
+	[Fact]
+	public void AStatsBarIsFullOnlyAtItsMaximum()
+	{
+		Guest("Down/Role");
+
+		// The first hero's VIT is 100 of 200: the bar starts at 0.3 and fills the rest by half.
+		UIPanel bar = m_Session.Find("Stats/VIT/Bar").GetComponent<UIPanel>();
+		Assert.Equal(0.65f * bar.width, bar.clipOffset.x, 2);
+	}
 }

@@ -86,4 +86,19 @@ public class StartTests : GameRun
 		Assert.Equal(0f, CSFadeSystemScript.Instance.m_MyPanel.alpha);
 		Assert.Equal(CSFadeSystemScript.FADE_TYPE.FADE_NONE, CSFadeSystemScript.FadeType);
 	}
+
+	[Fact]
+	public void AFadeStartedByAFadesCallbackRunsWithItsTypeAndCallback()
+	{
+		m_Session.Start();
+		int done = 0;
+
+		CSFadeSystemScript.Instance.FadeOut(() => CSFadeSystemScript.Instance.FadeIn(() => done++, 1f), 1f);
+		Engine.Run(1.2f);
+		Assert.Equal(CSFadeSystemScript.FADE_TYPE.FADE_IN, CSFadeSystemScript.FadeType);
+		Engine.Run(1.2f);
+
+		Assert.Equal(1, done);
+		Assert.Equal(CSFadeSystemScript.FADE_TYPE.FADE_NONE, CSFadeSystemScript.FadeType);
+	}
 }
