@@ -80,8 +80,11 @@ public class CSFacebookScript : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		//clear the instance
-		s_Instance = null;
+		//clear the instance, unless this is a copy that Awake destroyed
+		if (s_Instance == this)
+		{
+			s_Instance = null;
+		}
 	}
 
 	#region NativePlugin
@@ -148,6 +151,8 @@ public class CSFacebookScript : MonoBehaviour
 		if (_texture2d == null)
 			yield break;
 		
+		// The frame buffer is read once the frame is drawn.
+		yield return new WaitForEndOfFrame();
 		_texture2d.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		_texture2d.Apply();
 		
@@ -167,6 +172,7 @@ public class CSFacebookScript : MonoBehaviour
 		
 		_texture2d = null;
 		_NewTexture2d = null;
+		m_PictureSharing = false;
 		
 		yield return null;
 	}
@@ -249,7 +255,7 @@ public class CSFacebookScript : MonoBehaviour
 	{
 		Dictionary<string,string> info;
 		info = new Dictionary<string, string>{
-			{"app_id", facebookID},
+			{"app_id", facebookId},
 			{"message", Localization.Localize(MessageKey)}
 		};
 
@@ -281,13 +287,15 @@ public class CSFacebookScript : MonoBehaviour
 		{
 			CSLog.Instance.ShowLog (error);
 		}
-
-		foreach(FacebookFriend fb in result.data) {
-			CSFacebookFriend cs = new CSFacebookFriend();
-			cs.id = fb.id;
-			cs.name = fb.name;
-			friendList.Add(cs);
-			CSLog.Instance.ShowLog(cs.id +" "+ cs.name);
+		else
+		{
+			foreach(FacebookFriend fb in result.data) {
+				CSFacebookFriend cs = new CSFacebookFriend();
+				cs.id = fb.id;
+				cs.name = fb.name;
+				friendList.Add(cs);
+				CSLog.Instance.ShowLog(cs.id +" "+ cs.name);
+			}
 		}
 		if(onGetFriendsCompleted != null)
 		{
@@ -352,17 +360,17 @@ public class CSFacebookScript : MonoBehaviour
 		}
 		else
 		{
-			// The result URL is split on '=' and '&', and tokens that parse as a long are reported
-			// as friend ids in string form.
+			// The result URL is split on '=' and '&', and values that parse as a long are reported
+			// as friend ids in string form, except the value of "request" (the request's own id).
 			char[] charSeparators = new char[] { '=', '&'};
 			ArrayList Lst_result = new ArrayList();
 			string[] result = url.Split(charSeparators, System.StringSplitOptions.RemoveEmptyEntries);
 			
 			long temp;
 			
-			for(int i=0; i<result.Length-1;i++)
+			for(int i=1; i<result.Length;i++)
 			{
-				if(long.TryParse(result[i], out temp))
+				if(!result[i-1].EndsWith("request") && long.TryParse(result[i], out temp))
 				{
 					CSLog.Instance.ShowLog(temp.ToString());
 					Lst_result.Add(temp.ToString());

@@ -14,6 +14,12 @@ public class CSLoginButton : MonoBehaviour {
 		s_IsWatitLogin = false ;
 	}
 	
+	void OnDestroy(){
+		//Unregister a login still pending
+		CSFacebookScript.onGraphRequestCompleted -= LoginOK ;
+		CSFacebookScript.onLoginFailed -= LoginFail ;
+	}
+	
 	void OnClick () {
 		//is waiting login , don't login again
 		if( s_IsWatitLogin ){

@@ -126,8 +126,8 @@ public class CSSOAPRequestor : MonoBehaviour
 
     public void SendRequest(string functionName)
     {
-        // FunctionName is shared by every request, so when two requests overlap, both replies are
-        // reported under the later name.
+        // FunctionName is shared by every request; each request keeps its own copy before its
+        // first yield, so overlapping replies are reported under their own names.
         this.FunctionName = functionName;
         XMLString = ComposeXML();
 
@@ -195,6 +195,7 @@ public class CSSOAPRequestor : MonoBehaviour
     /// </summary>
     private IEnumerator SendPostRequest()
     {
+        string _functionName = FunctionName;
         System.Text.UTF8Encoding _encoding = new System.Text.UTF8Encoding();
         byte[] _postData = _encoding.GetBytes(XMLString);
         Hashtable _postHeader = new Hashtable();
@@ -217,7 +218,7 @@ public class CSSOAPRequestor : MonoBehaviour
         if (_serverResponse.error != null && _serverResponse.error.Length > 0)
         {
             if (this.OnResponse != null)
-                this.OnResponse(FunctionName, null, _serverResponse.error);
+                this.OnResponse(_functionName, null, _serverResponse.error);
         }
         else if (_serverResponse.text != null && _serverResponse.text.Length > 0)
         {
@@ -250,7 +251,7 @@ public class CSSOAPRequestor : MonoBehaviour
                 }
 
                 if (this.OnResponse != null)
-                    this.OnResponse(FunctionName, null, errorString);
+                    this.OnResponse(_functionName, null, errorString);
             }
             else
             {
@@ -260,7 +261,7 @@ public class CSSOAPRequestor : MonoBehaviour
                 foreach (XmlNode _node in _nodeList)
                 {
                     if( this.OnResponse != null )
-                        this.OnResponse( FunctionName , _node.InnerText , null ); //_node.InnerText正常會傳出字串.
+                        this.OnResponse( _functionName , _node.InnerText , null ); //_node.InnerText正常會傳出字串.
                 }
             }
         }

@@ -41,7 +41,7 @@ public class CSSOAPTest : MonoBehaviour
             string data = string.Empty;
             foreach (string key in ht.Keys)
             {
-                data += key + " : " + ht[key].ToString() + "\n";
+                data += key + " : " + ht[key] + "\n";
             }
             Debug.Log(data);
         }

@@ -201,9 +201,11 @@ public class CSSocketClient : MonoBehaviour {
 				UpdateMethod = ReceiveDataHandle;
                 if (m_HandleAfterConnected != null)
                 {
-                    m_HandleAfterConnected();
-                    // The after-connect handler is one-shot and is cleared once it has run.
+                    // The after-connect handler is one-shot and is cleared before it runs, so a
+                    // handler that sets the next step keeps it.
+                    HandleAfterConnected handle = m_HandleAfterConnected;
                     m_HandleAfterConnected = null;
+                    handle();
                 }
 			}
 			catch (SocketException e)
@@ -305,6 +307,12 @@ public class CSSocketClient : MonoBehaviour {
 				{
 					m_OnReceiveData((string)recvData["methodName"].ToString(), recvData["paramObject"]);
 				}
+			}
+			// Up to four bytes of the next header move to offset 0 as well, where the next read
+			// appends.
+			if (idx>0 && m_readBytes<=4)
+			{
+				Array.Copy(m_buffer, idx, m_buffer, 0, m_readBytes);
 			}
 		}
 	}
@@ -413,11 +421,6 @@ public class CSSocketClient : MonoBehaviour {
 
 	void ConnectionBrokenHandle ()
 	{
-		if (m_OnError != null)
-		{
-			m_OnError(CSSocketErrorCode.SOCKET_BROKEN, "connection broken.");
-		}
-
 		if (m_streamReader != null)
 		{
 			m_streamReader.Close ();
@@ -436,6 +439,12 @@ public class CSSocketClient : MonoBehaviour {
 		m_streamWriter = null;
 		m_netStream = null;
 		m_Client = null;
+
+		// Reported once the old connection is gone, so a reconnect from the handler keeps its own.
+		if (m_OnError != null)
+		{
+			m_OnError(CSSocketErrorCode.SOCKET_BROKEN, "connection broken.");
+		}
 	}
 	
 	public void Close() {
@@ -494,7 +503,7 @@ public class CSSocketClient : MonoBehaviour {
 		UpdateMethod ();
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		Close ();
 	}

@@ -87,6 +87,12 @@ public class CSSocketClientManager : MonoBehaviour {
 
         CSSocketClient.Instance.OnConnected -= this.OnReConnect;
         CSSocketClient.Instance.OnConnected += this.OnReConnect;
+
+        // Online, a client that has lost its connection connects again and then logs in again.
+        if (CSCoreObjectScript.Instance.IsConnectToServer && CSSocketClient.Instance.m_Client == null)
+        {
+            ConnectToServer(OnReConnectComplete);
+        }
     }
 
     public void ClickReConnectToServer()
@@ -191,8 +197,9 @@ public class CSSocketClientManager : MonoBehaviour {
         // reconnect login chain.
         if (methodName.Equals("loginS2C") && CSSocketClient.Instance.m_HandleAfterConnected != null)
         {
-            CSSocketClient.Instance.m_HandleAfterConnected();
+            CSSocketClient.HandleAfterConnected handle = CSSocketClient.Instance.m_HandleAfterConnected;
             CSSocketClient.Instance.m_HandleAfterConnected = null;
+            handle();
         }
 
 		for(int i=0;i<m_MessageReceiver.Count;i++)
@@ -242,12 +249,12 @@ public class CSSocketClientManager : MonoBehaviour {
         if (result.GetType() == typeof(Hashtable)) {
             Hashtable jsonHashtable = (Hashtable)result;
             foreach (string key in jsonHashtable.Keys) {
-                if (jsonHashtable[key].GetType() != typeof(Hashtable) && jsonHashtable[key].GetType() != typeof(ArrayList)) {
-					m_stringBuffer.Append(key + " : " + jsonHashtable[key].ToString() + "\n");
+                if (!(jsonHashtable[key] is Hashtable) && !(jsonHashtable[key] is ArrayList)) {
+					m_stringBuffer.Append(key + " : " + jsonHashtable[key] + "\n");
                 }
             }
             foreach (string key in jsonHashtable.Keys) {
-                if (jsonHashtable[key].GetType() == typeof(Hashtable) || jsonHashtable[key].GetType() == typeof(ArrayList)) {
+                if (jsonHashtable[key] is Hashtable || jsonHashtable[key] is ArrayList) {
                     this.Logger(jsonHashtable[key]);
                 }
             }
@@ -257,13 +264,13 @@ public class CSSocketClientManager : MonoBehaviour {
             ArrayList objectArrayList = (ArrayList)result;
             int i = 0;
             for (; i < objectArrayList.Count; i++) {
-                if (objectArrayList[i].GetType() != typeof(Hashtable) && objectArrayList[i].GetType() != typeof(ArrayList)) {
+                if (!(objectArrayList[i] is Hashtable) && !(objectArrayList[i] is ArrayList)) {
 					
-					m_stringBuffer.Append(objectArrayList[i].ToString() + "\n");
+					m_stringBuffer.Append(objectArrayList[i] + "\n");
                 }
             }
             for (i = 0; i < objectArrayList.Count; i++) {
-                if (objectArrayList[i].GetType() == typeof(Hashtable) || objectArrayList[i].GetType() == typeof(ArrayList)) {
+                if (objectArrayList[i] is Hashtable || objectArrayList[i] is ArrayList) {
                     this.Logger(objectArrayList[i]);
                 }
             }
@@ -284,10 +291,12 @@ public class CSSocketClientManager : MonoBehaviour {
     }
     public void ReConnectLoginComplete()
     {
-        // Only the first queued request is resent and the whole queue is cleared; the queue must
-        // not be empty here.
-        WaitSendPackage package = (WaitSendPackage)m_WaitSendPackage[0];
-        this.SendSocketToServer(package.m_PackageName, package.m_PackageParameter);
+        // Every queued request is resent, in order; one that fails again is queued again.
+        ArrayList packages = new ArrayList(m_WaitSendPackage);
         m_WaitSendPackage.Clear();
+        foreach (WaitSendPackage package in packages)
+        {
+            this.SendSocketToServer(package.m_PackageName, package.m_PackageParameter);
+        }
     }
 }

@@ -165,7 +165,7 @@ public class CSTutorialManager : MonoBehaviour
 	/// <summary>
 	/// Handler name must match the reply message name to be called.
 	/// </summary>
-	void updateTutorialS2C(Hashtable parameter)
+	void setTutorialSetpS2C(Hashtable parameter)
 	{
 		int result = int.Parse (parameter ["result"].ToString ());
 		if (result == 0) {

@@ -53,9 +53,10 @@ public class Facebook
 	public void getFriends(Action<string, FacebookFriendsResult> completionHandler)
 	{
 		FacebookFriendsResult result = new FacebookFriendsResult();
+		// A failed request answers the error and no result.
 		if (!FacebookAndroid.isSessionValid())
 		{
-			FacebookManager.Answer(() => completionHandler("An active access token must be used to query information about the current user.", result));
+			FacebookManager.Answer(() => completionHandler("An active access token must be used to query information about the current user.", null));
 			return;
 		}
 		result.data.AddRange(FacebookAndroid.Friends());
@@ -192,7 +193,7 @@ public static class FacebookAndroid
 		File.Delete(SessionFile);
 	}
 
-	// The user sends the app request to the one named in "to", else to every friend; the answer lists them, then the request id.
+	// The user sends the app request to the one named in "to", else to every friend; the answer gives the request id, then them.
 	public static void showDialog(string dialogType, Dictionary<string, string> options)
 	{
 		if (!isSessionValid())
@@ -221,12 +222,11 @@ public static class FacebookAndroid
 		post["to"] = string.Join(",", to);
 		Facebook.s_Posts.Add(post);
 		Debug.Log("Facebook dialog: " + MiniJSON.jsonEncode(post));
-		string url = "fbconnect://success?";
+		string url = "fbconnect://success?request=" + (++s_Requests + 100000000000000L);
 		for (int i = 0; i < to.Count; i++)
 		{
-			url += "to%5B" + i + "%5D=" + to[i] + "&";
+			url += "&to%5B" + i + "%5D=" + to[i];
 		}
-		url += "request=" + (++s_Requests + 100000000000000L);
 		FacebookManager.Answer(() => FacebookManager.DialogCompleted(url));
 	}
 }

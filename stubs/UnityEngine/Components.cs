@@ -145,6 +145,11 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn here: the frame's end is the next frame's coroutine step.
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
 	// A running coroutine: what it waits for, and who waits for it.
 	public sealed class Coroutine : YieldInstruction
 	{

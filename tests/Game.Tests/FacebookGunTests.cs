@@ -81,12 +81,15 @@ public class FacebookGunTests : GameRun, IDisposable
 		Create("Facebook");
 		m_Session.Execute("click 400101/MapItem(Clone)");
 
-		m_Session.Execute("click Rank/Invite");
+		// The game logs each friend's id that it reports (the dialog's answer also holds the request's id).
+		string log = Output(_ => m_Session.Execute("click Rank/Invite"));
 
 		var request = Facebook.s_Posts[Facebook.s_Posts.Count - 1];
+		Assert.Equal(CSFacebookScript.facebookId, request["app_id"]);
 		Assert.Equal("Come and play with me!", request["message"]);
 		Assert.Equal("100000000000001,100000000000002", request["to"]);
 		Assert.Equal("InviteFriendsComplete !!", CSLog.Instance.m_LogLabel.text);
+		Assert.Contains("\n100000000000001\n100000000000002\nInviteFriendsComplete !!", log);
 	}
 
 	[Fact]
@@ -161,5 +164,21 @@ public class FacebookGunTests : GameRun, IDisposable
 
 		Assert.True(exploded);
 		Assert.False(face.activeSelf);
+	}
+
+	// Signed out of Facebook on the device, a Facebook player's next start logs in; the friends request fails
+	// with no result, and the game goes on with no friends.
+	[Fact]
+	public void SignedOutOfFacebookAFacebookPlayersNextStartLogsIn()
+	{
+		Create("Facebook");
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", null);
+		Session again = new Session();
+
+		string log = Output(_ => { again.Start(); again.Execute("click Buttons/Login"); });
+
+		Assert.Equal((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE, CSModuleControlScript.Instance.CurrentModule().ModuleID);
+		Assert.DoesNotContain("NullReferenceException", log);
+		Assert.Equal("GetFriendsComplete !!", CSLog.Instance.m_LogLabel.text);
 	}
 }

@@ -302,4 +302,44 @@ public class OnlineTests : GameRun
 		bundles.Execute("click Fire");
 		Assert.Contains("Ammo \"9\"", bundles.Screen("GamePlayPanel(Clone)"));
 	}
+
+	// Two SOAP requests out at once: each answer comes under its own operation.
+	[Fact]
+	public void TwoSoapRequestsOutAtOnceAreEachAnsweredUnderTheirOwnOperation()
+	{
+		m_Session.Start();
+		System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+		CSSOAPRequestor.Instance.OnServerResponse += (op, response, error) => heard.Add(op + " " + (response ?? error));
+
+		CSSOAPRequestor.Instance.SendRequest("getUserData", "{\"uid\":\"YOUR_TEST_UID\"}");
+		CSSOAPRequestor.Instance.SendRequest("getUserInfo", "{}");
+		for (int i = 0; i < 10000 && heard.Count < 2; i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(1);
+		}
+
+		Assert.Equal(new[] { "getUserData {\"uid\":\"YOUR_TEST_UID\",\"logs\":0,\"last_login\":\"\"}", "getUserInfo faultcode:soap:Client, Unknown operation: getUserInfo" }, heard.OrderBy(h => h));
+	}
+
+	// The account logged in on another device: the server drops this device's connection; the game's next request
+	// connects again and, after the login the game sends again, goes out again.
+	[Fact]
+	public void AfterTheServerDropsTheConnectionTheNextRequestConnectsAgain()
+	{
+		CreateGuest(m_Online, "Alice", "Role1");
+		using (TcpClient other = new TcpClient("127.0.0.1", Server.Program.k_GamePort))
+		{
+			byte[] login = System.Text.Encoding.UTF8.GetBytes("{\"methodName\":\"loginC2S\",\"paramObject\":{\"account\":\"" + CSPlayerData.Instance.GetLoginID() + "\",\"password\":\"" + CSPlayerData.Instance.GetLoginPassword() + "\",\"type\":1}}");
+			other.GetStream().Write(new byte[] { 0, 0, (byte)(login.Length >> 8), (byte)login.Length }, 0, 4);
+			other.GetStream().Write(login, 0, login.Length);
+			Assert.Equal(0, other.GetStream().ReadByte());
+		}
+		m_Online.Execute("click Down/Store");
+
+		string log = Output(_ => m_Online.Execute("click StoreItem(Clone)/Gold"));
+
+		Assert.True(CSSocketClient.Instance.Connected());
+		Assert.Contains("receive:{\"methodName\":\"buyItemS2C\"", log);
+	}
 }
