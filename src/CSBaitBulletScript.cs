@@ -108,6 +108,7 @@ public class CSBaitBulletScript : MonoBehaviour
 		goTemp.transform.rotation = trans.rotation;
 		goTemp.transform.RotateAround(trans.right, angle);
 		Vector3 velocity = goTemp.transform.forward  * m_Speed;
+		Destroy(goTemp);
 		rigidbody.AddForce(velocity, ForceMode.Force);
 		rigidbody.angularVelocity = velocity;
 

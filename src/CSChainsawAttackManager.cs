@@ -9,6 +9,7 @@ public class CSChainsawAttackManager : MonoBehaviour {
 	List<GameObject> m_InTriggerZombie = new List<GameObject>();
 	float m_TimerInterval = 0.2f;
 	float m_Timer = 0;
+	float m_StayTime = -1;
 	GameObject m_AttackTrigger;
 
 	public GameObject m_BloodParticalSpawnPointObj;
@@ -55,8 +56,10 @@ public class CSChainsawAttackManager : MonoBehaviour {
 
 	void OnTriggerStay (Collider other) 
 	{
-		if(other.gameObject.layer == 10)
+		// The timer gains time once a physics step, however many zombies stand in the trigger.
+		if(other.gameObject.layer == 10 && m_StayTime != Time.time)
 		{
+			m_StayTime = Time.time;
 			m_Timer = m_Timer + Time.deltaTime;
 
 				 if(m_Timer > m_TimerInterval && CSGameManager.Instance.IsFireBtnClick)
@@ -101,6 +104,7 @@ public class CSChainsawAttackManager : MonoBehaviour {
 							else
 							{
 								m_InTriggerZombie.RemoveAt(i);
+								i--;
 							}
 						}
 					}

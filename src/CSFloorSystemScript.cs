@@ -216,6 +216,10 @@ public class CSFloorSystemScript : MonoBehaviour
 			{
 				BeginSpawnZombie();
 			}
+			else
+			{
+				m_BeginSpawn = true ;
+			}
 		}
 		else
 		{
@@ -286,8 +290,9 @@ public class CSFloorSystemScript : MonoBehaviour
 				m_Timer = 0.0f ;
 			}
 			// Clearing is checked only after the last zombie has been requested and a third of an
-			// interval has passed since the last reset.
-			if( m_Timer > m_ZombieSpawnInterval/3.0f && m_LevelZombieCount == 0  )
+			// interval has passed since the last reset. Loads that outlast an interval can take
+			// the count below zero.
+			if( m_Timer > m_ZombieSpawnInterval/3.0f && m_LevelZombieCount <= 0  )
 			{
 				CheckGameOver();
 			}

@@ -244,7 +244,10 @@ public class CSGameUIManager : MonoBehaviour {
 			m_Fire_Btn.SetActive( false );
 			m_ClickModeFireBtn.SetActive( true );
 			// These are static events, so OnDestroy must unsubscribe them or they would keep
-			// calling this destroyed component.
+			// calling this destroyed component. ShowUI runs again after each slot, so the handlers
+			// are taken off first and stay subscribed once.
+			EasyJoystick.On_JoystickMoveStart -= OnJoystickMoveStart;
+			EasyJoystick.On_JoystickMoveEnd -= OnJoystickMoveEnd;
 			EasyJoystick.On_JoystickMoveStart += OnJoystickMoveStart;
 			EasyJoystick.On_JoystickMoveEnd += OnJoystickMoveEnd;
 		}

@@ -375,8 +375,8 @@ public class CSNanaZombieBossScript : CSZombieBossBaseScript
         }
         else if (m_Speed > 5)
         {
-            // Above 5 the speed snaps to m_MoveSpeed rather than to 5.
-            m_Speed = m_MoveSpeed;
+            // An overshoot past 5 is clamped back to 5.
+            m_Speed = 5;
         }
 
         m_NavAgent.destination = m_Target.transform.position;
@@ -429,6 +429,13 @@ public class CSNanaZombieBossScript : CSZombieBossBaseScript
         // Minions are placed relative to this facing, so the boss turns to the target first.
         transform.forward = (m_Target.transform.position - transform.position).normalized;
 
+        // The summon animation plays for m_TimeOffset seconds before the minions come.
+        m_Timer += Time.deltaTime;
+        if (m_Timer < m_TimeOffset)
+        {
+            return;
+        }
+
         List<CSSpawnZombieData> SpawnZombieList = new List<CSSpawnZombieData>();
         for (int i = 0; i < m_SpawnMinionNum; ++i)
         {
@@ -451,7 +458,8 @@ public class CSNanaZombieBossScript : CSZombieBossBaseScript
 
         CSGameManager.Instance.SpawnZombie(SpawnZombieList);
 
-        // Spawning happens in one frame, then the boss moves straight on to waiting.
+        // Spawning happens in one frame once the timer is up, then the boss moves straight on
+        // to waiting.
         ChangeState(ZOMBIE_STATE.WAIT_MINIONATK);
     }
     void OnLeaveSummon()

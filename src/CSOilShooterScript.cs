@@ -161,7 +161,7 @@ public class CSOilShooterScript : vp_Shooter
 		}
 		
 		//次に発射するまでの時間
-		m_NextAllowedFireTime = Time.time + AnimationFire.length;
+		m_NextAllowedFireTime = Time.time + (AnimationFire != null ? AnimationFire.length : ProjectileFiringRate);
 	}
 	
 	

@@ -195,12 +195,19 @@ public class CSPVPFloorSystemScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The roster entry and the level count are taken when the load is requested, so loads still
+    /// pending when the next interval comes take the entries after it.
+    /// </summary>
     private void SpawnZombie()
     {
-        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(m_ZombieKind[0].m_ZomebieKind,"Zombie", true, SpawnZombieStep2, null);
+        ZombieData data = m_ZombieKind[0];
+        m_ZombieKind.RemoveAt(0);
+        m_LevelZombieCount--;
+        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(data.m_ZomebieKind,"Zombie", true, (_Panel) => SpawnZombieStep2(_Panel, data), null);
     }
 
-    private void SpawnZombieStep2(GameObject _Panel)
+    private void SpawnZombieStep2(GameObject _Panel, ZombieData _Data)
     {
         int RandomInt = Mathf.FloorToInt(Random.Range(0, m_SpawnPointData.Count - 0.1f));
         GameObject m_SpawnPoint = m_SpawnPointData[RandomInt] as GameObject;
@@ -212,11 +219,9 @@ public class CSPVPFloorSystemScript : MonoBehaviour
         CSZombieBaseScript itemScript = zombie.GetComponent<CSZombieBaseScript>();
         if (itemScript != null)
         {
-            itemScript.SetZombieData(m_ZombieKind[0].m_ZombieHp, m_ZombieKind[0].m_ZombieAttackDamage, m_ZombieKind[0].m_ZombieDefense, m_ZombieKind[0].m_ZombieMoveSpeed, m_ZombieKind[0].m_ZombieAttackSpeed);
+            itemScript.SetZombieData(_Data.m_ZombieHp, _Data.m_ZombieAttackDamage, _Data.m_ZombieDefense, _Data.m_ZombieMoveSpeed, _Data.m_ZombieAttackSpeed);
         }
         m_ZombieArray.Add(zombie);
-        m_LevelZombieCount--;
-        m_ZombieKind.RemoveAt(0);
     }
 
     /// <summary>

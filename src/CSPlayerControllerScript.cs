@@ -484,7 +484,7 @@ public class CSPlayerControllerScript : MonoBehaviour
                 if (m_BeginGoToNextWave)
                 {
                     CloseMove();
-                    CSPvPStageManager.Instance.ChangeFloorFinishStep1();
+                    CSPvPStageManager.Instance.ChangeWaveStep3();
                 }
                 if (m_BeginGoToNextFloor)
                 {

@@ -205,6 +205,10 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 			{
 				BeginSpawnZombie();
 			}
+			else
+			{
+				m_BeginSpawn = true;
+			}
 		}
 		else
 		{
@@ -291,8 +295,9 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 			}
 
 			// Once every level zombie has spawned, the end check runs after a third of the
-			// interval. With a 3 s interval it runs from 1 s after each reset.
-			if(m_Timer > m_ZombieSpawnInterval / 3f && m_LevelZombieCount == 0)
+			// interval. With a 3 s interval it runs from 1 s after each reset. A burst larger than
+			// the level total, or loads that outlast an interval, take the count below zero.
+			if(m_Timer > m_ZombieSpawnInterval / 3f && m_LevelZombieCount <= 0)
 			{
 				CheckGameOver();
 			}		

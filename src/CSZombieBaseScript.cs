@@ -118,9 +118,12 @@ public class CSZombieBaseScript : vp_DamageHandler
     public void SlowDownZombie(float _Duration, float _Rate)
     {
         // The pre-slow values are stored here and restored by Update when the timer reaches
-        // _Duration.
-        m_OriginMoveSpeed = m_MoveSpeed;
-        m_OriginAttackAwaitTime = m_AttackAwaitTime;
+        // _Duration. A slow that comes while one is active keeps the values stored before it.
+        if (!m_IsSlowEffected)
+        {
+            m_OriginMoveSpeed = m_MoveSpeed;
+            m_OriginAttackAwaitTime = m_AttackAwaitTime;
+        }
         // For example, a rate of 0.5 turns a move speed of 2 into 1 and an attack wait of 2 into
         // 4.
         m_MoveSpeed *= _Rate;
@@ -138,8 +141,12 @@ public class CSZombieBaseScript : vp_DamageHandler
     /// <param name="_Rate">Lower rate</param>
     public void LowerZombieDamage(float _Duration, float _Rate)
     {
-        // The pre-effect damage is stored here and restored by Update after _Duration seconds.
-        m_OriginDamage = m_AttackDamage;
+        // The pre-effect damage is stored here and restored by Update after _Duration seconds,
+        // unless an effect is already active and holds it.
+        if (!m_IsLowerDamageEffected)
+        {
+            m_OriginDamage = m_AttackDamage;
+        }
         m_AttackDamage *= _Rate;
 
         m_LowerDamageEffectDuration = _Duration;
@@ -956,6 +963,7 @@ public class CSZombieBaseScript : vp_DamageHandler
         m_NavAgent.stoppingDistance = 1.5f;
         m_IsEatBait = false;
         m_Animator.SetBool("Eat", false);
+        OnCancelInvoke("EatBaitFinish");
 
         // If the zombie dies while eating, the leave handler counts it as a bait kill.
         if(m_CurrentHealth <= 0)
@@ -990,7 +998,8 @@ public class CSZombieBaseScript : vp_DamageHandler
         m_NavAgent.enabled = false ;
         collider.enabled = false;
         // The collider is off, so the body takes no further hits. Fade-out starts after 4.5
-        // seconds, or after 4 seconds for a head shot.
+        // seconds, or after 4 seconds for a head shot. A pending hit recovery is dropped.
+        OnCancelInvoke("HitFinish");
         OnDoInvoke("DieFinish", 4.5f);
     }
 
@@ -1015,6 +1024,7 @@ public class CSZombieBaseScript : vp_DamageHandler
         m_Speed = 0;  
         m_NavAgent.enabled = false; ;
         collider.enabled = false;
+        OnCancelInvoke("HitFinish");
         OnDoInvoke("DieFinish", 4f);
     }
 

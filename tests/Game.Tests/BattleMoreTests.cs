@@ -212,7 +212,7 @@ public class BattleMoreTests : GameRun
 	}
 
 	// Nana's retreat ends at random in a summons or a spew (or a chase where the way is blocked): her spots are cleared
-	// again, a frame at a time, until she has summoned; then she falls.
+	// again, a frame at a time, until she has summoned (after her summons' 1.5 s); then she falls.
 	[Fact]
 	public void NanaHitInAllItsSpotsRetreatsThenSummonsFiveMinionsOrSpews()
 	{
@@ -241,6 +241,9 @@ public class BattleMoreTests : GameRun
 			}
 			else if (boss.m_State != CSZombieBaseScript.ZOMBIE_STATE.MOVE)
 			{
+				// The summons plays its 1.5 s before the minions come.
+				Engine.Run(1.4f);
+				Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.SUMMON, boss.m_State);
 				// Each minion comes with its effect at its place in the row before her; where each zombie first stood.
 				for (int i = 0; i < 500 && Engine.Roots.Count(r => r.name == "SpawnMinionFX(Clone)") < 5; i++)
 				{
@@ -261,5 +264,26 @@ public class BattleMoreTests : GameRun
 			Engine.Run(0.1f);
 		}
 		Assert.Equal(1, CSGameManager.Instance.GetGameData().m_KillBossCount);
+	}
+
+	// With the joystick control, the HUD shown again after the die slot's revive takes a drag of the stick once.
+	[Fact]
+	public void AfterARevivalTheJoystickControlsHudTakesAStickDragOnce()
+	{
+		StartAsGuest();
+		m_Session.Execute("click Up/Option");
+		m_Session.Execute("click Control/Gun");
+		m_Session.Execute("click Setting/Close");
+		m_Session.Execute("click 400101/MapItem(Clone)");
+		m_Session.Execute("click Level/Begin");
+		m_Session.Execute("wait 150");
+		m_Session.Execute("click DieSlot");
+		m_Session.Execute("click Start");
+		m_Session.Execute("wait 15");
+		m_Session.Execute("wait 6");
+
+		string log = Output(output => m_Session.Execute("drag EasyTouch/Move 20 0"));
+
+		Assert.Equal(1, log.Split("OnJoystickMoveStart!!!!!!").Length - 1);
 	}
 }

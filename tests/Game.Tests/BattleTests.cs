@@ -330,4 +330,81 @@ public class BattleTests : GameRun
 
 		Assert.Equal(0, CSGameManager.Instance.m_NowWeaponPart);
 	}
+
+	// With several zombies in its reach, the held chainsaw still cuts them all together once each 0.2 s.
+	[Fact]
+	public void TheChainsawCutsEveryZombieInReachOnceEachFifthOfASecond()
+	{
+		Begin();
+		m_Session.Execute("wait 12");
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		m_Session.Execute("click GamePlayPanel(Clone)/Right");
+		// Held while the view looks over the zombies' heads.
+		m_Session.Execute("drag Camera 0 -600");
+		m_Session.Execute("press Fire");
+		Dictionary<CSZombieBaseScript, float> health = Zombies(z => true).ToDictionary(z => z, z => z.m_CurrentHealth);
+		List<float> cuts = new List<float>();
+		int most = 0;
+		for (int i = 0; i < 1000 && cuts.Count < 8; i++)
+		{
+			// The view turns between the two attackers that stand nearest each other.
+			List<CSZombieBaseScript> attackers = Attackers();
+			if (attackers.Count > 0)
+			{
+				var pair = attackers.SelectMany(a => attackers.Where(b => b != a), (a, b) => new { a, b }).OrderBy(p => Vector3.Distance(p.a.transform.position, p.b.transform.position)).FirstOrDefault();
+				Vector3 at = pair == null ? attackers[0].transform.position : (pair.a.transform.position + pair.b.transform.position) * 0.5f;
+				Look(at + new Vector3(0f, 1.2f, 0f));
+			}
+			else
+			{
+				Engine.Run(0.02f);
+			}
+			List<CSZombieBaseScript> cut = health.Keys.Where(z => z.m_CurrentHealth != health[z]).ToList();
+			if (cut.Count > 0)
+			{
+				cuts.Add(Time.time);
+				most = Math.Max(most, cut.Count);
+			}
+			cut.Concat(Zombies(z => true)).ToList().ForEach(z => health[z] = z.m_CurrentHealth);
+		}
+
+		Assert.True(most > 1);
+		for (int i = 1; i < cuts.Count; i++)
+		{
+			Assert.True(cuts[i] - cuts[i - 1] > 0.19f, string.Join(" ", cuts));
+		}
+	}
+
+	// A second slow that comes while the first lasts wears off with it, back to the zombie's own speed.
+	[Fact]
+	public void ASecondSlowWhileTheFirstLastsWearsOffToTheZombiesOwnSpeed()
+	{
+		Begin();
+		CSZombieBaseScript zombie = Zombies(z => true)[0];
+		float move = zombie.m_MoveSpeed;
+
+		m_Session.Execute("click ItemButton");
+		m_Session.Execute("click Items/GameItem(Clone)[4]");
+		m_Session.Execute("click ItemButton");
+		m_Session.Execute("click Items/GameItem(Clone)[4]");
+		m_Session.Execute("wait 15");
+
+		Assert.Equal(move, zombie.m_MoveSpeed);
+	}
+
+	// A zombie shot in the body and killed before it gets up stays down.
+	[Fact]
+	public void AZombieKilledWhileItReelsFromABodyHitStaysDown()
+	{
+		Begin();
+		m_Session.Execute("wait 3");
+		CSZombieBaseScript zombie = Zombies(z => z.m_State != CSZombieBaseScript.ZOMBIE_STATE.FADEIN)[0];
+
+		zombie.transform.FindChild("Body").GetComponent<CSZombieBodyPartDamageScript>().DoDamage(10f);
+		Engine.Run(0.5f);
+		zombie.transform.FindChild("Head").GetComponent<CSZombieBodyPartDamageScript>().DoDamage(10f);
+		Engine.Run(1.5f);
+
+		Assert.Equal(CSZombieBaseScript.ZOMBIE_STATE.HEADSHOTDIE, zombie.m_State);
+	}
 }
