@@ -222,10 +222,10 @@ public List<GameObject> GetZombieArray()
 				m_Timer = 0.0f;
 			}
 			// The end check runs only after a third of an interval, and only once the quota is
-			// spent.
+			// spent; loads that outlast an interval can take the count below zero.
 			if(m_Timer > m_ZombieSpawnInterval/3.0f)
 			{
-				if(m_LevelZombieCount == 0)
+				if(m_LevelZombieCount <= 0)
 				{
 					CheckGameOver();
 				}
