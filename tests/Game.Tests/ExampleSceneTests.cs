@@ -21,17 +21,7 @@ public class ExampleSceneTests : GameRun
 		m_Examples.Execute("wait 0.5");
 		Assert.Equal(45f, (m_Examples.Find("Spinner").transform.localEulerAngles.z - before + 360f) % 360f, 0);
 
-		List<string> frames = new List<string>();
-		for (int i = 0; i < 50; i++)
-		{
-			Engine.Step();
-			string frame = m_Examples.Find("Fire").GetComponent<UISprite>().spriteName;
-			if (frames.Count == 0 || frames[frames.Count - 1] != frame)
-			{
-				frames.Add(frame);
-			}
-		}
-		Assert.Contains("Fire3,Fire1,Fire2", string.Join(",", frames));
+		Assert.Contains("Fire3,Fire1,Fire2", FireFrames(m_Examples));
 		Assert.Contains("Fps \"50\"", m_Examples.Screen("Fps"));
 	}
 
@@ -63,6 +53,12 @@ public class ExampleSceneTests : GameRun
 		Session examples = new Session("Examples", "m_downloadHostURL=http://127.0.0.1:1/", "m_StartIndex=-1", "m_EndIndex=-1");
 		examples.Start();
 
+		Assert.Contains("Fire1,Fire2,Fire3,Fire1,Fire2", FireFrames(examples));
+	}
+
+	// The fire's sprites over 50 frames, each change once.
+	static string FireFrames(Session examples)
+	{
 		List<string> frames = new List<string>();
 		for (int i = 0; i < 50; i++)
 		{
@@ -73,7 +69,7 @@ public class ExampleSceneTests : GameRun
 				frames.Add(frame);
 			}
 		}
-		Assert.Contains("Fire1,Fire2,Fire3,Fire1,Fire2", string.Join(",", frames));
+		return string.Join(",", frames);
 	}
 }
 
