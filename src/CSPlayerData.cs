@@ -75,7 +75,7 @@ public class CSPlayerData : MonoBehaviour {
             }
             CSStringTableManagerScript.Instance.SetLanguage(Lang, false);
             SaveLanguage(Lang);
-            SaveControl(0);
+            SaveControl((int)ControlType.Normal);
         }
     }
 
@@ -566,7 +566,7 @@ public class CSPlayerData : MonoBehaviour {
                 CSLevelManager.Instance.AddFriendMapData(ID, MapNo);
             }
 
-            if (CSModuleControlScript.Instance.CurrentModule().ModuleID == 7)
+            if (CSModuleControlScript.Instance.CurrentModule().ModuleID == (int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE)
             {
                 CSModuleControlScript.Instance.ResetModule();
             }
@@ -1018,10 +1018,10 @@ public class CSPlayerData : MonoBehaviour {
     void InitFinish()
     {
         CSWeaponDataManager.Instance.UpdateIsLock();
-        CSModuleControlScript.Instance.ChangeModule(7);
+        CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE);
         CSMessage.Instance.Hide();
 
-        bool isFinish = CSTutorialManager.Instance.CheckIsFinish(2);
+        bool isFinish = CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Battle);
         if (!isFinish)
         {
             SaveControl((int)ControlType.Normal);
