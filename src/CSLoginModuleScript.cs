@@ -6,7 +6,7 @@ public class CSLoginModuleScript : CSModuleBaseScript {
 
     private void Awake()
     {
-        m_ModuleID = 10;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()
