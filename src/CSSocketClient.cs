@@ -305,7 +305,7 @@ public class CSSocketClient : MonoBehaviour {
 				//read pak data
 				if (m_OnReceiveData != null)
 				{
-					m_OnReceiveData((string)recvData["methodName"].ToString(), recvData["paramObject"]);
+					m_OnReceiveData(recvData["methodName"].ToString(), recvData["paramObject"]);
 				}
 			}
 			// Up to four bytes of the next header move to offset 0 as well, where the next read
