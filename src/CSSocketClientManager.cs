@@ -204,10 +204,10 @@ public class CSSocketClientManager : MonoBehaviour {
 
 		for(int i=0;i<m_MessageReceiver.Count;i++)
 		{
-			GameObject Object = m_MessageReceiver[i] as GameObject;
+			GameObject Receiver = m_MessageReceiver[i] as GameObject;
 			
 			// DontRequireReceiver lets receivers ignore replies they have no method for.
-			Object.SendMessage (methodName, result, SendMessageOptions.DontRequireReceiver);
+			Receiver.SendMessage (methodName, result, SendMessageOptions.DontRequireReceiver);
 		}
 
         // Any reply at all marks the link as connected.
