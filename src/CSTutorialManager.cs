@@ -147,17 +147,17 @@ public class CSTutorialManager : MonoBehaviour
 		}
 	}
 
-	public void SaveTutorial(int Type)
+	public void SaveTutorial(int FinishValue)
 	{
-		CSLog.Instance.ShowLog ("SaveTutorial " + Type.ToString());
+		CSLog.Instance.ShowLog ("SaveTutorial " + FinishValue.ToString());
 		Hashtable parameter = new Hashtable ();
 		if (CSCoreObjectScript.Instance.IsConnectToServer) {
-			parameter.Add ("step", Type);
+			parameter.Add ("step", FinishValue);
 			CSSocketClientManager.Instance.SendSocketToServer ("setTutorialSetpC2S", parameter);
 		} else {
 			parameter.Add ("result", 0);
 
-			CSPlayerData.Instance.SaveTutorial(Type);
+			CSPlayerData.Instance.SaveTutorial(FinishValue);
 			CSSocketClientManager.Instance.OnReceive ("setTutorialSetpS2C", parameter);
 		}
 	}
