@@ -56,19 +56,19 @@ public class CSTextDataManager : MonoBehaviour {
 			}
 			else
 			{
-				CSTextData	WeaponData = new CSTextData();
+				CSTextData	TextData = new CSTextData();
 				
-				WeaponData.m_TextID = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTID);
-				WeaponData.m_TextContent_Taiwan = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTTAIWAN);
+				TextData.m_TextID = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTID);
+				TextData.m_TextContent_Taiwan = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTTAIWAN);
 				// The file stores line breaks as a literal backslash-n, which is turned into a
 				// real newline here.
-				WeaponData.m_TextContent_Taiwan = WeaponData.m_TextContent_Taiwan.Replace("\\n", "\n");
-				WeaponData.m_TextContent_English = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTENGLISH);
-				WeaponData.m_TextContent_English = WeaponData.m_TextContent_English.Replace("\\n", "\n");
-				WeaponData.m_TextContent_China = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTCHINA);
-				WeaponData.m_TextContent_China = WeaponData.m_TextContent_China.Replace("\\n", "\n");
-				WeaponData.m_ImageNumber = CSCommonFunctionScript.GetIntData(items, (int)LoadTextDataType.IMAGENUM);
-				m_TextData.Add(WeaponData);
+				TextData.m_TextContent_Taiwan = TextData.m_TextContent_Taiwan.Replace("\\n", "\n");
+				TextData.m_TextContent_English = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTENGLISH);
+				TextData.m_TextContent_English = TextData.m_TextContent_English.Replace("\\n", "\n");
+				TextData.m_TextContent_China = CSCommonFunctionScript.GetStringData(items, (int)LoadTextDataType.TEXTCONTETNTCHINA);
+				TextData.m_TextContent_China = TextData.m_TextContent_China.Replace("\\n", "\n");
+				TextData.m_ImageNumber = CSCommonFunctionScript.GetIntData(items, (int)LoadTextDataType.IMAGENUM);
+				m_TextData.Add(TextData);
 			}
 		}
 	}
