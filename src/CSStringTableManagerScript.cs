@@ -58,9 +58,9 @@ public class CSStringTableManagerScript : MonoBehaviour {
     public string GetString(ArrayList StringData)
 	{
 		// Falls back to the first column when this language has no entry.
-		int t = (int)m_DirectPoint;
-        if (t < StringData.Count)
-            return StringData[t] as string;
+		int index = (int)m_DirectPoint;
+        if (index < StringData.Count)
+            return StringData[index] as string;
 		else
             return StringData[0] as string;
 	}
