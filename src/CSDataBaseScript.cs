@@ -72,21 +72,21 @@ public class CSDataBaseScript : MonoBehaviour {
 	void ParseData(System.Collections.ArrayList TextData)
 	{
         Debug.Log("ParseIAPData!!!!!!!!!!!!!!");
-        MarketItemData _GooglePlayName;
+        MarketItemData _ItemData;
         for (int i = 1; i < TextData.Count; i++)//we 1 start
         {
             string[] _RawData = TextData[i] as string[];
 
-            _GooglePlayName = new MarketItemData();
-            _GooglePlayName.m_ItemID = CSCommonFunctionScript.GetStringData(_RawData, 0);
-            _GooglePlayName.m_Price = CSCommonFunctionScript.GetStringData(_RawData, 1);
-            _GooglePlayName.m_ValueBase = CSCommonFunctionScript.GetIntData(_RawData, 4);
-            _GooglePlayName.m_ValueMore = CSCommonFunctionScript.GetIntData(_RawData, 5);
-            _GooglePlayName.m_Type = (IAP_TYPE)CSCommonFunctionScript.GetIntData(_RawData, 7);
-            _GooglePlayName.m_ID = CSCommonFunctionScript.GetStringData(_RawData, 8);
-			_GooglePlayName.m_ShowName = CSCommonFunctionScript.GetStringData(_RawData, 2);
-			_GooglePlayName.m_Description = CSCommonFunctionScript.GetStringData(_RawData, 3);
-            m_MarketItemData.Add(_GooglePlayName);
+            _ItemData = new MarketItemData();
+            _ItemData.m_ItemID = CSCommonFunctionScript.GetStringData(_RawData, 0);
+            _ItemData.m_Price = CSCommonFunctionScript.GetStringData(_RawData, 1);
+            _ItemData.m_ValueBase = CSCommonFunctionScript.GetIntData(_RawData, 4);
+            _ItemData.m_ValueMore = CSCommonFunctionScript.GetIntData(_RawData, 5);
+            _ItemData.m_Type = (IAP_TYPE)CSCommonFunctionScript.GetIntData(_RawData, 7);
+            _ItemData.m_ID = CSCommonFunctionScript.GetStringData(_RawData, 8);
+			_ItemData.m_ShowName = CSCommonFunctionScript.GetStringData(_RawData, 2);
+			_ItemData.m_Description = CSCommonFunctionScript.GetStringData(_RawData, 3);
+            m_MarketItemData.Add(_ItemData);
         }
 
         CSIAPManagerScript.Instance.Initialize ();
