@@ -128,15 +128,15 @@ public class CSCommonFunctionScript : MonoBehaviour
         int iTime = (int)time / 1000;
 
         int iMin = iTime / 60;
-        int iSec = (int)(time - iTime * 1000) / 10;
+        int iMSec = (int)(time - iTime * 1000) / 10;
         iTime %= 60;
         string strMin = iMin.ToString();
         string strSec = iTime.ToString();
-        string strMSec = iSec.ToString();
+        string strMSec = iMSec.ToString();
 
         if (iMin < 10) strMin = "0" + strMin;
         if (iTime < 10) strSec = "0" + strSec;
-        if (iSec < 10) strMSec = "0" + strMSec;
+        if (iMSec < 10) strMSec = "0" + strMSec;
 
         return strMin + ":" + strSec + ":" + strMSec;
     }
@@ -440,7 +440,7 @@ public class CSCommonFunctionScript : MonoBehaviour
     /// <param name="angle">Angle.</param>
     /// <param name="min">Minimum.</param>
     /// <param name="max">Max.</param>
-    public static float ClampAngle(float angle,float min=-360F,float max=360F)
+    public static float ClampAngle(float angle,float min=-CSCommonDefineScript.ANGEL_360,float max=CSCommonDefineScript.ANGEL_360)
     {
         // The angle is shifted by ANGEL_360 once at most before clamping.
         if (angle < -CSCommonDefineScript.ANGEL_360)
