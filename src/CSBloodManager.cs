@@ -40,8 +40,7 @@ public class CSBloodManager : MonoBehaviour {
 
         // The upper bound Length - 0.1 keeps FloorToInt below Length, e.g. 3 prefabs gives 0..2.9,
         // so index 0, 1 or 2.
-        GameObject _GameObject = m_DustBloodPrefab[Mathf.FloorToInt(Random.Range(0.0f, m_DustBloodPrefab.Length - 0.1f))];
-        return _GameObject;
+        return m_DustBloodPrefab[Mathf.FloorToInt(Random.Range(0.0f, m_DustBloodPrefab.Length - 0.1f))];
     }
 
     public void SubBloodCount() {
