@@ -51,10 +51,8 @@ public class CSCockroachesScript : MonoBehaviour {
             transform.position = m_iter.GetPosition();
             transform.rotation = Quaternion.LookRotation(m_iter.GetTangent(), m_up);
 
-            float _Length = m_spline.Spline.Length;
-
             // Restart is left to the events script, which calls Go and resets m_position to 0.
-            if(m_position >= _Length)
+            if(m_position >= m_spline.Spline.Length)
             {
                 if(m_DynamicEvents != null)
                 {
