@@ -6,8 +6,8 @@ public class CSObjSoundControlScript : MonoBehaviour
 	/// Plays the attached AudioSource only when player data exists and sound is switched on.
 	/// </summary>
 	void Start () {
-		AudioSource m_Source = GetComponent<AudioSource>();
+		AudioSource source = GetComponent<AudioSource>();
 		if(CSPlayerData.Instance != null && CSPlayerData.Instance.GetSound()==true)
-			m_Source.Play ();
+			source.Play ();
 	}
 }
