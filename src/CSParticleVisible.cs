@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class CSParticleVisible : MonoBehaviour
 {
-    ParticleSystem[] m_GameObject;
-    ParticleSystem[] m_SubGameObject;
+    ParticleSystem[] m_Particles;
+    ParticleSystem[] m_ParticlesInChildren;
     bool m_IsPlay = false;
     float m_ShowDistance = 300f;
 
     void Awake()
     {
-        m_GameObject = this.gameObject.GetComponents<ParticleSystem>();
-        m_SubGameObject = this.gameObject.GetComponentsInChildren<ParticleSystem>();
+        m_Particles = this.gameObject.GetComponents<ParticleSystem>();
+        m_ParticlesInChildren = this.gameObject.GetComponentsInChildren<ParticleSystem>();
         // Shrunk to a thousandth of its scale and stopped until first seen.
         this.gameObject.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
         SetObjectActive(false);
@@ -57,7 +57,7 @@ public class CSParticleVisible : MonoBehaviour
             return;
         }
         m_IsPlay = IsActive;
-        foreach (ParticleSystem item in m_GameObject)
+        foreach (ParticleSystem item in m_Particles)
         {
             if (IsActive)
             {
@@ -68,7 +68,7 @@ public class CSParticleVisible : MonoBehaviour
                 item.Stop();
             }
         }
-        foreach (ParticleSystem item in m_SubGameObject)
+        foreach (ParticleSystem item in m_ParticlesInChildren)
         {
             if (IsActive)
             {
