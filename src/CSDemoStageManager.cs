@@ -74,8 +74,7 @@ public class CSDemoStageManager : MonoBehaviour
         {
             if (m_LevelZombieCount > 0)
             {
-                int num = m_SpawnPointData.Length;
-                if (num != 0)
+                if (m_SpawnPointData.Length != 0)
                 {
                     CheckZombie();
                 }
@@ -115,9 +114,9 @@ public class CSDemoStageManager : MonoBehaviour
     void SpawnZombie()
     {
         // The int overload excludes the max, so any index is valid here.
-        int RandomInt = Random.Range(0, m_SpawnPointData.Length);
-        GameObject m_SpawnPoint = m_SpawnPointData[RandomInt];
-        if (m_SpawnPoint == null)
+        int spawnPointIndex = Random.Range(0, m_SpawnPointData.Length);
+        GameObject spawnPoint = m_SpawnPointData[spawnPointIndex];
+        if (spawnPoint == null)
         {
             // A null spawn point sets the timer to the interval so that a retry comes soon; after
             // the += in Update it is already past the interval on the next frame.
@@ -126,17 +125,17 @@ public class CSDemoStageManager : MonoBehaviour
         }
 
 
-        int RandomInt_ZombieKind = Random.Range(0, m_ZombieKind.Length);
-        GameObject zombie = CSDataCenterScript.Instance.LoadAndInstantiatePrefab(m_ZombieKind[RandomInt_ZombieKind], "Zombie");
-        zombie.transform.position = m_SpawnPoint.transform.position;
-        zombie.transform.rotation = m_SpawnPoint.transform.rotation;
+        int zombieKindIndex = Random.Range(0, m_ZombieKind.Length);
+        GameObject zombie = CSDataCenterScript.Instance.LoadAndInstantiatePrefab(m_ZombieKind[zombieKindIndex], "Zombie");
+        zombie.transform.position = spawnPoint.transform.position;
+        zombie.transform.rotation = spawnPoint.transform.rotation;
 
-        CSZombieBaseScript itemScript = zombie.GetComponent<CSZombieBaseScript>();
-        if(itemScript != null)
+        CSZombieBaseScript zombieScript = zombie.GetComponent<CSZombieBaseScript>();
+        if(zombieScript != null)
         {
-            itemScript.SetZombieType(CSZombieBaseScript.ZOMBIE_TYPE.FIRST_SPAWN);
+            zombieScript.SetZombieType(CSZombieBaseScript.ZOMBIE_TYPE.FIRST_SPAWN);
             // All demo zombies get the same unit stats.
-            itemScript.SetZombieData(1.0f, 1.0f, 1.0f, 1.0f, 1.0f);
+            zombieScript.SetZombieData(1.0f, 1.0f, 1.0f, 1.0f, 1.0f);
         }
         m_ZombieArray.Add(zombie);
         m_LevelZombieCount--;            
