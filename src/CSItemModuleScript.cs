@@ -9,7 +9,7 @@ public class CSItemModuleScript : CSModuleBaseScript {
 
     private void Awake()
     {
-        m_ModuleID = 6;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()

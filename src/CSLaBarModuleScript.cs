@@ -10,7 +10,7 @@ public class CSLaBarModuleScript : CSModuleBaseScript
 
     private void Awake()
     {
-        m_ModuleID = 4;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()

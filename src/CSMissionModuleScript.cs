@@ -10,7 +10,7 @@ public class CSMissionModuleScript : CSModuleBaseScript {
 
     private void Awake()
     {
-        m_ModuleID = 12;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()

@@ -10,7 +10,7 @@ public class CSPurchaseModuleScript : CSModuleBaseScript {
 
     private void Awake()
     {
-        m_ModuleID = 14;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()
