@@ -49,25 +49,21 @@ public class CSRole
 	/// </summary>
 	public float GetBattleSTR()
 	{
-		float battleValue = this.m_STR * m_STR_ConverRate;
-		return battleValue;
+		return this.m_STR * m_STR_ConverRate;
 	}
 
 	public float GetBattleVIT()
 	{
-		float battleValue = m_VIT * m_VIT_ConverRate;
-		return battleValue;
+		return m_VIT * m_VIT_ConverRate;
 	}
 
 	public float GetBattleHIT()
 	{
-		float battleValue = m_HIT * m_HIT_ConverRate;
-		return battleValue;
+		return m_HIT * m_HIT_ConverRate;
 	}
 
 	public float GetBattleSPEED()
 	{
-		float battleValue = m_SPEED * m_SPEED_ConverRate;
-		return battleValue;
+		return m_SPEED * m_SPEED_ConverRate;
 	}
 }
