@@ -13,19 +13,18 @@ public class CSSlotData
     private ArrayList m_BounsList = new ArrayList();
 
     /// <summary>
-    /// Outer keys run to s_Column and inner keys to s_Row, so X and Y swap names relative to the
-    /// loops here.
+    /// Outer keys (X) run to s_Column and inner keys (Y) to s_Row.
     /// </summary>
     public CSSlotData()
     {
-        for(int _Y = 1; _Y <= CSSlotScript.s_Column; _Y++)
+        for(int _X = 1; _X <= CSSlotScript.s_Column; _X++)
         {
             Dictionary<int, int> _XList = new Dictionary<int, int>();
-            for(int _X = 1; _X <= CSSlotScript.s_Row; _X++)
+            for(int _Y = 1; _Y <= CSSlotScript.s_Row; _Y++)
             {
-                _XList.Add(_X, 0);
+                _XList.Add(_Y, 0);
             }
-            m_Data.Add(_Y, _XList);
+            m_Data.Add(_X, _XList);
         }
 
         for(int _Index = 0; _Index < CSSlotAlgorithm.s_LineNum; _Index++)
@@ -57,9 +56,9 @@ public class CSSlotData
     public ArrayList GatLineData(int Line)
     {
         ArrayList _LineData = new ArrayList();
-        for(int X = 1; X <= CSSlotScript.s_Row; X++)
+        for(int Y = 1; Y <= CSSlotScript.s_Row; Y++)
         {
-            int _Data = GetData(Line, X);
+            int _Data = GetData(Line, Y);
             _LineData.Add(_Data.ToString());
         }
         return _LineData;
