@@ -174,9 +174,8 @@ public class CSSlotScroll : MonoBehaviour {
 	void DoState_Stop(){
 	}
 	void Move(float MoveSpeed){
-		float Speed=MoveSpeed;
 		foreach (GameObject Item in m_ItemList){
-			Item.transform.localPosition+=new Vector3(0,-Speed,0);
+			Item.transform.localPosition+=new Vector3(0,-MoveSpeed,0);
 			// An item below -180 moves 480 up, to the top, keeping the overshoot.
 			if (Item.transform.localPosition.y<-s_Size*1.5){
 				float PlusY=Item.transform.localPosition.y+s_Size*2;
