@@ -68,8 +68,7 @@ public class CSRoleManager : MonoBehaviour {
 			Role.m_Color.b				= CSCommonFunctionScript.GetIntData(Items,22) / 255f;
 			Role.m_Color.a				= 1f;
 
-			string content = null;
-			content = CSCommonFunctionScript.GetStringData(Items,23);
+			string content = CSCommonFunctionScript.GetStringData(Items,23);
 			// The file stores line breaks as a literal backslash-n, which is turned into a real
 			// newline here.
 			Role.m_IntroductionData.Add(content.Replace("\\n", "\n"));
