@@ -74,7 +74,7 @@ public class CSRolePanel : MonoBehaviour
 
 	public void SetSelectCharacter()
 	{
-        Hashtable _Ha1 = new Hashtable();
+        Hashtable _Parameters = new Hashtable();
 		if (CSPlayerData.Instance.Role == m_Role.m_ID)
 		{
 			return;
@@ -85,8 +85,8 @@ public class CSRolePanel : MonoBehaviour
         CSPlayerData.Instance.Role = m_Role.m_ID;
         if (CSCoreObjectScript.Instance.IsConnectToServer)
         {
-            _Ha1.Add("roleid", m_Role.m_ID);
-            CSSocketClientManager.Instance.SendSocketToServer("selectRoleC2S", _Ha1);
+            _Parameters.Add("roleid", m_Role.m_ID);
+            CSSocketClientManager.Instance.SendSocketToServer("selectRoleC2S", _Parameters);
         }
 	}
 
