@@ -110,10 +110,10 @@ public class CSPurchasePanelManager : MonoBehaviour
                 _Item.transform.parent = m_Grid.transform;
                 _Item.transform.localScale = Vector3.one;
                 m_PurchaseItemList.Add(_Item);
-                CSPurchaseItemScript _s = _Item.GetComponent<CSPurchaseItemScript>();
+                CSPurchaseItemScript _ItemScript = _Item.GetComponent<CSPurchaseItemScript>();
                 // The index is divided by the full count, including skipped items, so the coin
                 // size follows table order.
-                _s.SetItemInformation(_MarketItemData, (float)i / (float)m_Data.Count );
+                _ItemScript.SetItemInformation(_MarketItemData, (float)i / m_Data.Count );
                 m_Grid.Reposition();
                 yield return null;
 
