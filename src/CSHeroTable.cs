@@ -60,8 +60,7 @@ public class CSHeroTable : MonoBehaviour
         Vector3 pos = mLocalPosition - mTrans.localPosition;
         // Snaps the drag to the nearest cell, clamped to 0..cellTotal-1. Example: 250 left gives
         // 250 / 160 = 1.56, so seq 2.
-        float v = Mathf.Round(pos.x / cellWidth);
-        seq = (int)v;
+        seq = (int)Mathf.Round(pos.x / cellWidth);
         if (seq >= cellTotal)
         {
             seq = cellTotal - 1;
@@ -149,26 +148,25 @@ public class CSHeroTable : MonoBehaviour
             else
             {
                 Vector3 setPosition = mStartPosition - (mDragStartPosition - currentPointOnPlane);
-                Vector3 setPosition2 = new Vector3(setPosition.x, mTrans.position.y, mTrans.position.z);
-                mTrans.position = setPosition2;
+                mTrans.position = new Vector3(setPosition.x, mTrans.position.y, mTrans.position.z);
 
                 // The cell under the centre, measured and clamped as SetSequence does.
-                int maxNum = Mathf.RoundToInt(Mathf.Clamp((mLocalPosition.x - mTrans.localPosition.x) / cellWidth, 0, cellTotal - 1));
-                if (mNowIndex == maxNum)
+                int cellIndex = Mathf.RoundToInt(Mathf.Clamp((mLocalPosition.x - mTrans.localPosition.x) / cellWidth, 0, cellTotal - 1));
+                if (mNowIndex == cellIndex)
                 {
                     return;
                 }
-                SetColor(maxNum);
-                if (maxNum < offset)
+                SetColor(cellIndex);
+                if (cellIndex < offset)
                 {
-                    maxNum += offset;
+                    cellIndex += offset;
                 }
-                else if (maxNum >= cellTotal - offset)
+                else if (cellIndex >= cellTotal - offset)
                 {
-                    maxNum -= offset;
+                    cellIndex -= offset;
                 }
-                mNowIndex = maxNum;
-                m_RolePanel.ShowRoleData(maxNum - offset + 1);
+                mNowIndex = cellIndex;
+                m_RolePanel.ShowRoleData(cellIndex - offset + 1);
             }
         }
     }
