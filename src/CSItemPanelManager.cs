@@ -166,18 +166,18 @@ public class CSItemPanelManager : MonoBehaviour
 
     private void ShowTypeButton()
     {
-        int itemType = 0;
+        int buttonIndex = 0;
         if (m_NowType == ITEMTYPE.ITEM)
         {
-            itemType = 0;
+            buttonIndex = 0;
         }
         else if (m_NowType == ITEMTYPE.BOOK)
         {
-            itemType = 1;
+            buttonIndex = 1;
         }
         else if (m_NowType == ITEMTYPE.PART)
         {
-            itemType = 2;
+            buttonIndex = 2;
         }
 
         foreach (CSButton tempButton in m_Button)
@@ -186,7 +186,7 @@ public class CSItemPanelManager : MonoBehaviour
         }
 
         // Button order is ITEM, BOOK, PART; the button of the current category is disabled.
-        m_Button[itemType].SetIsCanClick(false);
+        m_Button[buttonIndex].SetIsCanClick(false);
     }
 
     //刷新介面
@@ -213,7 +213,7 @@ public class CSItemPanelManager : MonoBehaviour
 
     public void CloseFeedPanel()
     {
-        CSCommonFunctionScript.LocalMoveTo(m_FeedMovePanel.transform, new Vector3(1000f,0f,0f), m_MoveTime, EaseType.Linear, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(CloseFeedPanelOK));
+        CSCommonFunctionScript.LocalMoveTo(m_FeedMovePanel.transform, new Vector3(1000f,0f,0f), m_MoveTime, EaseType.Linear, CloseFeedPanelOK);
     }
 
     private void CloseFeedPanelOK()
