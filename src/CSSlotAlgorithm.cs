@@ -171,12 +171,12 @@ public class CSSlotAlgorithm : MonoBehaviour
             int _Bouns = int.Parse(_Hashtable["bouns"].ToString());
 
             // remove item id
-            for(int _Index2 = 0; _Index2 < _ItemIDList.Count; _Index2++)
+            for(int _IDIndex = 0; _IDIndex < _ItemIDList.Count; _IDIndex++)
             {
-                string _ID = _ItemIDList[_Index2] as string;
+                string _ID = _ItemIDList[_IDIndex] as string;
                 if(_ID == _ItemID)
                 {
-                    _ItemIDList.RemoveAt(_Index2);
+                    _ItemIDList.RemoveAt(_IDIndex);
                     break;
                 }
             }
@@ -190,9 +190,9 @@ public class CSSlotAlgorithm : MonoBehaviour
                 // columns 1 to 5.
                 for(int _X = 1; _X <= 2 + _Bouns; _X++)
                 {
-                    int _RowData = _LineData.GetData(_X, _Y);
+                    int _Mark = _LineData.GetData(_X, _Y);
 
-                    if(_RowData == 1)
+                    if(_Mark == 1)
                     {
                         _Result.SetData(_X, _Y, int.Parse(_ItemID));
                     }
@@ -216,8 +216,8 @@ public class CSSlotAlgorithm : MonoBehaviour
         {
             for(int _X = 1; _X <= CSSlotScript.s_Column; _X++)
             {
-                int _RowData = _Result.GetData(_X, _Y);
-                if(_RowData == 0)
+                int _CellData = _Result.GetData(_X, _Y);
+                if(_CellData == 0)
                 {
                     // Each filler id is removed after use, so no id appears more than twice among
                     // filler cells.
