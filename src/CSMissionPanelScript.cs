@@ -71,7 +71,7 @@ public class CSMissionPanelScript : MonoBehaviour
         m_click = true;
         if (_Result == 0)
         {
-            CSMissionManager.Instance.SetMissionByID(m_RewardID, 2);
+            CSMissionManager.Instance.SetMissionByID(m_RewardID, (int)MISSION_STATE.RECEIVED);
 
             //這裡要更新主選單的任務數字
             if (CSMenuPanelManager.Instance != null)
