@@ -81,15 +81,13 @@ public class CSItemFeedPanel : MonoBehaviour
 		UpdateValue();
 
 		/// 設定上方角色列表
-		ArrayList RoleArray = new ArrayList();
-		RoleArray = CSRoleManager.Instance.GetAllData();
+		ArrayList RoleArray = CSRoleManager.Instance.GetAllData();
 		int i = 0;
 		// Assumes m_ItemScriptArray has at least as many slots as there are roles, otherwise the
 		// index runs past the array.
 		foreach (CSRole TempData in RoleArray)
 		{
-			CSItemRole p = m_ItemScriptArray[i];
-			p.SetData(this, TempData);
+			m_ItemScriptArray[i].SetData(this, TempData);
 			i++;
 		}
 
@@ -154,25 +152,25 @@ public class CSItemFeedPanel : MonoBehaviour
 	{
 		// Grow types map as 1 = STR, 2 = VIT, 3 = HIT, 4 = SPEED; any other value leaves the
 		// previous item's numbers in place.
-		if(m_Item.m_GrowType == 1)
+		if(m_Item.m_GrowType == (int)CSRoleAbility.STR)
 		{
 			m_NowValue = m_Role.m_STR;
 			m_MaxValue = m_Role.m_STR_Max;
 			m_GrowValue = m_Role.m_STR_GrowValue;
 		}
-		else if(m_Item.m_GrowType == 3)
+		else if(m_Item.m_GrowType == (int)CSRoleAbility.HIT)
 		{
 			m_NowValue = m_Role.m_HIT;
 			m_MaxValue = m_Role.m_HIT_Max;
 			m_GrowValue = m_Role.m_HIT_GrowValue;
 		}
-		else if(m_Item.m_GrowType == 2)
+		else if(m_Item.m_GrowType == (int)CSRoleAbility.VIT)
 		{
 			m_NowValue = m_Role.m_VIT;
 			m_MaxValue = m_Role.m_VIT_Max;
 			m_GrowValue = m_Role.m_VIT_GrowValue;
 		}
-		else if(m_Item.m_GrowType == 4)
+		else if(m_Item.m_GrowType == (int)CSRoleAbility.SPD)
 		{
 			m_NowValue = m_Role.m_SPEED;
 			m_MaxValue = m_Role.m_SPEED_Max;
@@ -324,23 +322,23 @@ public class CSItemFeedPanel : MonoBehaviour
 
 			switch(m_Item.m_GrowType)
 			{
-				case 1:
+				case (int)CSRoleAbility.STR:
 				{
 					// The offline reply adds the full gain without clamping to the cap.
 					power += m_Role.m_STR_GrowValue * m_UseNumber;
 				}
 				break;
-				case 2:
+				case (int)CSRoleAbility.VIT:
 				{
 					health += m_Role.m_VIT_GrowValue * m_UseNumber;
 				}
 				break;
-				case 4:
+				case (int)CSRoleAbility.SPD:
 				{
 					speed += m_Role.m_SPEED_GrowValue * m_UseNumber;
 				}
 				break;
-				case 3:
+				case (int)CSRoleAbility.HIT:
 				{
 					hit += m_Role.m_HIT_GrowValue * m_UseNumber;
 				}
@@ -348,15 +346,15 @@ public class CSItemFeedPanel : MonoBehaviour
 			}
 
 			//0 = ok
-			Hashtable temp = new Hashtable();
-			temp.Add("role_id", m_Role.m_ID);
-			temp.Add("hit_rate", hit);
-			temp.Add("power", power);
-			temp.Add("speed", speed);
-			temp.Add("health", health);
+			Hashtable roleData = new Hashtable();
+			roleData.Add("role_id", m_Role.m_ID);
+			roleData.Add("hit_rate", hit);
+			roleData.Add("power", power);
+			roleData.Add("speed", speed);
+			roleData.Add("health", health);
 
 			table.Add("result", 0);
-			table.Add("roledata", temp);
+			table.Add("roledata", roleData);
 
 			CSSocketClientManager.Instance.OnReceive("addRoleAbilityS2C", table);
 		}
