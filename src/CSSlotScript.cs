@@ -208,8 +208,8 @@ public class CSSlotScript : MonoBehaviour {
 	/// </summary>
 	public void slotActionS2C(Hashtable parameter){
 
-		int iFlag=int.Parse(parameter["result"].ToString());
-		if (iFlag==0){
+		int result=int.Parse(parameter["result"].ToString());
+		if (result==0){
 			CSLog.Instance.ShowLog("slotActionS2C 成功");
 			m_ReceiveItemID.Clear();
 			m_ReceiveItemNum.Clear();
@@ -218,12 +218,12 @@ public class CSSlotScript : MonoBehaviour {
 			// Items are added to inventory here, before the reels finish, so the reward is kept
 			// even if the screen closes mid-spin.
 			foreach (Hashtable item in slotvolist){
-				int Id = int.Parse(item["itemid"].ToString());
-				string id = Id.ToString();
+				int iItemID = int.Parse(item["itemid"].ToString());
+				string ItemID = iItemID.ToString();
 				int count =int.Parse(item["count"].ToString());
-				m_ReceiveItemID.Add(id);
+				m_ReceiveItemID.Add(ItemID);
 				m_ReceiveItemNum.Add(count);
-				CSItemManager.Instance.SetItemAddAmount(id,count);
+				CSItemManager.Instance.SetItemAddAmount(ItemID,count);
 			}
 
 			if (parameter.Contains("slotpoint")==true){
@@ -237,10 +237,10 @@ public class CSSlotScript : MonoBehaviour {
 			m_SlotRseultData= m_SlotAlgorithm.GetResultData(slotvolist,m_SlotID);
 
 			Invoke("BeginPlay",0.5f);
-		}else if (iFlag==1){
+		}else if (result==1){
 			CSLog.Instance.ShowLog("slotActionS2C 失敗");
 			m_IsInSlot=false;
-		}else if (iFlag==2){
+		}else if (result==2){
 			CSLog.Instance.ShowLog("slotActionS2C slot 或 Gold不足");
 			m_IsInSlot=false;
 		}
@@ -435,20 +435,20 @@ public class CSSlotScript : MonoBehaviour {
 	void SetPopupItem(){
 		ArrayList Slots = CSSlotDataManager.Instance.GetDataByType(CSSlot.CSSlotType.Gold);
 		int iHeight = 50;
-		int iSize = 0;		
+		int iIndex = 0;		
 		foreach (CSSlot slot in Slots){
 			GameObject MenuItem = Instantiate(m_PopupItem) as GameObject;
 			MenuItem.transform.parent=m_PopupAttach.transform;
 			MenuItem.transform.localScale=Vector3.one;
 			// Items stack upward 50 units apart from y = 20; the background height is count x 50.
-			MenuItem.transform.localPosition=new Vector3(0,iSize*iHeight+20,0);
+			MenuItem.transform.localPosition=new Vector3(0,iIndex*iHeight+20,0);
 			CSSlotPopupItem Script=MenuItem.gameObject.GetComponent<CSSlotPopupItem>();
 			Script.SetData(slot,ClickPopupMenuItem);
-			if (iSize==0){
+			if (iIndex==0){
 				//第一組
 				m_CSSlotPopupScript_Popup.SetData(slot,ClickPopupButton);
 			}
-			iSize++;
+			iIndex++;
 		}
 		m_PopupMenuBG.height = Slots.Count*iHeight;
 		m_PopupAttach.gameObject.SetActive(false);
