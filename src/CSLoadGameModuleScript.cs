@@ -11,7 +11,7 @@ public class CSLoadGameModuleScript : CSModuleBaseScript
 
     private void Awake()
     {
-        m_ModuleID = 8;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()

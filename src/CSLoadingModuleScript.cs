@@ -14,7 +14,7 @@ public class CSLoadingModuleScript : CSModuleBaseScript
 
     private void Awake()
     {
-        m_ModuleID = 15;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()

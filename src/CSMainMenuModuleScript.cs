@@ -9,7 +9,7 @@ public class CSMainMenuModuleScript : CSModuleBaseScript {
 
     private void Awake()
     {
-        m_ModuleID = 2;
+        m_ModuleID = (int)m_ModuleType;
     }
 
     public override void Initial()
