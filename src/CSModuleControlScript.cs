@@ -129,19 +129,19 @@ public class CSModuleControlScript : MonoBehaviour
 
     public void ChangeModule(int id)
     {
-        bool t_flag_1 = false;
+        bool t_Found = false;
 
         foreach (CSModuleBaseScript b in m_ModuleLsit)
         {
             if (b.ModuleID == id)
             {
-                t_flag_1 = true;
+                t_Found = true;
                 break;
             }
         }
 
         // An unknown ID leaves the current module running unchanged.
-        if (t_flag_1 == false)
+        if (t_Found == false)
             return;
 
      
