@@ -28,13 +28,13 @@ public class CSLoadGameModuleScript : CSModuleBaseScript
 
         CSLevel _Level = CSLevelManager.Instance.GetDataByID(CSGameData.m_GameLevel);
         // The scene name is the part after the first "_" of m_SceneName; a name without "_" makes
-        // _c[1] throw.
-        string[] _c = _Level.m_SceneName.Split(new string[] { "_" }, System.StringSplitOptions.RemoveEmptyEntries);
+        // _SceneNameParts[1] throw.
+        string[] _SceneNameParts = _Level.m_SceneName.Split(new string[] { "_" }, System.StringSplitOptions.RemoveEmptyEntries);
         
 
         if (CSCoreObjectScript.Instance.UseAssetBoundle)
         {
-            AssetLoader.instance.AsyncLoadScene(_c[1], WaitToLoadScene);
+            AssetLoader.instance.AsyncLoadScene(_SceneNameParts[1], WaitToLoadScene);
         }
         else
         {
@@ -56,9 +56,9 @@ public class CSLoadGameModuleScript : CSModuleBaseScript
     private IEnumerator LoadScene()
     {
         CSLevel _Level = CSLevelManager.Instance.GetDataByID(CSGameData.m_GameLevel);
-        string[] _c = _Level.m_SceneName.Split(new string[] { "_" }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] _SceneNameParts = _Level.m_SceneName.Split(new string[] { "_" }, System.StringSplitOptions.RemoveEmptyEntries);
 
-        AsyncOperation async = Application.LoadLevelAsync(_c[1]);
+        AsyncOperation async = Application.LoadLevelAsync(_SceneNameParts[1]);
         yield return async;
 
         LoadSceneFinish();
