@@ -85,7 +85,7 @@ public class CSMenuButton : MonoBehaviour {
 			return ;
 		}
 		//是gate module , 不做fade 動作
-		if( (int)m_ChangeModuleType == (int)CSGlobalEnum.MODULE_TYPE.NONE_MODULE ){
+		if( m_ChangeModuleType == CSGlobalEnum.MODULE_TYPE.NONE_MODULE ){
 			SetClick();
 			return;
 		}
