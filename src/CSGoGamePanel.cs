@@ -32,7 +32,7 @@ public class CSGoGamePanel : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-        bool isFinish = CSTutorialManager.Instance.CheckIsFinish(2);
+        bool isFinish = CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Battle);
 		if (isFinish == true)
 		{
 			CSTutorialManager.Instance.ShowTutorial(TutorialType.Store);

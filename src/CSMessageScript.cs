@@ -91,7 +91,7 @@ public class CSMessageScript : MonoBehaviour {
 		CSTutorialManager.Instance.Click();
 		CSTutorialManager.Instance.DoTutorial(null);
 		// The tutorial follow-up runs after every OK press, whatever message was shown.
-		bool IsFinish = CSTutorialManager.Instance.CheckIsFinish(5);
+		bool IsFinish = CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Store);
 		if( IsFinish ){
 			CSTutorialManager.Instance.ShowTutorial(TutorialType.Weapon);
 		}
