@@ -62,8 +62,7 @@ public class CSGameOverMananger : MonoBehaviour
 
         for (int i = 0; i < 3; ++i)
         {
-            UISprite temp = m_Star[i];
-            temp.alpha = 0;
+            m_Star[i].alpha = 0;
         }
 
         // Goal numbers start at 1. This runs before UpdateLevelData unlocks this run's goals, so
@@ -74,8 +73,7 @@ public class CSGameOverMananger : MonoBehaviour
             if (temp.m_State == GOAL_STATE.UNLOCK)
             {
                 ++m_StarAccCount;
-                UISprite tempStar = m_Star[m_StarAccCount];
-                tempStar.alpha = 1;
+                m_Star[m_StarAccCount].alpha = 1;
             }
         }
 
@@ -246,7 +244,7 @@ public class CSGameOverMananger : MonoBehaviour
 
     public void ClickShare_Btn()
     {
-		CSFacebookScript.Instance.PostMessageWithLink( "1234", "1111", "1111", new Action<string, object>(completionHandler));
+		CSFacebookScript.Instance.PostMessageWithLink( "1234", "1111", "1111", completionHandler);
     }
 	
 	void UpdateLevelData()
@@ -292,7 +290,7 @@ public class CSGameOverMananger : MonoBehaviour
 			zombieDieCount    = tempLevel.m_TotalKillZombieCount; 
 		}
                                 
-        int tempInt = int.Parse(CSGameData.m_GameLevel);
+        int levelID = int.Parse(CSGameData.m_GameLevel);
 
         // These mission unlocks happen locally before the server is contacted, so they do not
         // depend on its reply.
@@ -300,7 +298,7 @@ public class CSGameOverMananger : MonoBehaviour
         {
             if (m_IsDie == false)
             {
-                CSMissionManager.Instance.UnLockMissionByMissionType(MISSION_TYPE.CLEAR_STAGE, VARIABLE_TYPE.CLEAR_EASY, tempInt);
+                CSMissionManager.Instance.UnLockMissionByMissionType(MISSION_TYPE.CLEAR_STAGE, VARIABLE_TYPE.CLEAR_EASY, levelID);
                 CSMissionManager.Instance.UnLockMissionByMissionType(MISSION_TYPE.FIRST_TIME, VARIABLE_TYPE.FIRST_PLAYNORMAL, 1);
             }
         }
@@ -350,8 +348,8 @@ public class CSGameOverMananger : MonoBehaviour
     void updateLevelDataS2C(Hashtable parameter)
     {
         CSMessage.Instance.Hide();  
-        int tempString = int.Parse(parameter["result"].ToString());
-        if (tempString == 0)
+        int result = int.Parse(parameter["result"].ToString());
+        if (result == 0)
         {
             CSLog.Instance.ShowLog("updateLevelDataS2C 成功");
             if (parameter.ContainsKey("silver"))
@@ -367,7 +365,7 @@ public class CSGameOverMananger : MonoBehaviour
             }
             CheckAndUnlockStageGoal();
         }
-        else if (tempString == 1)
+        else if (result == 1)
         {
             // Only result 0 moves the flow on. On any other result the loading message is hidden
             // and no results panel is shown.
@@ -405,14 +403,14 @@ public class CSGameOverMananger : MonoBehaviour
         }
         else
         {
-            Hashtable tempHashtable2 = new Hashtable();
-            tempHashtable2.Add("itemid", tempGoal.m_RewardID);
+            Hashtable rewardTable = new Hashtable();
+            rewardTable.Add("itemid", tempGoal.m_RewardID);
             // The reply carries the new total, as from the server: the reward plus what is held.
             CSItem tempItem = CSItemManager.Instance.GetDataByID(tempGoal.m_RewardID.ToString());
-            tempHashtable2.Add("itemcount", tempGoal.m_RewardAmount + (tempItem.m_Type == ITEM_TYPE.SLOT_POINT ? CSPlayerData.Instance.Ticket : tempItem.m_Type == ITEM_TYPE.COIN ? CSPlayerData.Instance.Coin : tempItem.m_NowUserAmount));
+            rewardTable.Add("itemcount", tempGoal.m_RewardAmount + (tempItem.m_Type == ITEM_TYPE.SLOT_POINT ? CSPlayerData.Instance.Ticket : tempItem.m_Type == ITEM_TYPE.COIN ? CSPlayerData.Instance.Coin : tempItem.m_NowUserAmount));
             tempHashtable.Add("result", 0);
             // The "reword" key has to match the spelling the reply handler reads.
-            tempHashtable.Add("reword", tempHashtable2);
+            tempHashtable.Add("reword", rewardTable);
             CSSocketClientManager.Instance.OnReceive("updateUserLevelMapS2C", tempHashtable); 
         }                   
     }
@@ -420,13 +418,13 @@ public class CSGameOverMananger : MonoBehaviour
     void updateUserLevelMapS2C(Hashtable parameter)
     {
         CSMessage.Instance.Hide();   
-        int tempString = int.Parse(parameter["result"].ToString());
-        if (tempString == 0)
+        int result = int.Parse(parameter["result"].ToString());
+        if (result == 0)
         {
             CSLog.Instance.ShowLog("updateUserLevelMapS2C 成功");
-            Hashtable tempHashtable2 = parameter["reword"] as Hashtable;
-            string itemID = tempHashtable2["itemid"].ToString();
-			int itemCount = int.Parse(tempHashtable2["itemcount"].ToString());
+            Hashtable rewardTable = parameter["reword"] as Hashtable;
+            string itemID = rewardTable["itemid"].ToString();
+			int itemCount = int.Parse(rewardTable["itemcount"].ToString());
 
             // The amount returned by SetItemAmount is the one shown in the reward message, not the
             // raw itemcount.
@@ -435,7 +433,7 @@ public class CSGameOverMananger : MonoBehaviour
             m_ItemCoundList.Add(tempAmount);
             CheckAndUnlockStageGoal();
         }
-        else if (tempString == 1)
+        else if (result == 1)
         {
             CSLog.Instance.ShowLog("updateUserLevelMapS2C 不在線上");
         }      
