@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Lays the credits-panel spline out once as a row of line segments, one per step of m_speed along
+/// Lays the go-game panel's spline out once as a row of line segments, one per step of m_speed along
 /// the spline; nothing moves after Start.
 /// </summary>
 public class CSGoGamePanelSplineMoveScript : MonoBehaviour

@@ -3,7 +3,7 @@ using UnityEngine;
 using Object=UnityEngine.Object;
 
 /// <summary>
-/// First module, ID 15; with asset bundles it waits for the loader before bundles are copied
+/// The module after the logo, ID 15; with asset bundles it waits for the loader before bundles are copied
 /// locally, then moves to login.
 /// </summary>
 public class CSLoadingModuleScript : CSModuleBaseScript
