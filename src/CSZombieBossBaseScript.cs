@@ -124,12 +124,12 @@ public class CSZombieBossBaseScript : CSZombieBaseScript
 			return;
 		}
 		
-		foreach(ZombieBullEye m_ZombieBullEye in m_ZombieBullEye)
+		foreach(ZombieBullEye eye in m_ZombieBullEye)
 		{
-			if(m_ZombieBullEye.m_IsActive == false)
+			if(eye.m_IsActive == false)
 				continue;
 
-			var ScreenBullEyePos = m_MainCamera.WorldToScreenPoint(m_ZombieBullEye.m_BullEye.transform.position);
+			var ScreenBullEyePos = m_MainCamera.WorldToScreenPoint(eye.m_BullEye.transform.position);
 			Debug.Log("Bull Eye WordToViewPoint : " + ScreenBullEyePos);
 			var ScreenCrossHairPoint = Camera.main.WorldToScreenPoint(CSGameUIManager.Instance.CrossHair.transform.position);
 			Debug.Log("CrossHairWordToViewPoint : " + ScreenCrossHairPoint);
@@ -141,18 +141,18 @@ public class CSZombieBossBaseScript : CSZombieBaseScript
 				ScreenCrossHairPoint.y <= ScreenBullEyePos.y + 15 &&
 				ScreenCrossHairPoint.y >= ScreenBullEyePos.y - 15	)
 			{
-				m_ZombieBullEye.m_Health--;
+				eye.m_Health--;
 				
-				float t = (float)m_ZombieBullEye.m_Health / m_ZombieBullEye.m_MaxHealth;
-				Color color = m_ZombieBullEye.m_BullEyeEffect.startColor;
+				float t = (float)eye.m_Health / eye.m_MaxHealth;
+				Color color = eye.m_BullEyeEffect.startColor;
 				// Alpha is multiplied, not set, so fading compounds: with max 3, after two hits
 				// alpha is 1 × 2/3 × 1/3 = 2/9.
 				color.a *= t;
-				m_ZombieBullEye.m_BullEyeEffect.startColor = color;
+				eye.m_BullEyeEffect.startColor = color;
 
-				if(m_ZombieBullEye.m_Health <= 0)
+				if(eye.m_Health <= 0)
 				{
-					RemoveBullEye(m_ZombieBullEye);
+					RemoveBullEye(eye);
 				}		
 			}
 
@@ -165,12 +165,12 @@ public class CSZombieBossBaseScript : CSZombieBaseScript
 	public void RemoveBullEye(ZombieBullEye BullEye)
 	{
 		// Matches by reference, so only the exact entry passed in is deactivated.
-		foreach(ZombieBullEye m_ZombieBullEye in m_ZombieBullEye)
+		foreach(ZombieBullEye eye in m_ZombieBullEye)
 		{
-			if(m_ZombieBullEye == BullEye)
+			if(eye == BullEye)
 			{
-				m_ZombieBullEye.m_IsActive = false;
-				m_ZombieBullEye.m_BullEye.SetActive(false);
+				eye.m_IsActive = false;
+				eye.m_BullEye.SetActive(false);
 			}
 		}
 	}
@@ -178,12 +178,12 @@ public class CSZombieBossBaseScript : CSZombieBaseScript
 	//---------------------------------------------------------------------------
 	public void RemoveAllBullEye()
 	{
-		foreach(ZombieBullEye m_ZombieBullEye in m_ZombieBullEye)
+		foreach(ZombieBullEye eye in m_ZombieBullEye)
 		{
-			m_ZombieBullEye.m_IsActive = false;
-			m_ZombieBullEye.m_BullEye.SetActive(false);
+			eye.m_IsActive = false;
+			eye.m_BullEye.SetActive(false);
 			// Health is restored here so the next activation starts from full.
-			m_ZombieBullEye.m_Health = m_ZombieBullEye.m_MaxHealth;
+			eye.m_Health = eye.m_MaxHealth;
 		}
 	}
 
