@@ -17,13 +17,13 @@ public class CSZombieHeadStateBaseScript : vp_DamageHandler
 
 		base.Damage(damage);
 		// Any head hit zeroes the main body's health, and its state loop then runs the death.
-		CSZombieStateBaseScript m_ZombieBase = m_ZombieMainHandler.GetComponent<CSZombieStateBaseScript>();
+		CSZombieStateBaseScript zombie = m_ZombieMainHandler.GetComponent<CSZombieStateBaseScript>();
 		// A zombie already dead gives no further score or headshot.
-		if (m_ZombieBase.m_CurrentHealth <= 0)
+		if (zombie.m_CurrentHealth <= 0)
 		{
 			return;
 		}
-		m_ZombieBase.m_CurrentHealth = 0;
+		zombie.m_CurrentHealth = 0;
 		// Each head hit on a living zombie adds 9900 points and one headshot.
 		CSGameManager.Instance.AddScore(9900);
 		CSGameManager.Instance.AddShootHeadCount();
