@@ -274,9 +274,9 @@ public class CSZombieStateBaseScript : vp_DamageHandler
 			m_navMeshAgent.enabled = false;
 
 			//無奈原因, 只好多做判斷...
-			var hash = m_anim.GetCurrentAnimatorStateInfo(0);  //ref animacontoller
+			var stateInfo = m_anim.GetCurrentAnimatorStateInfo(0);  //ref animacontoller
 			// The hit reaction lasts 1.2 seconds while eating and 1.5 seconds otherwise.
-			if (hash.nameHash == Animator.StringToHash("Zombie_Laye.Eat"))
+			if (stateInfo.nameHash == Animator.StringToHash("Zombie_Laye.Eat"))
 			{
 				//撥放一個受傷動畫
 				m_anim.SetBool("Hit", true);
@@ -361,10 +361,9 @@ public class CSZombieStateBaseScript : vp_DamageHandler
 	{
 		if (target != null)
 		{
-			string TarTag = target.tag;
 			// Only targets tagged Food take bite damage, and such targets must carry
 			// CSBaitBulletScript.
-			if(TarTag == "Food")
+			if(target.tag == "Food")
 			{
 				CSBaitBulletScript baitObj = target.GetComponent<CSBaitBulletScript>();
 				baitObj.BeHurt(m_ZombieDamage);
