@@ -30,10 +30,10 @@ public class CSZombieHeadGraphScript : vp_DamageHandler
 	public override void Die()
 	{
 		// Without a MeshExploder the head is neither exploded nor hidden.
-		if((bool)m_Exploder)
+		if(m_Exploder)
 		{
 			GameObject exploded = m_Exploder.Explode();
-			// Layer 10 is the ragdoll layer according to this file's note.
+			// Layer 10 is the ragdoll layer.
 			exploded.layer = 10; //這裏指得是 ragdoll
 			this.gameObject.SetActive(false);			
 		}
