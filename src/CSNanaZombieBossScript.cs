@@ -163,13 +163,13 @@ public class CSNanaZombieBossScript : CSZombieBossBaseScript
             // spots; otherwise it never ends.
             for (int i = 0; i < m_BullEyeShowCount; ++i)
             {
-                int RandnYum = Random.Range(0, m_ZombieBullEye.Length);
-                while (m_ZombieBullEye[RandnYum].m_IsActive == true)
+                int index = Random.Range(0, m_ZombieBullEye.Length);
+                while (m_ZombieBullEye[index].m_IsActive == true)
                 {
-                    RandnYum = Random.Range(0, m_ZombieBullEye.Length);
+                    index = Random.Range(0, m_ZombieBullEye.Length);
                 }
 
-                ShowBullEyeMark(RandnYum);
+                ShowBullEyeMark(index);
             }
             
             m_IsBullEyeState = true;
