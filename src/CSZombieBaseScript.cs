@@ -85,8 +85,7 @@ public class CSZombieBaseScript : vp_DamageHandler
     public float GetZombieHealthRate()
     {
         // For example, 50 current health over 200 maximum gives 0.25.
-        float rate= m_CurrentHealth / m_MaxHealth;
-        return rate;
+        return m_CurrentHealth / m_MaxHealth;
     }
 
     /// <summary>
