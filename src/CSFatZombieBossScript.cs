@@ -168,9 +168,7 @@ public class CSFatZombieBossScript : CSZombieBossBaseScript {
 		// 距離3~4.5
 		float distance = Random.Range(3f, 4.5f);
 		// Lands 3 to 4.5 units straight behind the boss, at its current height.
-		Vector3 destination = transform.position - transform.forward * distance;
-		
-		m_JumpDestination = destination;
+		m_JumpDestination = transform.position - transform.forward * distance;
 		
 		m_NavObstacle.enabled = false;
 		// Agent and obstacle are both off so the CharacterController can move the boss off the
