@@ -115,14 +115,14 @@ public class CSGameManager : MonoBehaviour {
     #endregion
     static public bool s_IsMove = true;
 
-    public void EnableGameText( string _t )
+    public void EnableGameText( string _Text )
     {
         // Only the first request shows text, since the flag is never reset here; later calls are
         // ignored.
         if (m_IsEnableText == false)
         {
             m_IsEnableText = true;
-            m_t = _t;
+            m_GameText = _Text;
             CSLoadingGameObject.LoadPrefabAndInstanceByAsync("GameTextPanel", "UIPanels", true,
                 LoadingTextCallBack, CSCoreObjectScript.Instance.UIRoot);
         }
@@ -130,11 +130,10 @@ public class CSGameManager : MonoBehaviour {
 
     private void LoadingTextCallBack(GameObject _Panel)
     {
-        CSGameTextPanelManager t = _Panel.GetComponent<CSGameTextPanelManager>();
-        t.EnableText(m_t);
+        _Panel.GetComponent<CSGameTextPanelManager>().EnableText(m_GameText);
     }
 
-    private string m_t;
+    private string m_GameText;
 
 
     private void Awake()
@@ -216,10 +215,10 @@ public class CSGameManager : MonoBehaviour {
 
     // player 打開aim sprite else close aim sprite
     // player 只要裝備狀態改變
-	public void EnableCrossHair( bool _b )
+	public void EnableCrossHair( bool _Enable )
     {
         vp_SimpleCrosshair simpleCrossHair = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_SimpleCrosshair>();
-        simpleCrossHair.enabled = _b;
+        simpleCrossHair.enabled = _Enable;
     }
 
     public ArrayList GetFBFriend(int _Count)
@@ -271,8 +270,8 @@ public class CSGameManager : MonoBehaviour {
         vp_SimpleInventory inventory = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_SimpleInventory>();
         inventory.InitialWeaponInformation("first");
         // 如果Game Manager 被摧毀 kill戰鬥鏡頭的控制
-        vp_FPInput i = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_FPInput>();
-        i.ForceCursor = true;
+        vp_FPInput fpInput = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_FPInput>();
+        fpInput.ForceCursor = true;
         m_GameUIManager.InitGun();
     }
 
@@ -283,24 +282,24 @@ public class CSGameManager : MonoBehaviour {
         string nowPlayMode = CSPlayerControllerScript.Instance.m_NowPlayMode;
         if (nowPlayMode == "Normal")
         {
-            GameObject g = CSStageManager.Instance.GetNowFloorObj();
-            if (g == null)
+            GameObject floorObj = CSStageManager.Instance.GetNowFloorObj();
+            if (floorObj == null)
             {
                 return;
             }
-            CSFloorSystemScript f = g.GetComponent<CSFloorSystemScript>();
-            f.DestroyZombie( _Zombie );
+            CSFloorSystemScript floor = floorObj.GetComponent<CSFloorSystemScript>();
+            floor.DestroyZombie( _Zombie );
             return;
         }
         else if (nowPlayMode == "Death" )
         {
-            GameObject g = CSDeathModeStageManger.Instance.GetNowModuleObj();
-            if (g == null)
+            GameObject moduleObj = CSDeathModeStageManger.Instance.GetNowModuleObj();
+            if (moduleObj == null)
             {
                 return;
             }
-            CSDeathModeSpawnZombieManager f = g.GetComponent<CSDeathModeSpawnZombieManager>();
-            f.DestroyZombie(_Zombie);
+            CSDeathModeSpawnZombieManager spawnManager = moduleObj.GetComponent<CSDeathModeSpawnZombieManager>();
+            spawnManager.DestroyZombie(_Zombie);
             return;
         }
     }
@@ -358,11 +357,11 @@ public class CSGameManager : MonoBehaviour {
     {
         // update the player bullet
         vp_SimpleInventory simpleInventory = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_SimpleInventory>();
-        Hashtable h = simpleInventory.GetNowWeaponInformation();
+        Hashtable weaponInfo = simpleInventory.GetNowWeaponInformation();
         // The hashtable keys must be present, and their values must parse as integers.
-        m_WeaponInformation[0].m_AllBullet = int.Parse(h["PistolBulletCount"].ToString());
-        m_WeaponInformation[1].m_AllBullet = int.Parse(h["RifleBulletCount"].ToString());
-        m_WeaponInformation[3].m_AllBullet = int.Parse(h["PeltBulletCount"].ToString());
+        m_WeaponInformation[0].m_AllBullet = int.Parse(weaponInfo["PistolBulletCount"].ToString());
+        m_WeaponInformation[1].m_AllBullet = int.Parse(weaponInfo["RifleBulletCount"].ToString());
+        m_WeaponInformation[3].m_AllBullet = int.Parse(weaponInfo["PeltBulletCount"].ToString());
 
         for (var i = 0; i < m_WeaponInformation.Length; i++)
         {
@@ -391,13 +390,13 @@ public class CSGameManager : MonoBehaviour {
             
             // update the player bullet
             vp_SimpleInventory simpleInventory = CSPlayerControllerScript.Instance.m_PlayerObject.GetComponent<vp_SimpleInventory>();
-            Hashtable h = simpleInventory.GetNowWeaponInformation();
+            Hashtable weaponInfo = simpleInventory.GetNowWeaponInformation();
 		    
             // Spent ammo for the server is the cached pack count minus the inventory's live count,
             // e.g. 120 cached and 95 in the inventory sends 25 for the pistol bullet item.
-            int pistolDiff = m_WeaponInformation[0].m_AllBullet - int.Parse(h["PistolBulletCount"].ToString());
-            int rifleDiff = m_WeaponInformation[1].m_AllBullet - int.Parse(h["RifleBulletCount"].ToString());
-            int peltDiff = m_WeaponInformation[3].m_AllBullet - int.Parse(h["PeltBulletCount"].ToString());
+            int pistolDiff = m_WeaponInformation[0].m_AllBullet - int.Parse(weaponInfo["PistolBulletCount"].ToString());
+            int rifleDiff = m_WeaponInformation[1].m_AllBullet - int.Parse(weaponInfo["RifleBulletCount"].ToString());
+            int peltDiff = m_WeaponInformation[3].m_AllBullet - int.Parse(weaponInfo["PeltBulletCount"].ToString());
 
             ArrayList DiffAmount = new ArrayList();
             DiffAmount.Add(pistolDiff);
@@ -406,9 +405,9 @@ public class CSGameManager : MonoBehaviour {
 
             // The cache is overwritten only after the three differences are taken; moving these
             // lines above the subtraction would always send zero.
-            m_WeaponInformation[0].m_AllBullet = int.Parse(h["PistolBulletCount"].ToString());
-            m_WeaponInformation[1].m_AllBullet = int.Parse(h["RifleBulletCount"].ToString());
-            m_WeaponInformation[3].m_AllBullet = int.Parse(h["PeltBulletCount"].ToString());
+            m_WeaponInformation[0].m_AllBullet = int.Parse(weaponInfo["PistolBulletCount"].ToString());
+            m_WeaponInformation[1].m_AllBullet = int.Parse(weaponInfo["RifleBulletCount"].ToString());
+            m_WeaponInformation[3].m_AllBullet = int.Parse(weaponInfo["PeltBulletCount"].ToString());
 
             // The three differences are read by position in updateItemsDataC2S: index 0 pistol, 1
             // rifle, 2 pelt. The hand slot (weapon index 2) is never in this list.
@@ -420,46 +419,46 @@ public class CSGameManager : MonoBehaviour {
     }
 
 
-	public void updateItemsDataC2S(ArrayList _a )
+	public void updateItemsDataC2S(ArrayList _DiffAmount )
 	{
 		ArrayList itemlist = new ArrayList();
 
-		Hashtable h1 = new Hashtable();
-		Hashtable h2 = new Hashtable();
+		Hashtable pistolBullet = new Hashtable();
+		Hashtable rifleBullet = new Hashtable();
 		// Entries are built from the bullet IDs of weapon indexes 0, 1 and 3, matching the order
 		// of the difference list passed in.
-		Hashtable h3 = new Hashtable();
-		h1.Add("itemid",m_WeaponInformation[0].m_WeponBulletID);
-        h1.Add("count", (int)_a[0]);
+		Hashtable peltBullet = new Hashtable();
+		pistolBullet.Add("itemid",m_WeaponInformation[0].m_WeponBulletID);
+        pistolBullet.Add("count", (int)_DiffAmount[0]);
 		
-		h2.Add("itemid",m_WeaponInformation[1].m_WeponBulletID);
-        h2.Add("count", (int)_a[1]);
+		rifleBullet.Add("itemid",m_WeaponInformation[1].m_WeponBulletID);
+        rifleBullet.Add("count", (int)_DiffAmount[1]);
 		
-		h3.Add("itemid",m_WeaponInformation[3].m_WeponBulletID);
-        h3.Add("count", (int)_a[2]);
+		peltBullet.Add("itemid",m_WeaponInformation[3].m_WeponBulletID);
+        peltBullet.Add("count", (int)_DiffAmount[2]);
 		
-		itemlist.Add(h1);
-		itemlist.Add(h2);
-		itemlist.Add(h3);
+		itemlist.Add(pistolBullet);
+		itemlist.Add(rifleBullet);
+		itemlist.Add(peltBullet);
 
         // 將使用的物品也加進去!
         if (CSGameUIManager.Instance.GetUseItemDataArray().Count != 0)
         {
             for (int i = 0; i < CSGameUIManager.Instance.GetUseItemDataArray().Count; i++)
             {
-                Hashtable h4 = new Hashtable();
+                Hashtable usedItem = new Hashtable();
 
                 CSItemData tempData = CSGameUIManager.Instance.GetUseItemDataArray()[i] as CSItemData;
-                h4.Add("itemid", tempData.m_ID);
-                h4.Add("count", tempData.m_Count);
-                itemlist.Add(h4);
+                usedItem.Add("itemid", tempData.m_ID);
+                usedItem.Add("count", tempData.m_Count);
+                itemlist.Add(usedItem);
             }
         }
 
         Hashtable h = new Hashtable();
 		h.Add("itemlist", itemlist);
 		// Type 0 is sent with every ammo and item sync from this class.
-		h.Add("type", (int)0);
+		h.Add("type", 0);
 		
 		CSSocketClientManager.Instance.SendSocketToServer("updateItemsDataC2S",h);
 	}
@@ -467,8 +466,8 @@ public class CSGameManager : MonoBehaviour {
 	private void updateItemsDataS2C(Hashtable parameter)
 	{
 		// The reply must carry a "result" key; int.Parse throws if the value is not an integer.
-		int r = int.Parse(parameter["result"].ToString());
-        if (r == (int)0)
+		int result = int.Parse(parameter["result"].ToString());
+        if (result == 0)
         {
             // A server-only callback takes priority. When it is set, the client item amounts are
             // not refreshed by this reply.
@@ -490,14 +489,14 @@ public class CSGameManager : MonoBehaviour {
             m_UpdateWeaponBulletCountToServerCallback = null;
             m_UpdateWeaponBulletCountToServerAndClientCallback = null;
         }
-		Debug.Log(r);
+		Debug.Log(result);
 	}
 
     //更新玩家
     public void UpdatePlayerData()
     {
-        ArrayList A = CSPlayerData.Instance.GetAllEquipmentPartData();
-        foreach (string s in A)
+        ArrayList equipmentList = CSPlayerData.Instance.GetAllEquipmentPartData();
+        foreach (string s in equipmentList)
         {
             // 認定當前裝備中的物品為武器
             CSWeaponData weaponData = CSWeaponDataManager.Instance.GetDataByID(s);
@@ -578,8 +577,7 @@ public class CSGameManager : MonoBehaviour {
 
 	public int GetNowBulletCount()
 	{
-        int count = m_WeaponInformation[m_NowWeaponPart].m_ClipBulletCount;
-		return count;
+        return m_WeaponInformation[m_NowWeaponPart].m_ClipBulletCount;
 	}
 	
 	public float GetWeaponDamage(string _kind)
@@ -608,7 +606,7 @@ public class CSGameManager : MonoBehaviour {
     private bool m_IsSpawningZombie = false;
 
     // 要照著順序叫殭屍出來
-    private List<CSSpawnZombieData> m_SpawmZombieDataList = new List<CSSpawnZombieData>();
+    private List<CSSpawnZombieData> m_SpawnZombieDataList = new List<CSSpawnZombieData>();
 
     public void SpawnZombie(int _ZombieCount)
     {
@@ -616,16 +614,16 @@ public class CSGameManager : MonoBehaviour {
         {
             for (int i = 0; i < _ZombieCount; i++)
             {
-                CSSpawnZombieData cs_szd = new CSSpawnZombieData();
+                CSSpawnZombieData spawnData = new CSSpawnZombieData();
 
                 // The spawn point and zombie kind are picked at random, each independently.
                 // Random.Range with ints excludes the upper bound, so both lists must be
                 // non-empty, or the indexing throws.
                 Vector3 SpawnPos = m_LevelZombieData.m_ZombieSpawnPoint[Random.Range(0, m_LevelZombieData.m_ZombieSpawnPoint.Count)].transform.position;
                 string SpawnKind = m_LevelZombieData.m_ZombieKind[Random.Range(0, m_LevelZombieData.m_ZombieKind.Count)];
-                cs_szd.m_ZombieKind = SpawnKind;
-                cs_szd.m_ZombiePos = SpawnPos;
-                m_SpawmZombieDataList.Add(cs_szd);
+                spawnData.m_ZombieKind = SpawnKind;
+                spawnData.m_ZombiePos = SpawnPos;
+                m_SpawnZombieDataList.Add(spawnData);
             }
         }
 
@@ -638,7 +636,7 @@ public class CSGameManager : MonoBehaviour {
         {
             for (int i = 0; i < _s.Count; i++)
             {
-                m_SpawmZombieDataList.Add(_s[i]);
+                m_SpawnZombieDataList.Add(_s[i]);
             }
         }
         SpawnZombieS1();
@@ -651,14 +649,14 @@ public class CSGameManager : MonoBehaviour {
     /// </summary>
     private void SpawnZombieS1()
     {
-        if (m_SpawmZombieDataList.Count != 0)
+        if (m_SpawnZombieDataList.Count != 0)
         {
-            if (m_SpawmZombieDataList[0].m_ZombieKind != null)
+            if (m_SpawnZombieDataList[0].m_ZombieKind != null)
             {
                 if ( m_IsSpawningZombie == false)
                 {
                     m_IsSpawningZombie = true;
-                    CSLoadingGameObject.LoadPrefabAndInstanceByAsync(m_SpawmZombieDataList[0].m_ZombieKind, "Zombie", true, SpawnZombieS2);
+                    CSLoadingGameObject.LoadPrefabAndInstanceByAsync(m_SpawnZombieDataList[0].m_ZombieKind, "Zombie", true, SpawnZombieS2);
                 }
             }
             else
@@ -672,7 +670,7 @@ public class CSGameManager : MonoBehaviour {
     {
         // The head of the list is still the zombie being loaded; it is only removed in
         // SpawnZombieS4, after any effect has been placed.
-        _Zombie.transform.position = m_SpawmZombieDataList[0].m_ZombiePos;
+        _Zombie.transform.position = m_SpawnZombieDataList[0].m_ZombiePos;
 
         // 如果是普通模式
         if (CSPlayerControllerScript.Instance.m_NowPlayMode == "Normal")
@@ -699,9 +697,9 @@ public class CSGameManager : MonoBehaviour {
 
         // The spawn effect is optional. When it is set, the next zombie waits until the effect has
         // loaded.
-        if (m_SpawmZombieDataList[0].m_EffectKind != null)
+        if (m_SpawnZombieDataList[0].m_EffectKind != null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync(m_SpawmZombieDataList[0].m_EffectKind, "Zombie", true, SpawnZombieS3);
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync(m_SpawnZombieDataList[0].m_EffectKind, "Zombie", true, SpawnZombieS3);
         }
         else
         {
@@ -711,14 +709,14 @@ public class CSGameManager : MonoBehaviour {
 
     private void SpawnZombieS3(GameObject _SpawnEffect)
     {
-        _SpawnEffect.transform.position = m_SpawmZombieDataList[0].m_EffectPos;
+        _SpawnEffect.transform.position = m_SpawnZombieDataList[0].m_EffectPos;
         _SpawnEffect.transform.forward = Vector3.down;
         SpawnZombieS4();
     }
 
     private void SpawnZombieS4()
     {
-        m_SpawmZombieDataList.RemoveAt(0);
+        m_SpawnZombieDataList.RemoveAt(0);
         m_IsSpawningZombie = false;
         SpawnZombieS1();
     }
@@ -853,9 +851,9 @@ public class CSGameManager : MonoBehaviour {
         UnityEngine.Application.LoadLevel("NullScene");
 	}
 
-    public void OnPlayerSetActive( bool _b )
+    public void OnPlayerSetActive( bool _Active )
     {
-        PlayerObj.SetActive(_b);
+        PlayerObj.SetActive(_Active);
     }
 
 #region SpawnZombie
