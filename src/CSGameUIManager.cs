@@ -200,9 +200,9 @@ public class CSGameUIManager : MonoBehaviour {
 		// 1-based, hence the - 1 when indexing m_WeaponArray.
 		if( CSGameManager.Instance.m_WeaponInformation[2].m_ModelName == "3_1Hand" )
 		{
-			vp_FPWeaponMeleeAttack mwa = CSPlayerControllerScript.Instance.m_WeaponArray[CSGameManager.Instance.GetWeaponNumber( "3_1Hand" ) - 1].GetComponent<vp_FPWeaponMeleeAttack>();
+			vp_FPWeaponMeleeAttack meleeAttack = CSPlayerControllerScript.Instance.m_WeaponArray[CSGameManager.Instance.GetWeaponNumber( "3_1Hand" ) - 1].GetComponent<vp_FPWeaponMeleeAttack>();
 			// Releasing fire resets the melee attack so the next press starts a fresh swing.
-			mwa.Reset();
+			meleeAttack.Reset();
 		}
 	}
 	public void FireBtnDown()
@@ -224,21 +224,21 @@ public class CSGameUIManager : MonoBehaviour {
 	{
 		this.gameObject.SetActive( true );
 		
-		int num = CSPlayerData.Instance.GetControl();
+		int control = CSPlayerData.Instance.GetControl();
 		
 		// Control modes: 0 shows move and fire, 1 (gyro) hides the move stick, and 2 replaces the
 		// fire button with click mode.
-		if( num == 0 )//輔助瞄準
+		if( control == (int)ControlType.Normal )//輔助瞄準
 		{
 			m_Move_Btn.SetActive( true );
 			m_Fire_Btn.SetActive( true );
 		}
-		else if( num == 1 )//陀螺儀
+		else if( control == (int)ControlType.Gyroscope )//陀螺儀
 		{
 			m_Move_Btn.SetActive( false );
 			m_Fire_Btn.SetActive( true );
 		}
-		else if( num == 2 )
+		else if( control == 2 )
 		{
 			m_Move_Btn.SetActive( true );
 			m_Fire_Btn.SetActive( false );
@@ -325,11 +325,11 @@ public class CSGameUIManager : MonoBehaviour {
 		// below use a single sprite named by the whole number.
 		if( Level > 10 )
 		{
-			int l1 										= Level / 10;
-			int l2 										= Level % 10;
+			int tens 									= Level / 10;
+			int ones 									= Level % 10;
 			
-			CSCommonFunctionScript.SetSprite( m_StageNumber1, l1.ToString() );
-			CSCommonFunctionScript.SetSprite( m_StageNumber2, l2.ToString() );
+			CSCommonFunctionScript.SetSprite( m_StageNumber1, tens.ToString() );
+			CSCommonFunctionScript.SetSprite( m_StageNumber2, ones.ToString() );
 			m_StageNumber2.gameObject.SetActive( true );
 		}
 		else
@@ -456,8 +456,8 @@ public class CSGameUIManager : MonoBehaviour {
 		// "4","3","2","1","0","0","0", and digits above seven places are dropped.
 		for( int i = 0 ; i < 7 ; i++ )
 		{
-			int num 								= Value % 10;
-			m_Score[i].spriteName 					= num.ToString();
+			int digit 								= Value % 10;
+			m_Score[i].spriteName 					= digit.ToString();
 			
 			Value 									= (int)( Value * 0.1f );
 		}
@@ -640,9 +640,9 @@ public class CSGameUIManager : MonoBehaviour {
 			// less.
 			if( m_NowWeaponEquipmentPart != CSEquipmentPart.Hand )
 			{
-				int restwpn 						= vp_FPPlayerEventHandler.Instance.CurrentWeaponAmmoCount.Get();
+				int loadedAmmo 						= vp_FPPlayerEventHandler.Instance.CurrentWeaponAmmoCount.Get();
 				
-				if(restwpn <= 0)
+				if(loadedAmmo <= 0)
 				{	
 					vp_FPPlayerEventHandler.Instance.Reload.TryStart(true);
 					return;
@@ -833,19 +833,19 @@ public class CSGameUIManager : MonoBehaviour {
 		m_NowHealth 								= Health;
 		// Health shown as a whole percentage of max. For example, 37 of 50 gives 74. If there is
 		// no player or damage handler, it shows 100.
-		float healthDiv 							= 100;
+		float healthPercent 						= 100;
 		if( CSPlayerControllerScript.Instance != null )
 		{
-			vp_PlayerDamageHandler dph 				= CSPlayerControllerScript.Instance.GetComponent<vp_PlayerDamageHandler>();
-			if( dph != null )
+			vp_PlayerDamageHandler damageHandler 	= CSPlayerControllerScript.Instance.GetComponent<vp_PlayerDamageHandler>();
+			if( damageHandler != null )
 			{
-				healthDiv 							= Mathf.Floor( m_NowHealth / dph.MaxHealth * 100 );
+				healthPercent 						= Mathf.Floor( m_NowHealth / damageHandler.MaxHealth * 100 );
 			}
 		}
 		
 		// The left item glows when using it would still leave health below 100, e.g. at 74% with a
 		// value of 20. The right item glows whenever health is below 100.
-		if( healthDiv + m_ItemL.m_Value < 100 )
+		if( healthPercent + m_ItemL.m_Value < 100 )
 		{
 			m_GameItemL.StartSoftEffect();
 		}
@@ -854,7 +854,7 @@ public class CSGameUIManager : MonoBehaviour {
 			m_GameItemL.StopSoftEffect();
 		}
 		
-		if( healthDiv < 100 )
+		if( healthPercent < 100 )
 		{
 			m_GameItemR.StartSoftEffect();
 		}
@@ -863,9 +863,9 @@ public class CSGameUIManager : MonoBehaviour {
 			m_GameItemR.StopSoftEffect();
 		}
 		
-		m_HealthNumber.text 						= healthDiv.ToString();
+		m_HealthNumber.text 						= healthPercent.ToString();
 		
-		CSGameManager.Instance.SetEndHealth( healthDiv );
+		CSGameManager.Instance.SetEndHealth( healthPercent );
 		
 		if( Health <= 0 )
 		{
@@ -895,8 +895,8 @@ public class CSGameUIManager : MonoBehaviour {
 	}
 	private void LoadingGameOverFinish( GameObject _Panel )
 	{
-		CSGameOverMananger com 						= _Panel.gameObject.GetComponent<CSGameOverMananger>();
-		com.SetCloseCallback( CloseGame , m_IsDie );
+		CSGameOverMananger gameOver 				= _Panel.gameObject.GetComponent<CSGameOverMananger>();
+		gameOver.SetCloseCallback( CloseGame , m_IsDie );
 	}
 	private void CloseGame()
 	{
@@ -1063,10 +1063,10 @@ public class CSGameUIManager : MonoBehaviour {
 		{
 			if( m_ReliveCallback != null )
 			{
-				vp_PlayerDamageHandler dph 			= CSPlayerControllerScript.Instance.GetComponent<vp_PlayerDamageHandler>();
+				vp_PlayerDamageHandler damageHandler = CSPlayerControllerScript.Instance.GetComponent<vp_PlayerDamageHandler>();
 				// A winning revive spin restores the player to full health through the callback,
 				// which is then cleared.
-				m_ReliveCallback( dph.MaxHealth );
+				m_ReliveCallback( damageHandler.MaxHealth );
 				m_ReliveCallback					= null;
 			}
 			m_EasyTouch.gameObject.SetActive( true );
@@ -1170,8 +1170,7 @@ public class CSGameUIManager : MonoBehaviour {
 	}
 	private void UpdateUseItem()
 	{
-		CSItem ItemL								= null;
-		ItemL 										= CSItemManager.Instance.GetDataByID( m_GameItemID_L );
+		CSItem ItemL 								= CSItemManager.Instance.GetDataByID( m_GameItemID_L );
 		m_GameItemL.SetData( m_ChooseItemScript, ItemL );
 
 		CSItem ItemR 								= CSItemManager.Instance.GetDataByID( m_GameItemID_R );
@@ -1210,13 +1209,13 @@ public class CSGameUIManager : MonoBehaviour {
     //陀螺儀相對應的GUI
 	public void ClickHomeGyroButton()
 	{
-		FPSCameraScript fpsCParting = CSPlayerControllerScript.Instance.m_FPCamera.GetComponent<FPSCameraScript>();
-		fpsCParting.m_IsHomeGyro = true;	
+		FPSCameraScript fpsCamera = CSPlayerControllerScript.Instance.m_FPCamera.GetComponent<FPSCameraScript>();
+		fpsCamera.m_IsHomeGyro = true;	
 	}
 	
 	private void CheckGyroUse()
 	{
-		if( CSPlayerData.Instance.GetControl() == 1 )
+		if( CSPlayerData.Instance.GetControl() == (int)ControlType.Gyroscope )
 		{
 			m_HomeGyroButton.gameObject.SetActive( true );	
 		}
