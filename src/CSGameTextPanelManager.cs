@@ -43,7 +43,7 @@ public class CSGameTextPanelManager : MonoBehaviour
 		m_pic.SetTexture(tempData.m_PicName, "Texture");
 	}
 
-    public void EnableText(string _t)
+    public void EnableText(string _TextID)
     {
         string tempTextString = null;
 
@@ -52,7 +52,7 @@ public class CSGameTextPanelManager : MonoBehaviour
         // that is not found, shows "data_NULL".
         if (tempLanguage == 0)
         {
-            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_t.ToString());
+            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_TextID.ToString());
             if(tempData != null)
             {
                 tempTextString = tempData.m_TextContent_Taiwan;
@@ -60,7 +60,7 @@ public class CSGameTextPanelManager : MonoBehaviour
         }
         else if (tempLanguage == 1)
         {
-            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_t.ToString());
+            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_TextID.ToString());
             if(tempData != null)
             {
                 tempTextString = tempData.m_TextContent_English;
@@ -68,7 +68,7 @@ public class CSGameTextPanelManager : MonoBehaviour
         }
         else if (tempLanguage == 2)
         {
-            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_t.ToString());
+            CSTextData tempData = CSTextDataManager.Instance.GetDataByID(_TextID.ToString());
             if(tempData != null)
             {
                 tempTextString = tempData.m_TextContent_China;
@@ -108,14 +108,14 @@ public class CSGameTextPanelManager : MonoBehaviour
 
     public void disableText()
     {
-        UIAnchor text_anchor = m_TextAll.GetComponent<UIAnchor>();
+        UIAnchor textAnchor = m_TextAll.GetComponent<UIAnchor>();
 
         Sequence tempSeq = new Sequence(new SequenceParms()
                                       .Loops(1, LoopType.Yoyo)
                                       .UpdateType(UpdateType.TimeScaleIndependentUpdate));
         // The text slides down to -0.6. DestroySelf then runs from the tween's OnComplete, so the
         // input that was turned off is turned back on only after the slide has finished.
-        tempSeq.Append(HOTween.To(text_anchor,
+        tempSeq.Append(HOTween.To(textAnchor,
                                   1f,
                                   new TweenParms()
                                       .Prop("relativeOffset", new Vector2(0.0f, -0.6f))
