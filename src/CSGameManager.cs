@@ -840,13 +840,13 @@ public class CSGameManager : MonoBehaviour {
     public void LeaveBattle()
     {
         vp_FPPlayerEventHandler.Instance.Pause.Set.Invoke(false);
-        CSModuleControlScript.Instance.ChangeModule(7);
+        CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.GOGAME_MODULE);
     }
 
 	public void GoToTitle()
 	{
 		vp_FPPlayerEventHandler.Instance.Pause.Set.Invoke(false);
-		CSModuleControlScript.Instance.ChangeModule(10);
+		CSModuleControlScript.Instance.ChangeModule((int)CSGlobalEnum.MODULE_TYPE.LOGIN_MODULE);
         // The title module is selected before the empty scene is loaded.
         UnityEngine.Application.LoadLevel("NullScene");
 	}
