@@ -22,7 +22,7 @@ public class CSCrossHairScript : MonoBehaviour
 
         // Crosshair textures are indexed by the weapon part value, so both arrays need an entry
         // for every part.
-        m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[(int)CSGameManager.Instance.m_NowWeaponPart];
+        m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[CSGameManager.Instance.m_NowWeaponPart];
 
         m_CrossTexture.width = 58;
         m_CrossTexture.height = 58;
@@ -72,7 +72,7 @@ public class CSCrossHairScript : MonoBehaviour
 
                 if (Physics.Raycast(_Ray, out _Hit, 100.0f, _LayerMask))
                 {
-                    m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_In[(int)CSGameManager.Instance.m_NowWeaponPart];
+                    m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_In[CSGameManager.Instance.m_NowWeaponPart];
 
                     // Tutorial step fires once; s_IsTutorialRotate stays true after it, and
                     // outside tutorials it is set true in Start.
@@ -88,13 +88,13 @@ public class CSCrossHairScript : MonoBehaviour
                 }
                 else
                 {
-                    m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[(int)CSGameManager.Instance.m_NowWeaponPart];
+                    m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[CSGameManager.Instance.m_NowWeaponPart];
                 }
             }
         }
         else
         {
-            m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[(int)CSGameManager.Instance.m_NowWeaponPart];
+            m_CrossTexture.mainTexture = CSGameManager.Instance.m_ImageCrosshairAll_Out[CSGameManager.Instance.m_NowWeaponPart];
         }
     }
 }
