@@ -64,9 +64,9 @@ public List<GameObject> GetZombieArray()
 		}
 		
 	}
-	public void GetFriendProfileStep2(Texture2D _t)
+	public void GetFriendProfileStep2(Texture2D _ProfileImage)
 	{
-			m_FBFrientProfileList.Add(_t);
+			m_FBFrientProfileList.Add(_ProfileImage);
 	
 	}
 	

@@ -95,15 +95,15 @@ public class CSFloorSystemScript : MonoBehaviour
 		}
 		Debug.Log("GetFriendProfileStep1 Over");
 	}
-	public void GetFriendProfileStep2( Texture2D _t )
+	public void GetFriendProfileStep2( Texture2D _ProfileImage )
 	{
-		if(_t == null )
+		if(_ProfileImage == null )
 		{
 			Debug.Log("Get FBFriend Profile Field");
 			return ;
 		}
 		Debug.Log("Get FBFriend Profile Success");
-		m_FBFrientProfileList.Add(_t) ;
+		m_FBFrientProfileList.Add(_ProfileImage) ;
 
 	}
 	/// <summary>

@@ -89,9 +89,9 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 	/// <summary>
 	/// A failed fetch (null texture) is logged and dropped. Only real textures join the pool.
 	/// </summary>
-	public void GetFriendProfileStep2(Texture2D _t)
+	public void GetFriendProfileStep2(Texture2D _ProfileImage)
 	{
-		if(_t == null)
+		if(_ProfileImage == null)
 		{
 			Debug.Log("Get FBFriend Profile Field");
 			return;
@@ -99,7 +99,7 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 		else
 		{
 			Debug.Log("Get FBFriend Profile Success");
-			m_FBFrientProfileList.Add(_t);
+			m_FBFrientProfileList.Add(_ProfileImage);
 		}
 	}
 
