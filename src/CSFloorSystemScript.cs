@@ -176,7 +176,7 @@ public class CSFloorSystemScript : MonoBehaviour
 
 		// This gives an index from 0 to Count-1; with 4 points the range is 0 to 3.9 and the floor
 		// is at most 3.
-		int Random_Number = Mathf.FloorToInt(Random.Range( 0.0f , (float)(m_SpawnPointData.Count)-0.1f ));
+		int Random_Number = Mathf.FloorToInt(Random.Range( 0.0f , m_SpawnPointData.Count-0.1f ));
 		GameObject SpawnPointObj = m_SpawnPointData[ Random_Number  ] as GameObject;
 		GameObject NewZombieObj = _Panel ;
 		NewZombieObj.transform.position =  SpawnPointObj.transform.position ;
