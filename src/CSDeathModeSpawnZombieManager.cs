@@ -110,7 +110,7 @@ public List<GameObject> GetZombieArray()
 		CSGameManager.Instance.EnableGameText(Random.Range(300001,300007).ToString());
 		// Path and block numbers from the stage manager are 1-based, hence the -1 on both indexes.
 		int iSpawnPoint = Random.Range(0,m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint.Length);
-		GameObject _BossObj = (GameObject)_Panel;
+		GameObject _BossObj = _Panel;
 		_BossObj.transform.position = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.position;
 		_BossObj.transform.rotation = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.rotation;
 		CSZombieBaseScript zombieScript = _BossObj.GetComponent<CSZombieBaseScript>();
@@ -168,7 +168,7 @@ public List<GameObject> GetZombieArray()
 					// Length-0.1 then floor keeps the index below Length, e.g. Length 4 gives
 					// 0..3.
 					int iSpawnPoint = Mathf.FloorToInt(Random.Range(0,m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint.Length-0.1f));
-					GameObject _ZombieObj = (GameObject)_Panel;
+					GameObject _ZombieObj = _Panel;
 					_ZombieObj.transform.position = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.position;
 					_ZombieObj.transform.rotation = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.rotation;
 					m_ZombieArray.Add(_ZombieObj);
@@ -213,8 +213,8 @@ public List<GameObject> GetZombieArray()
 			{
 				if(m_LevelZombieCount > 0)
 				{
-					int iVariable = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint.Length;
-					if(iVariable != 0)
+					int spawnPointCount = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint.Length;
+					if(spawnPointCount != 0)
 					{
 						CheckZombie();
 					}
@@ -282,7 +282,7 @@ public List<GameObject> GetZombieArray()
 	private void SpawnZombieStep2(GameObject _Panel)
 	{
 					int iSpawnPoint = Random.Range(0,m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint.Length);
-					GameObject _ZombieObj = (GameObject)_Panel;
+					GameObject _ZombieObj = _Panel;
 					_ZombieObj.transform.position = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.position;
 					_ZombieObj.transform.rotation = m_UniSplineInformation[CSDeathModeStageManger.Instance.GetNowPath()-1].m_BlockInformation[CSDeathModeStageManger.Instance.GetNowBlock()-1].m_ZombieSpawnPoint[iSpawnPoint].transform.rotation;
 					CSZombieBaseScript zombieScript = _ZombieObj.GetComponent<CSZombieBaseScript>();
