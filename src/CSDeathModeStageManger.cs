@@ -62,10 +62,10 @@ public class CSDeathModeStageManger : MonoBehaviour {
 	{
 		CSDeathModeSpawnZombieManager CSSpawn = m_NowModule.GetComponent<CSDeathModeSpawnZombieManager>();
 		
-		GameObject _StopPointL = CSSpawn.m_UniSplineInformation[m_PathNumber-1].m_BlockInformation[m_NowBlock].m_StopPoint;
+		GameObject nextStopPoint = CSSpawn.m_UniSplineInformation[m_PathNumber-1].m_BlockInformation[m_NowBlock].m_StopPoint;
 		
 		
-		if(_StopPointL == _StopPoint)
+		if(nextStopPoint == _StopPoint)
 		{
 			return true;
 		}
@@ -96,7 +96,7 @@ public class CSDeathModeStageManger : MonoBehaviour {
 	
 	 void LoadingSceneCallBack(GameObject _Panel)
 	{
-        m_NowModule = (GameObject)_Panel;
+        m_NowModule = _Panel;
 		
 		string roleID = CSPlayerData.Instance.Role;
 				CSRole roleDataNow = CSRoleManager.Instance.GetDataByID(roleID);
@@ -109,15 +109,14 @@ public class CSDeathModeStageManger : MonoBehaviour {
 		CSLevel levelDataNow = CSLevelManager.Instance.GetDataByID(CSGameData.m_GameLevel);
 
 		CSDeathModeSpawnZombieManager CSSpawn = m_NowModule.GetComponent<CSDeathModeSpawnZombieManager>();
-		GameObject _PlayerObj = (GameObject)_Panel;
+		GameObject _PlayerObj = _Panel;
 		CSPlayerControllerScript CSPlayer = _PlayerObj.GetComponent<CSPlayerControllerScript>();
 		CSGameManager.Instance.PlayerObj = _PlayerObj.transform.GetChild(0).gameObject;
 		CSPlayer.m_NowPlayMode = "Death";
 		
 		// Picks one of the first four path entries: floor of 0..3.9 gives 0..3, so m_PathList
 		// needs at least four items.
-		int _path = int.Parse(levelDataNow.m_PathList[Mathf.FloorToInt(Random.Range(0,3.9f))].ToString());
-		m_PathNumber = _path;
+		m_PathNumber = int.Parse(levelDataNow.m_PathList[Mathf.FloorToInt(Random.Range(0,3.9f))].ToString());
 		SetPlayerSpline(CSSpawn,CSPlayer,levelDataNow);
 		
 		
@@ -136,8 +135,8 @@ public class CSDeathModeStageManger : MonoBehaviour {
 	 void BeginGame()
 	{
 		CSPlayerControllerScript.Instance.m_BeginGoToNextWave = true;
-		vp_FPCamera fps_controller_cs = CSPlayerControllerScript.Instance.m_FPCamera.GetComponent<vp_FPCamera>();
-		fps_controller_cs.enabled = false;	
+		vp_FPCamera fpCamera = CSPlayerControllerScript.Instance.m_FPCamera.GetComponent<vp_FPCamera>();
+		fpCamera.enabled = false;	
 	}
 	
 	
@@ -146,8 +145,7 @@ public class CSDeathModeStageManger : MonoBehaviour {
 	{
 		Debug.Log("ChangeSpline");
 		CSLevel levelDataNow = CSLevelManager.Instance.GetDataByID(m_LevelWaveID.ToString());
-		int _path = int.Parse(levelDataNow.m_PathList[Mathf.FloorToInt(Random.Range(0,3.9f))].ToString());
-		m_PathNumber = _path;
+		m_PathNumber = int.Parse(levelDataNow.m_PathList[Mathf.FloorToInt(Random.Range(0,3.9f))].ToString());
 		CSPlayerControllerScript CSPlayer = CSPlayerControllerScript.Instance;
 		CSDeathModeSpawnZombieManager CSSpawn = m_NowModule.GetComponent<CSDeathModeSpawnZombieManager>();
 		
@@ -190,14 +188,14 @@ public class CSDeathModeStageManger : MonoBehaviour {
     }
 	public void ArriveNextWaveStep2()
 	{
-		vp_FPCamera fps_controller_cs = CSPlayerControllerScript.Instance.m_PlayerObject.transform.GetComponentInChildren<vp_FPCamera>();
-		fps_controller_cs.enabled = true;
+		vp_FPCamera fpCamera = CSPlayerControllerScript.Instance.m_PlayerObject.transform.GetComponentInChildren<vp_FPCamera>();
+		fpCamera.enabled = true;
 		
 		// The camera's yaw and pitch are reset from the current transforms so re-enabling it does
 		// not snap the view.
-		fps_controller_cs.Yaw = CSPlayerControllerScript.Instance.m_PlayerObject.transform.localEulerAngles.y;
-		fps_controller_cs.Pitch = CSPlayerControllerScript.Instance.m_FPCamera.transform.localEulerAngles.x;
-		fps_controller_cs.BaseYaw = CSPlayerControllerScript.Instance.m_PlayerObject.transform.localEulerAngles.y;
+		fpCamera.Yaw = CSPlayerControllerScript.Instance.m_PlayerObject.transform.localEulerAngles.y;
+		fpCamera.Pitch = CSPlayerControllerScript.Instance.m_FPCamera.transform.localEulerAngles.x;
+		fpCamera.BaseYaw = CSPlayerControllerScript.Instance.m_PlayerObject.transform.localEulerAngles.y;
 		
 		CSDeathModeSpawnZombieManager CSSpawn = m_NowModule.GetComponent<CSDeathModeSpawnZombieManager>();
 			
@@ -243,8 +241,8 @@ public class CSDeathModeStageManger : MonoBehaviour {
 	{
 		// The next level ID row drives the next wave's data, so level rows must be consecutive.
 		m_LevelWaveID++;
-		vp_FPCamera fps_controller_cs = CSPlayerControllerScript.Instance.m_PlayerObject.transform.GetComponentInChildren<vp_FPCamera>();
-		fps_controller_cs.enabled = false;
+		vp_FPCamera fpCamera = CSPlayerControllerScript.Instance.m_PlayerObject.transform.GetComponentInChildren<vp_FPCamera>();
+		fpCamera.enabled = false;
 		CSPlayerControllerScript.Instance.m_BeginGoToNextWave = true;
 		CSPlayerControllerScript.Instance.TweenFPSCam_X_AxisToZero();
 	}
