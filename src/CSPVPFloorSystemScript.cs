@@ -70,13 +70,13 @@ public class CSPVPFloorSystemScript : MonoBehaviour
         }
         
     }
-    public void SetZombieInformation(List<ZombieData> _z)
+    public void SetZombieInformation(List<ZombieData> _Zombies)
     {
-        if (_z.Count != 0)
+        if (_Zombies.Count != 0)
         {
-            for (int i = 0; i < _z.Count; i++)
+            for (int i = 0; i < _Zombies.Count; i++)
             {
-                m_ZombieKind.Add(_z[i]);
+                m_ZombieKind.Add(_Zombies[i]);
             }
         }
     }
@@ -85,8 +85,8 @@ public class CSPVPFloorSystemScript : MonoBehaviour
     /// </summary>
     public void BeginSpawn()
     {
-        int num = m_SpawnPointData.Count;
-        if (num != 0)
+        int spawnPointCount = m_SpawnPointData.Count;
+        if (spawnPointCount != 0)
         {
             if (m_ZombieInitCount != 0)
             {
@@ -113,16 +113,16 @@ public class CSPVPFloorSystemScript : MonoBehaviour
         // Random.Range with float bounds can return the max; the -0.1 keeps the floor below Count.
         // With 4 points: range 0..3.9, floor gives 0..3.
         int RandomInt = Mathf.FloorToInt(Random.Range(0, m_SpawnPointData.Count - 0.1f));
-        GameObject m_SpawnPoint = m_SpawnPointData[RandomInt] as GameObject;
+        GameObject spawnPoint = m_SpawnPointData[RandomInt] as GameObject;
 
         GameObject zombie = _Panel;
-        zombie.transform.position = m_SpawnPoint.transform.position;
-        zombie.transform.rotation = m_SpawnPoint.transform.rotation;
+        zombie.transform.position = spawnPoint.transform.position;
+        zombie.transform.rotation = spawnPoint.transform.rotation;
         m_ZombieArray.Add(zombie);
-        CSZombieBaseScript itemScript = zombie.GetComponent<CSZombieBaseScript>();
-        if (itemScript != null)
+        CSZombieBaseScript zombieScript = zombie.GetComponent<CSZombieBaseScript>();
+        if (zombieScript != null)
         {
-            itemScript.SetZombieData(m_ZombieKind[0].m_ZombieHp, m_ZombieKind[0].m_ZombieAttackDamage, m_ZombieKind[0].m_ZombieDefense, m_ZombieKind[0].m_ZombieMoveSpeed, m_ZombieKind[0].m_ZombieAttackSpeed);
+            zombieScript.SetZombieData(m_ZombieKind[0].m_ZombieHp, m_ZombieKind[0].m_ZombieAttackDamage, m_ZombieKind[0].m_ZombieDefense, m_ZombieKind[0].m_ZombieMoveSpeed, m_ZombieKind[0].m_ZombieAttackSpeed);
         }
         // The count is decremented per initial spawn as well, so initial zombies come out of the
         // level total.
@@ -148,8 +148,8 @@ public class CSPVPFloorSystemScript : MonoBehaviour
             {
                 if (m_LevelZombieCount > 0)
                 {
-                    int num = m_SpawnPointData.Count;
-                    if (num != 0)
+                    int spawnPointCount = m_SpawnPointData.Count;
+                    if (spawnPointCount != 0)
                     {
                         CheckZombie();
                     }
@@ -210,16 +210,16 @@ public class CSPVPFloorSystemScript : MonoBehaviour
     private void SpawnZombieStep2(GameObject _Panel, ZombieData _Data)
     {
         int RandomInt = Mathf.FloorToInt(Random.Range(0, m_SpawnPointData.Count - 0.1f));
-        GameObject m_SpawnPoint = m_SpawnPointData[RandomInt] as GameObject;
+        GameObject spawnPoint = m_SpawnPointData[RandomInt] as GameObject;
 
         GameObject zombie = _Panel;
-        zombie.transform.position = m_SpawnPoint.transform.position;
-        zombie.transform.rotation = m_SpawnPoint.transform.rotation;
+        zombie.transform.position = spawnPoint.transform.position;
+        zombie.transform.rotation = spawnPoint.transform.rotation;
 
-        CSZombieBaseScript itemScript = zombie.GetComponent<CSZombieBaseScript>();
-        if (itemScript != null)
+        CSZombieBaseScript zombieScript = zombie.GetComponent<CSZombieBaseScript>();
+        if (zombieScript != null)
         {
-            itemScript.SetZombieData(_Data.m_ZombieHp, _Data.m_ZombieAttackDamage, _Data.m_ZombieDefense, _Data.m_ZombieMoveSpeed, _Data.m_ZombieAttackSpeed);
+            zombieScript.SetZombieData(_Data.m_ZombieHp, _Data.m_ZombieAttackDamage, _Data.m_ZombieDefense, _Data.m_ZombieMoveSpeed, _Data.m_ZombieAttackSpeed);
         }
         m_ZombieArray.Add(zombie);
     }
