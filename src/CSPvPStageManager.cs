@@ -95,9 +95,9 @@ public class CSPvPStageManager : MonoBehaviour
 
     void GetFriendZombieData()
     {
-        Hashtable returnDataTable = new Hashtable();        
-        returnDataTable.Add("enemyid", "00000000-0000-0000-0000-000000000001");
-        CSSocketClientManager.Instance.SendSocketToServer("getEnemyZombiesDataC2S", returnDataTable);
+        Hashtable requestData = new Hashtable();        
+        requestData.Add("enemyid", "00000000-0000-0000-0000-000000000001");
+        CSSocketClientManager.Instance.SendSocketToServer("getEnemyZombiesDataC2S", requestData);
     }
 
     /// <summary>
@@ -163,7 +163,7 @@ public class CSPvPStageManager : MonoBehaviour
         playerScript.m_NowPlayMode = "PvP";
 
         int uniSplineNumber = 0;
-        GameObject m_PlayerAtStartPoint = floorScript.m_UniSplineInformation[uniSplineNumber].m_PlayerAtStartPoint;
+        GameObject playerAtStartPoint = floorScript.m_UniSplineInformation[uniSplineNumber].m_PlayerAtStartPoint;
         m_NowWaveStopPoint = floorScript.m_UniSplineInformation[uniSplineNumber].m_StopPointInformation.StopPoint;
         m_NowWaveStopPointLookObj = floorScript.m_UniSplineInformation[uniSplineNumber].m_StopPointInformation.StopPointLookObj;
 
@@ -182,10 +182,10 @@ public class CSPvPStageManager : MonoBehaviour
         CSGameManager.Instance.SetWaveZombieData(missionData, floorScript.m_UniSplineInformation[uniSplineNumber].m_ZombieSpawnPoint);
 
         /*位置相關*/
-        Vector3 tmp = m_PlayerAtStartPoint.transform.position;
+        Vector3 startPos = playerAtStartPoint.transform.position;
         // Lifted 0.1 above the start point.
-        tmp.y += 0.1f;
-        player.transform.position = tmp;
+        startPos.y += 0.1f;
+        player.transform.position = startPos;
 
         /*HOTween相關動設定(ContronPoint)*/
         playerScript.m_spline = floorScript.m_UniSplineInformation[uniSplineNumber].m_UniSpline;
