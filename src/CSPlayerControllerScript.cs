@@ -88,13 +88,13 @@ public class CSPlayerControllerScript : MonoBehaviour
 	void Awake()
 	{
 		string Role = CSPlayerData.Instance.Role;
-		CSRole ItemData = CSRoleManager.Instance.GetDataByID(Role);
+		CSRole roleData = CSRoleManager.Instance.GetDataByID(Role);
 		
-		float HP = ItemData.m_VIT_Base + ItemData.GetBattleVIT();
+		float HP = roleData.m_VIT_Base + roleData.GetBattleVIT();
 		
-		vp_PlayerDamageHandler m_Health = GetComponent<vp_PlayerDamageHandler>();
-		m_Health.MaxHealth = HP;
-		m_Health.m_CurrentHealth = HP;
+		vp_PlayerDamageHandler damageHandler = GetComponent<vp_PlayerDamageHandler>();
+		damageHandler.MaxHealth = HP;
+		damageHandler.m_CurrentHealth = HP;
 		
 		// Invisible cube tagged Player, used both as the look-ahead point while moving and as the
 		// aim point for camera turns.
@@ -105,7 +105,7 @@ public class CSPlayerControllerScript : MonoBehaviour
 		MeshRenderer mesh = m_NullGameObject.GetComponent<MeshRenderer>();
 		mesh.enabled = false;
 		s_Instance = this;
-		m_PlayerObject = this.gameObject as GameObject;
+		m_PlayerObject = this.gameObject;
 		m_AudioListener = this.gameObject.GetComponentInChildren<AudioListener>();
 
 	}
@@ -137,17 +137,17 @@ public class CSPlayerControllerScript : MonoBehaviour
 		}
 	}
 	
-	void OnTriggerEnter(Collider _c)
+	void OnTriggerEnter(Collider _Other)
 	{
-		if(_c.tag == "DeathModePointTrigger")
+		if(_Other.tag == "DeathModePointTrigger")
 		{
 			// Stop-point triggers are ignored while dead, and only the point the stage manager
 			// expects ends the wave move.
 			if(IsDead == false)
 			{
-				if(CSDeathModeStageManger.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject) == true)
+				if(CSDeathModeStageManger.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject) == true)
 				{
-					Debug.Log("CHeck is right stoppoint :" + CSDeathModeStageManger.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject));
+					Debug.Log("CHeck is right stoppoint :" + CSDeathModeStageManger.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject));
                     Debug.Log("Arrive Next Wave Death");
 
                     CSDeathModeStageManger.Instance.ArriveNextWaveStep1();
@@ -157,13 +157,13 @@ public class CSPlayerControllerScript : MonoBehaviour
             
 		}
 		
-		if(_c.tag == "NormalModePointTrigger")
+		if(_Other.tag == "NormalModePointTrigger")
 		{
 			if(IsDead == false)
 			{
-				if(CSStageManager.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject) == true)
+				if(CSStageManager.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject) == true)
                 {
-					Debug.Log("CHeck is right stoppoint :" + CSStageManager.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject));
+					Debug.Log("CHeck is right stoppoint :" + CSStageManager.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject));
                     Debug.Log("Arrive Next Wave Death");
                     Debug.Log("Arrive Next Wave Normal");
                     CSStageManager.Instance.ChangeWaveStep3();
@@ -171,24 +171,24 @@ public class CSPlayerControllerScript : MonoBehaviour
 				}
 			}
 		}
-		if(_c.tag == "PvPModePointTrigger")
+		if(_Other.tag == "PvPModePointTrigger")
 		{
 			if(IsDead == false)
 			{
-				if(CSPvPStageManager.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject) == true)
+				if(CSPvPStageManager.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject) == true)
 				{
-					Debug.Log("CHeck is right stoppoint :" + CSPvPStageManager.Instance.CheckPlayerTouchtopPointIsRight(_c.gameObject));
+					Debug.Log("CHeck is right stoppoint :" + CSPvPStageManager.Instance.CheckPlayerTouchtopPointIsRight(_Other.gameObject));
                     CSPvPStageManager.Instance.ChangeWaveStep3();
                     m_BeginGoToNextWave = false;
 				}
 			}
 		}
 
-		if(_c.tag == "TutorialModePointTrigger")
+		if(_Other.tag == "TutorialModePointTrigger")
 		{
 			if(IsDead == false)
 			{
-				if(_c.GetComponent<CSTutorialPointScript>().m_TutorialBlock == CSTutorialPointScript.TutorialBlock.Tutorial1)
+				if(_Other.GetComponent<CSTutorialPointScript>().m_TutorialBlock == CSTutorialPointScript.TutorialBlock.Tutorial1)
 				{
 					CSTutorialStageManager.Instance.Tutorial_One_Start();
 				}
@@ -213,54 +213,54 @@ public class CSPlayerControllerScript : MonoBehaviour
 		
 		OnPlayerShake(1f, 0.6f);
 		Handheld.Vibrate();
-		vp_PlayerDamageHandler m_Health = m_PlayerObject.GetComponent<vp_PlayerDamageHandler>();
-		m_Health.Damage(damage);
+		vp_PlayerDamageHandler damageHandler = m_PlayerObject.GetComponent<vp_PlayerDamageHandler>();
+		damageHandler.Damage(damage);
 		CSGameManager.Instance.SetHaveUnderAttack();
 	}
 
 	public void OnPlayerShake(float _time, float _intensity)
 	{
-		vp_FPCamera m_FPC = m_FPCamera.GetComponent<vp_FPCamera>();
+		vp_FPCamera fpCamera = m_FPCamera.GetComponent<vp_FPCamera>();
 		// Each half of the shake takes half of _time: it ramps ShakeSpeed up to _intensity, then
 		// back to 0.
-		Sequence m_Seq = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
+		Sequence sequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
 		
-		m_Seq.Append(HOTween.To(m_FPC, _time/2.0f, new TweenParms().Prop("ShakeSpeed", _intensity)));
-		m_Seq.Append(HOTween.To(m_FPC, _time/2.0f, new TweenParms().Prop("ShakeSpeed", 0f)));
-		m_Seq.Play();
+		sequence.Append(HOTween.To(fpCamera, _time/2.0f, new TweenParms().Prop("ShakeSpeed", _intensity)));
+		sequence.Append(HOTween.To(fpCamera, _time/2.0f, new TweenParms().Prop("ShakeSpeed", 0f)));
+		sequence.Play();
 	}
 	
 	public void TweenFPSCam_X_AxisToZero()
 	{
 		float Angle = m_FPCamera.transform.localEulerAngles.x;
-		vp_FPCamera m_FPC = m_FPCamera.GetComponent<vp_FPCamera>();
+		vp_FPCamera fpCamera = m_FPCamera.GetComponent<vp_FPCamera>();
 		// Snaps pitch within the pitch range plus 5 degrees of level to exactly 0 or 360, so the
 		// tween takes the short way instead of spinning through 180.
-		if(Angle > 360.0f - m_FPC.m_PitchRange - 5.0f && Angle < 360.0f)
+		if(Angle > 360.0f - fpCamera.m_PitchRange - 5.0f && Angle < 360.0f)
 		{
 			Angle = 360.0f;
 		}
-		else if(Angle < m_FPC.m_PitchRange + 5.0f && Angle > 0.0f)
+		else if(Angle < fpCamera.m_PitchRange + 5.0f && Angle > 0.0f)
 		{
 			Angle = 0.0f;
 		}
-		Sequence m_Seq = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
+		Sequence sequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
 		
-		m_Seq.Append(HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localEulerAngles", new Vector3(Angle,0f,0f))));
+		sequence.Append(HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localEulerAngles", new Vector3(Angle,0f,0f))));
 		
-		m_Seq.Play();
+		sequence.Play();
 	}
 
 	/// <summary>
 	/// Only starts the turn; Update finishes it over later frames and runs _CallBack once on
 	/// arrival.
 	/// </summary>
-	public void TweenFPSCam_To_SomeTarget(GameObject _Tartget, System.Action _CallBack)
+	public void TweenFPSCam_To_SomeTarget(GameObject _Target, System.Action _CallBack)
 	{
 		m_NullGameObject.transform.position = this.transform.position;
-		m_NullGameObject.transform.LookAt(_Tartget.transform.position);
+		m_NullGameObject.transform.LookAt(_Target.transform.position);
 		m_TweenFPSCam_To_SomeTargetCallback = _CallBack;
-		m_TweenCamTarget = _Tartget;
+		m_TweenCamTarget = _Target;
 		m_IsTweenCamToTarget = true;
 	}
 	
@@ -299,14 +299,14 @@ public class CSPlayerControllerScript : MonoBehaviour
 
 	public bool IsCanAttack()
 	{
-		bool b = true;
+		bool canAttack = true;
 
 		if(m_BeginGoToNextFloor || m_BeginGoToNextWave)
 		{
-			b = false;
+			canAttack = false;
 		}
 
-		return b;
+		return canAttack;
 	}
 
 	/// <summary>
@@ -320,8 +320,8 @@ public class CSPlayerControllerScript : MonoBehaviour
 		// Change weapon
 
 		vp_FPPlayerEventHandler.Instance.SetWeapon.TryStart(0);
-		vp_FPCamera m_FPC = m_FPCamera.GetComponent<vp_FPCamera>();
-		m_FPC.enabled = false;
+		vp_FPCamera fpCamera = m_FPCamera.GetComponent<vp_FPCamera>();
+		fpCamera.enabled = false;
 		WhenPlayerDieRotate = m_FPCamera.transform.localRotation;
 		WhenPlayerDiePos = m_FPCamera.transform.localPosition;
 		m_FPCamera.gameObject.AddComponent<Rigidbody>();
@@ -329,10 +329,10 @@ public class CSPlayerControllerScript : MonoBehaviour
 		body.useGravity = true;
 		
 		m_FPCamera.gameObject.AddComponent<CapsuleCollider>();
-		CapsuleCollider Cc = m_FPCamera.GetComponent<CapsuleCollider>();
-		Cc.radius = 0.4f;
-		Cc.height = 2;
-		Cc.enabled = true;
+		CapsuleCollider capsule = m_FPCamera.GetComponent<CapsuleCollider>();
+		capsule.radius = 0.4f;
+		capsule.height = 2;
+		capsule.enabled = true;
 
 		
 		
@@ -378,17 +378,17 @@ public class CSPlayerControllerScript : MonoBehaviour
 		CSPlayerControllerScript.Destroy(m_FPCamera.GetComponent<Rigidbody>());
 		CSPlayerControllerScript.Destroy(m_FPCamera.GetComponent<CapsuleCollider>());
 
-		vp_PlayerDamageHandler m_Health = GetComponent<vp_PlayerDamageHandler>();
-		m_Health.m_CurrentHealth = _Health;
+		vp_PlayerDamageHandler damageHandler = GetComponent<vp_PlayerDamageHandler>();
+		damageHandler.m_CurrentHealth = _Health;
 		CSGameManager.Instance.GetUI().ChangeHealthIcon(_Health);
 
-		Sequence m_Seq = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
-		m_Seq.Append(HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localRotation", WhenPlayerDieRotate)));
+		Sequence sequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
+		sequence.Append(HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localRotation", WhenPlayerDieRotate)));
 		// Position and rotation tween together over 1 second, then the 3-second tween of tWeenUse
 		// only serves as a timer before IsDead is cleared, giving a spell with no damage.
-		m_Seq.Insert(0f,HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localPosition", WhenPlayerDiePos).OnStepComplete(OpenCameraControl)));
-		m_Seq.Append(HOTween.To(this,3f, new TweenParms().Prop("tWeenUse",5).OnComplete(CancelInvincibleState)));
-		m_Seq.Play();
+		sequence.Insert(0f,HOTween.To(m_FPCamera.transform, 1f, new TweenParms().Prop("localPosition", WhenPlayerDiePos).OnStepComplete(OpenCameraControl)));
+		sequence.Append(HOTween.To(this,3f, new TweenParms().Prop("tWeenUse",5).OnComplete(CancelInvincibleState)));
+		sequence.Play();
 
 		// Items are usable again right away, though IsDead stays true until the timer tween
 		// completes.
@@ -399,8 +399,8 @@ public class CSPlayerControllerScript : MonoBehaviour
 	public void OpenCameraControl()
 	{
 		Debug.Log("OpenCameraControl");
-		vp_FPCamera m_Camera = m_FPCamera.GetComponent<vp_FPCamera>();
-		m_Camera.enabled = true;
+		vp_FPCamera fpCamera = m_FPCamera.GetComponent<vp_FPCamera>();
+		fpCamera.enabled = true;
 	}
 	
 	public void CancelInvincibleState()
@@ -569,39 +569,39 @@ public class CSPlayerControllerScript : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Heals by _n, capped at MaxHealth, and refreshes the health icon.
+	/// Heals by _HP, capped at MaxHealth, and refreshes the health icon.
 	/// </summary>
-	public void AddPlayerHP(float _n)
+	public void AddPlayerHP(float _HP)
 	{
-        Debug.Log("AddPlayerHP    HP : " + _n);
+        Debug.Log("AddPlayerHP    HP : " + _HP);
 
-		vp_PlayerDamageHandler m_Health = GetComponent<vp_PlayerDamageHandler>();
-		float maxHP = m_Health.MaxHealth;
+		vp_PlayerDamageHandler damageHandler = GetComponent<vp_PlayerDamageHandler>();
+		float maxHP = damageHandler.MaxHealth;
 		
-		m_Health.m_CurrentHealth += _n;
-		if(m_Health.m_CurrentHealth > maxHP)
+		damageHandler.m_CurrentHealth += _HP;
+		if(damageHandler.m_CurrentHealth > maxHP)
 		{
-			m_Health.m_CurrentHealth = maxHP;
+			damageHandler.m_CurrentHealth = maxHP;
 		}
 		
-		CSGameManager.Instance.GetUI().ChangeHealthIcon(m_Health.m_CurrentHealth);
+		CSGameManager.Instance.GetUI().ChangeHealthIcon(damageHandler.m_CurrentHealth);
 	}
 	public void FillPlayerHP()
 	{
 		Debug.Log("FillPlayerHP  ");
-		vp_PlayerDamageHandler m_Health = GetComponent<vp_PlayerDamageHandler>();
+		vp_PlayerDamageHandler damageHandler = GetComponent<vp_PlayerDamageHandler>();
 		
-		m_Health.m_CurrentHealth = m_Health.MaxHealth;
+		damageHandler.m_CurrentHealth = damageHandler.MaxHealth;
 		
-		CSGameManager.Instance.GetUI().ChangeHealthIcon(m_Health.m_CurrentHealth);
+		CSGameManager.Instance.GetUI().ChangeHealthIcon(damageHandler.m_CurrentHealth);
 	}
-	public void Shield(bool _b, float _ShieldTime)
+	public void Shield(bool _Enable, float _ShieldTime)
 	{
         Debug.Log("Shield    time : " + _ShieldTime);
 		// The limit is set even when turning the shield off; only m_IsShield decides whether it
 		// applies.
 		m_ShieldTimeLimit = _ShieldTime + Time.time;
-		m_IsShield = _b;
+		m_IsShield = _Enable;
 	}
 	
 	/// <summary>
@@ -614,21 +614,21 @@ public class CSPlayerControllerScript : MonoBehaviour
 		if(this.m_NowPlayMode == "Normal")
 		{
 			CSFloorSystemScript fSystem = CSStageManager.Instance.GetNowFloorObj().GetComponent<CSFloorSystemScript>();
-			List<GameObject> ZGlist = fSystem.GetZombieArray();
-			if(ZGlist.Count == 0)
+			List<GameObject> zombieList = fSystem.GetZombieArray();
+			if(zombieList.Count == 0)
 			{
 				return;
 			}
 
-			for(int i=0; i<ZGlist.Count; i++)
+			for(int i=0; i<zombieList.Count; i++)
 			{
-				GameObject Zombie = ZGlist[i];
+				GameObject Zombie = zombieList[i];
 				if(Zombie != null)
 				{
-					CSZombieBaseScript ZScript = Zombie.GetComponent<CSZombieBaseScript>();
-					if(ZScript != null)
+					CSZombieBaseScript zombieScript = Zombie.GetComponent<CSZombieBaseScript>();
+					if(zombieScript != null)
 					{
-						ZScript.SlowDownZombie(_Time, _Coefficient);
+						zombieScript.SlowDownZombie(_Time, _Coefficient);
 					}
 				}
 			}
@@ -636,21 +636,21 @@ public class CSPlayerControllerScript : MonoBehaviour
 		if(this.m_NowPlayMode == "Death")
 		{
 			CSDeathModeSpawnZombieManager DeathFSystem = CSDeathModeStageManger.Instance.GetNowModuleObj().GetComponent<CSDeathModeSpawnZombieManager>();
-			List<GameObject> ZGlist = DeathFSystem.GetZombieArray();
-			if(ZGlist.Count == 0)
+			List<GameObject> zombieList = DeathFSystem.GetZombieArray();
+			if(zombieList.Count == 0)
 			{
 				return;
 			}
 			
-			for(int i=0; i<ZGlist.Count; i++)
+			for(int i=0; i<zombieList.Count; i++)
 			{
-				GameObject Zombie = ZGlist[i];
+				GameObject Zombie = zombieList[i];
 				if(Zombie != null)
 				{
-					CSZombieBaseScript ZScript = Zombie.GetComponent<CSZombieBaseScript>();
-					if(ZScript != null)
+					CSZombieBaseScript zombieScript = Zombie.GetComponent<CSZombieBaseScript>();
+					if(zombieScript != null)
 					{
-						ZScript.SlowDownZombie(_Time, _Coefficient);
+						zombieScript.SlowDownZombie(_Time, _Coefficient);
 					}
 				}
 			}
@@ -668,27 +668,27 @@ public class CSPlayerControllerScript : MonoBehaviour
 		if(m_NowPlayMode == "Normal")
 		{
 			CSFloorSystemScript fSystem = CSStageManager.Instance.GetNowFloorObj().GetComponent<CSFloorSystemScript>();
-			List<GameObject> ZGlist = fSystem.GetZombieArray();
-			if(ZGlist.Count == 0)
+			List<GameObject> zombieList = fSystem.GetZombieArray();
+			if(zombieList.Count == 0)
 			{
 				return;
 			}
 			
-			for(int i=0; i<ZGlist.Count; i++)
+			for(int i=0; i<zombieList.Count; i++)
 			{
-				GameObject Zombie = ZGlist[i];
+				GameObject Zombie = zombieList[i];
 				if(Zombie != null)
 				{
-					CSZombieBaseScript ZScript = Zombie.GetComponent<CSZombieBaseScript>();
-					if(ZScript != null)
+					CSZombieBaseScript zombieScript = Zombie.GetComponent<CSZombieBaseScript>();
+					if(zombieScript != null)
 					{
 						if(_Mode == "SlowDown")
 						{
-							ZScript.SlowDownZombie(_Time, _Coefficient);
+							zombieScript.SlowDownZombie(_Time, _Coefficient);
 						}
 						else if(_Mode == "LowDownDamage")
 						{
-							ZScript.LowerZombieDamage(_Time, _Coefficient);
+							zombieScript.LowerZombieDamage(_Time, _Coefficient);
 						}
 					}
 				}
@@ -697,27 +697,27 @@ public class CSPlayerControllerScript : MonoBehaviour
 		if(m_NowPlayMode == "Death")
 		{
 			CSDeathModeSpawnZombieManager DeathFSystem = CSDeathModeStageManger.Instance.GetNowModuleObj().GetComponent<CSDeathModeSpawnZombieManager>();
-			List<GameObject> ZGlist = DeathFSystem.GetZombieArray();
-			if(ZGlist.Count == 0)
+			List<GameObject> zombieList = DeathFSystem.GetZombieArray();
+			if(zombieList.Count == 0)
 			{
 				return;
 			}
 			
-			for(int i=0; i<ZGlist.Count; i++)
+			for(int i=0; i<zombieList.Count; i++)
 			{
-				GameObject Zombie = ZGlist[i];
+				GameObject Zombie = zombieList[i];
 				if(Zombie != null)
 				{
-					CSZombieBaseScript ZScript = Zombie.GetComponent<CSZombieBaseScript>();
-					if(ZScript != null)
+					CSZombieBaseScript zombieScript = Zombie.GetComponent<CSZombieBaseScript>();
+					if(zombieScript != null)
 					{
 						if(_Mode == "SlowDown")
 						{
-							ZScript.SlowDownZombie(_Time, _Coefficient);
+							zombieScript.SlowDownZombie(_Time, _Coefficient);
 						}
 						else if(_Mode == "LowDownDamage")
 						{
-							ZScript.LowerZombieDamage(_Time, _Coefficient);
+							zombieScript.LowerZombieDamage(_Time, _Coefficient);
 						}
 					}
 				}
@@ -727,20 +727,20 @@ public class CSPlayerControllerScript : MonoBehaviour
 	}
 
 
-	public void AdditionPlayerAttackDamage(bool _b, float _Time, float _Coefficient)
+	public void AdditionPlayerAttackDamage(bool _Enable, float _Time, float _Coefficient)
 	{
-        Debug.Log("AdditionPlayerAttackDamage  " + _b +"  time : " + _Time + "  Coefficient : " + _Coefficient);
+        Debug.Log("AdditionPlayerAttackDamage  " + _Enable +"  time : " + _Time + "  Coefficient : " + _Coefficient);
 		m_AdditionPlayerAttackDamageTimeLimit = _Time + Time.time;
 		// The coefficient is used as a multiplier and stays in place until expiry resets it to 1.
 		m_AdditionPlayerAttackDamageBaseValue = _Coefficient;
-		m_IsAdditionPlayerAttackDamage = _b;
+		m_IsAdditionPlayerAttackDamage = _Enable;
 	}
-	public void AdditionPlayerAttackSpeed(bool _b, float _Time, float _Coefficient)
+	public void AdditionPlayerAttackSpeed(bool _Enable, float _Time, float _Coefficient)
 	{
-		Debug.Log("AdditionPlayerAttackSpeed  " + _b +"  time : " + _Time + "  Coefficient : " + _Coefficient);
+		Debug.Log("AdditionPlayerAttackSpeed  " + _Enable +"  time : " + _Time + "  Coefficient : " + _Coefficient);
 		m_AdditionPlayerAttackSpeedTimeLimit = _Time + Time.time;
 		m_AdditionPlayerAttackSpeedBaseValue = _Coefficient;
-		m_IsAdditionPlayerAttackSpeed = _b;
+		m_IsAdditionPlayerAttackSpeed = _Enable;
 	}
 
 }
