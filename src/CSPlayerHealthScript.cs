@@ -15,7 +15,7 @@ public class CSPlayerHealthScript : MonoBehaviour
 	{
 	}
 	
-	void OnTriggerEnter(Collider _g)
+	void OnTriggerEnter(Collider _Other)
 	{
 		Debug.Log("I hurt");
 	}
