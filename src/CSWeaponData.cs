@@ -54,8 +54,7 @@ public class CSWeaponData
 	{
 		float STR = CSPlayerData.Instance.GetRoleData().GetBattleSTR();
 		float weapon = m_BaseDamageValue + (m_NowDamageValue * m_AddDamageValue);
-		float battleWeapon = weapon + STR;
-		return battleWeapon;
+		return weapon + STR;
 	}
 
 	public int GetBattleAmmo()
@@ -71,8 +70,7 @@ public class CSWeaponData
 	{
 		float SPEED = CSPlayerData.Instance.GetRoleData().GetBattleSPEED();
 		float weapon = m_BaseAtkSpdValue - (m_NowAtkSpdValue * m_AddAtkSpdValue);
-		float battleWeapon = weapon - SPEED;
-		return battleWeapon;
+		return weapon - SPEED;
 	}
 
 	/// <summary>
@@ -83,8 +81,7 @@ public class CSWeaponData
 	{
 		float HIT = CSPlayerData.Instance.GetRoleData().GetBattleHIT();
 		float weapon = m_BaseHitRateValue - (m_NowHitRateValue * m_AddHitRateValue);
-		float battleWeapon = weapon - HIT;
-		return battleWeapon;
+		return weapon - HIT;
 	}
 }
 
