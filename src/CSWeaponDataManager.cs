@@ -171,11 +171,7 @@ public class CSWeaponDataManager : MonoBehaviour {
 			return null;
 		}
 		
-		CSWeaponData	Temp;
-
-		Temp = (CSWeaponData)m_WeaponDatas[index];
-
-		return Temp;
+		return (CSWeaponData)m_WeaponDatas[index];
 	}
 
 	/// <summary>
@@ -183,8 +179,7 @@ public class CSWeaponDataManager : MonoBehaviour {
 	/// </summary>
 	public	CSWeaponData	SetData(string ID, int DamageValue, int AmmoCountValue, int AtkSpdValue, int HitRateValue)
 	{
-		CSWeaponData Weapon;
-		Weapon = GetDataByID(ID);
+		CSWeaponData Weapon = GetDataByID(ID);
 		Weapon.m_NowDamageValue = DamageValue;
 		Weapon.m_NowAmmoCountValue = AmmoCountValue;
 		Weapon.m_NowAtkSpdValue = AtkSpdValue;
