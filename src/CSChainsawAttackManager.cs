@@ -67,13 +67,13 @@ public class CSChainsawAttackManager : MonoBehaviour {
 					// Reset after each damage pass, so hits are spaced at least 0.2 s apart.
 					m_Timer = 0;
 
-					Transform t = gameObject.transform.parent;
+					Transform parent = gameObject.transform.parent;
 				
 					// The melee component is expected on the parent. Without it no damage is
 					// dealt.
-					vp_FPWeaponMeleeAttack MA = t.GetComponent<vp_FPWeaponMeleeAttack>();
+					vp_FPWeaponMeleeAttack meleeAttack = parent.GetComponent<vp_FPWeaponMeleeAttack>();
 
-					if(MA != null)
+					if(meleeAttack != null)
 					{
 						for(int i = 0 ; i < m_InTriggerZombie.Count ; i++)
 						{
@@ -88,7 +88,7 @@ public class CSChainsawAttackManager : MonoBehaviour {
 								}
 								else
 								{
-									MA.ChainsawApplyDamage(m_InTriggerZombie[i]);	
+									meleeAttack.ChainsawApplyDamage(m_InTriggerZombie[i]);	
 
 									// One blood effect per damaged zombie, only when the pool
 									// returns a prefab.
@@ -96,8 +96,7 @@ public class CSChainsawAttackManager : MonoBehaviour {
 
 									if(BloodPrefab != null)
 									{
-										GameObject _objTemp;
-										_objTemp = Instantiate( BloodPrefab, m_BloodParticalSpawnPointObj.transform.position , m_BloodParticalSpawnPointObj.transform.rotation) as GameObject;
+										Instantiate( BloodPrefab, m_BloodParticalSpawnPointObj.transform.position , m_BloodParticalSpawnPointObj.transform.rotation);
 									}
 								}
 							}
