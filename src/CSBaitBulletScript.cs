@@ -36,16 +36,16 @@ public class CSBaitBulletScript : MonoBehaviour
 	/// </summary>
 	public bool IsFull()
 	{
-		bool Flag = true;
+		bool isFull = true;
 		for(int i = 0;i<m_ZombieArray.Length;i++)
 		{
 			if(m_ZombieArray[i] == null)
 			{
-				Flag = false;
+				isFull = false;
 			}
 		}
 		
-		return Flag;
+		return isFull;
 	}
 	
 	public void AddZombieToArray(GameObject _Zombie)
@@ -66,23 +66,23 @@ public class CSBaitBulletScript : MonoBehaviour
 		
 		if(IsFull()) return;
 		
-		CSZombieBaseScript zs = _Zombie.GetComponent<CSZombieBaseScript>();
+		CSZombieBaseScript zombieScript = _Zombie.GetComponent<CSZombieBaseScript>();
 		
-		if(zs == null) return;
+		if(zombieScript == null) return;
 		
 		// Only non-boss zombies that are moving or crawling and are not already on a bait get
 		// claimed. A claimed zombie targets the bait and stops 0.25 from it.
-		if(zs.m_ZombieType == CSZombieBaseScript.ZOMBIE_TYPE.BOSS) return;
+		if(zombieScript.m_ZombieType == CSZombieBaseScript.ZOMBIE_TYPE.BOSS) return;
 		
-		if(zs.m_IsEatBait) return;
+		if(zombieScript.m_IsEatBait) return;
 		
-		if(zs.m_State == CSZombieBaseScript.ZOMBIE_STATE.MOVE || zs.m_State == CSZombieBaseScript.ZOMBIE_STATE.CRAWL)
+		if(zombieScript.m_State == CSZombieBaseScript.ZOMBIE_STATE.MOVE || zombieScript.m_State == CSZombieBaseScript.ZOMBIE_STATE.CRAWL)
 		{
 			AddZombieToArray(_Zombie.gameObject);
-			zs.m_Bait = gameObject;
-			zs.m_Target = gameObject;
-			zs.GetNavMeshAgent.stoppingDistance = 0.25f;
-			zs.m_IsEatBait = true;
+			zombieScript.m_Bait = gameObject;
+			zombieScript.m_Target = gameObject;
+			zombieScript.GetNavMeshAgent.stoppingDistance = 0.25f;
+			zombieScript.m_IsEatBait = true;
 		}
 	}
 
