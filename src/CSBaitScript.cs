@@ -34,16 +34,16 @@ public class CSBaitScript : MonoBehaviour {
 
 	public void CreateGrenade()
 	{
-		GameObject Obj = Instantiate(m_InstantiateGrenadeBullet) as GameObject;
+		GameObject bullet = Instantiate(m_InstantiateGrenadeBullet) as GameObject;
 
-		if(Obj == null) return;
+		if(bullet == null) return;
 
-		m_InstantiateBullet = Obj;
+		m_InstantiateBullet = bullet;
 		// The new bullet copies the held grenade's position and rotation, then ShootGrenade
 		// detaches it at once.
-		Obj.transform.parent = m_Grenade.transform;
-		Obj.transform.localPosition = Vector3.zero;
-		Obj.transform.localEulerAngles = Vector3.zero;
+		bullet.transform.parent = m_Grenade.transform;
+		bullet.transform.localPosition = Vector3.zero;
+		bullet.transform.localEulerAngles = Vector3.zero;
 
 		ShootGrenade();
 	}
@@ -53,19 +53,19 @@ public class CSBaitScript : MonoBehaviour {
 		// Detach first so the bullet moves on its own, apart from the hand.
 		m_InstantiateBullet.transform.parent = null;
 
-		GameObject goTemp = new GameObject();
-		goTemp.transform.rotation = m_ThrowDirectionObj.transform.rotation;
+		GameObject directionObj = new GameObject();
+		directionObj.transform.rotation = m_ThrowDirectionObj.transform.rotation;
 		
 		Rigidbody BulletRigidbody = m_InstantiateBullet.GetComponent<Rigidbody>();
 		// The -1 throws opposite the direction object's forward.
-		Vector3 velocity = goTemp.transform.forward * m_ShootSpeed * -1;
+		Vector3 velocity = directionObj.transform.forward * m_ShootSpeed * -1;
 		BulletRigidbody.AddForce(velocity, ForceMode.Force);
 		BulletRigidbody.angularVelocity = velocity;
 
-		CSBaitBulletScript bs = m_InstantiateBullet.GetComponent<CSBaitBulletScript>();
+		CSBaitBulletScript baitBullet = m_InstantiateBullet.GetComponent<CSBaitBulletScript>();
 
 		// The bait destroys this helper object when it is destroyed itself.
-		bs.NullObject = goTemp;
+		baitBullet.NullObject = directionObj;
 
 
 		// The bullet is parented to the current floor according to the mode. In any other mode,
