@@ -41,22 +41,22 @@ public class CSGrenadeBulletScript : MonoBehaviour {
 		//ゾンビならダメージを与える
 		if(collision.transform.tag == "Zombie")
 		{
-			CSZombieBaseScript cszbs = collision.transform.GetComponent<CSZombieBaseScript>();
-			if(cszbs != null)
+			CSZombieBaseScript zombieScript = collision.transform.GetComponent<CSZombieBaseScript>();
+			if(zombieScript != null)
 			{
 				// Damage is dealt on every zombie collision, even after the explosion. The
 				// enlarged collider keeps catching zombies until Close disables it.
-				cszbs.Damage(CSGameManager.Instance.m_WeaponInformation[3].m_WeaponDamage);
+				zombieScript.Damage(CSGameManager.Instance.m_WeaponInformation[3].m_WeaponDamage);
 			}
 		}
 		
 		// The flag makes the blast run only once. Touching the player never sets it off.
 		if(m_IsExplosion == false && collision.transform.tag != "Player")
 		{
-			SphereCollider cbc = GetComponent<SphereCollider>();
+			SphereCollider sphereCollider = GetComponent<SphereCollider>();
 			// Grow the collider to the blast radius so nearby zombies collide with it and take
 			// damage.
-			cbc.radius = m_EffectRadius;
+			sphereCollider.radius = m_EffectRadius;
 			
 			m_IsExplosion = true;
 			// The field is replaced by the spawned instance. The flag above keeps this line from
@@ -66,24 +66,24 @@ public class CSGrenadeBulletScript : MonoBehaviour {
 			// The sequence plays once. From 0 to 0.5 s the light rises to its cached values, then
 			// from 0.5 to 1.5 s it settles to range 1 and intensity 3. This ends before the 2 s
 			// cleanup.
-			Sequence ReloadSequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
-            ReloadSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("range", m_LightRange)));
-            ReloadSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("intensity", m_LightIntensity)));
-            ReloadSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("range", 1.0f)));
-            ReloadSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("intensity", 3.0f)));
-            ReloadSequence.Play();
+			Sequence lightSequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
+            lightSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("range", m_LightRange)));
+            lightSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("intensity", m_LightIntensity)));
+            lightSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("range", 1.0f)));
+            lightSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("intensity", 3.0f)));
+            lightSequence.Play();
 			
 			//音出す設定なら音出す
 			if(CSPlayerData.Instance.GetSound() == true)
 			{
-				AudioSource asc = GetComponent<AudioSource>();
-				asc.Play();
+				AudioSource audioSource = GetComponent<AudioSource>();
+				audioSource.Play();
 			}
 			
 			// Freeze the body so the blast stays where it hit.
 			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-			MeshRenderer mrc = m_GrenadeBulletObj.GetComponent<MeshRenderer>();
-			mrc.enabled = false;
+			MeshRenderer meshRenderer = m_GrenadeBulletObj.GetComponent<MeshRenderer>();
+			meshRenderer.enabled = false;
 			
 			// The damage window lasts 0.25 s. The object is removed at 2 s, after the light
 			// sequence has finished.
@@ -102,7 +102,7 @@ public class CSGrenadeBulletScript : MonoBehaviour {
 	
 	void Close()
 	{
-		SphereCollider cbc = GetComponent<SphereCollider>();
-		cbc.enabled = false;
+		SphereCollider sphereCollider = GetComponent<SphereCollider>();
+		sphereCollider.enabled = false;
 	}
 }
