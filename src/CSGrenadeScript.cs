@@ -35,18 +35,18 @@ public class CSGrenadeScript : MonoBehaviour {
 	public void CreateGrenade()
 	{
 		// If instantiation fails, m_InstantiateBullet keeps its previous value.
-		GameObject ret = Instantiate(m_InstantiateGrenadeBullet) as GameObject;
-		if (ret == null)
+		GameObject bullet = Instantiate(m_InstantiateGrenadeBullet) as GameObject;
+		if (bullet == null)
 		{
 			return ;
 		}
 		
-		m_InstantiateBullet = ret;
+		m_InstantiateBullet = bullet;
 		// Parent the bullet with zero local offset so it spawns exactly at the held grenade,
 		// before being unparented and thrown.
-		ret.transform.parent = m_Grenade.transform;
-		ret.transform.localPosition = Vector3.zero;
-		ret.transform.localEulerAngles = Vector3.zero;
+		bullet.transform.parent = m_Grenade.transform;
+		bullet.transform.localPosition = Vector3.zero;
+		bullet.transform.localEulerAngles = Vector3.zero;
 		ShootGrenade();
 	}
 	
@@ -67,8 +67,8 @@ public class CSGrenadeScript : MonoBehaviour {
 		rb.AddForce(shootVec, ForceMode.Force);
 		rb.angularVelocity = shootVec;
 		
-		CSGrenadeBulletScript csgs = m_InstantiateBullet.GetComponent<CSGrenadeBulletScript>();
-		csgs.NullObject = NullObj;
+		CSGrenadeBulletScript grenadeBullet = m_InstantiateBullet.GetComponent<CSGrenadeBulletScript>();
+		grenadeBullet.NullObject = NullObj;
 		
 		// Only these three modes register the bullet. Any other mode string leaves it
 		// unregistered.
