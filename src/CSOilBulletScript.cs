@@ -35,44 +35,44 @@ public class CSOilBulletScript : MonoBehaviour {
 		//ゾンビならダメージを与える
 		if(collision.transform.tag == "Zombie")
 		{
-			CSZombieBaseScript cszbs = collision.transform.GetComponent<CSZombieBaseScript>();
-			if(cszbs != null)
+			CSZombieBaseScript zombieScript = collision.transform.GetComponent<CSZombieBaseScript>();
+			if(zombieScript != null)
 			{
 				// The oil bomb uses the same weapon information entry as the grenade.
-				cszbs.Damage(CSGameManager.Instance.m_WeaponInformation[3].m_WeaponDamage);
+				zombieScript.Damage(CSGameManager.Instance.m_WeaponInformation[3].m_WeaponDamage);
 			}
 		}
 		
 		// The blast runs once. Touching the player never sets it off.
 		if(m_IsExplosion == false && collision.transform.tag != "Player")
 		{
-			BoxCollider cbc = GetComponent<BoxCollider>();
+			BoxCollider boxCollider = GetComponent<BoxCollider>();
 			// The blast area is a fixed 4×2×4 box, not a value set in the inspector.
-			cbc.size = new Vector3(4.0f,2.0f,4.0f);
+			boxCollider.size = new Vector3(4.0f,2.0f,4.0f);
 			
 			m_IsExplosion = true;
 			m_ExplosionParticle = Instantiate(m_ExplosionParticle, transform.position, transform.rotation) as GameObject;
 			
-			Sequence ReloadSequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
+			Sequence lightSequence = new Sequence(new SequenceParms().Loops(1, LoopType.Yoyo));
             // Light rises to its cached values over 0.5 s, then settles to range 1 and intensity 3
             // by 1.5 s, before the 2 s cleanup.
-            ReloadSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("range", m_LightRange)));
-            ReloadSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("intensity", m_LightIntensity)));
-            ReloadSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("range", 1.0f)));
-            ReloadSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("intensity", 3.0f)));
-            ReloadSequence.Play();
+            lightSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("range", m_LightRange)));
+            lightSequence.Insert(0.0f, HOTween.To(GetComponentInChildren<Light>(), 0.5f, new TweenParms().Prop("intensity", m_LightIntensity)));
+            lightSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("range", 1.0f)));
+            lightSequence.Insert(0.5f, HOTween.To(GetComponentInChildren<Light>(), 1.0f, new TweenParms().Prop("intensity", 3.0f)));
+            lightSequence.Play();
 			
 			//音出す設定なら音出す
 			if(CSPlayerData.Instance.GetSound() == true)
 			{
-				AudioSource asc = GetComponent<AudioSource>();
-				asc.Play();
+				AudioSource audioSource = GetComponent<AudioSource>();
+				audioSource.Play();
 			}
 			
 			// Freeze the body so the blast stays where it hit.
 			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-			MeshRenderer mrc = GetComponent<MeshRenderer>();
-			mrc.enabled = false;
+			MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+			meshRenderer.enabled = false;
 			
 			// The damage window is only 0.1 s, shorter than the grenade's 0.25 s.
 			Invoke("Close",0.1f);
@@ -90,7 +90,7 @@ public class CSOilBulletScript : MonoBehaviour {
 	
 	void Close()
 	{
-		BoxCollider cbc = GetComponent<BoxCollider>();
-		cbc.enabled = false;
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
+		boxCollider.enabled = false;
 	}
 }
