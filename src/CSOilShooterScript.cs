@@ -104,8 +104,8 @@ public class CSOilShooterScript : vp_Shooter
 	{
 		// Unity's == treats a destroyed object as null. Firing stays blocked until the last bomb
 		// destroys itself, 2 s after impact.
-		CSOillScript csos = m_FPSWeapon.WeaponModel.GetComponent<CSOillScript>();
-		if(csos.GetInstantiateOilBullet() != null)
+		CSOillScript oilScript = m_FPSWeapon.WeaponModel.GetComponent<CSOillScript>();
+		if(oilScript.GetInstantiateOilBullet() != null)
 		{
 			return ;
 		}
