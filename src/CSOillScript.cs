@@ -37,17 +37,17 @@ public class CSOillScript : MonoBehaviour {
 	public void CreateOil()
 	{
 		// If instantiation fails, the previous reference is kept.
-		GameObject ret = Instantiate(m_OilBullet) as GameObject;
-		if (ret == null)
+		GameObject oilBullet = Instantiate(m_OilBullet) as GameObject;
+		if (oilBullet == null)
 		{
 			return ;
 		}
 		
-		m_InstantiateOilBullet = ret;
+		m_InstantiateOilBullet = oilBullet;
 		// Zero local offset spawns the bomb at the held oil before it is unparented and thrown.
-		ret.transform.parent = m_oil.transform;
-		ret.transform.localPosition = Vector3.zero;
-		ret.transform.localEulerAngles = Vector3.zero;
+		oilBullet.transform.parent = m_oil.transform;
+		oilBullet.transform.localPosition = Vector3.zero;
+		oilBullet.transform.localEulerAngles = Vector3.zero;
 		ShootOil();
 	}
 	
@@ -67,8 +67,8 @@ public class CSOillScript : MonoBehaviour {
 		rb.AddForce(shootVec, ForceMode.Force);
 		rb.angularVelocity = shootVec;
 		
-		CSOilBulletScript csgs = m_InstantiateOilBullet.GetComponent<CSOilBulletScript>();
-		csgs.NullObject = NullObj;
+		CSOilBulletScript oilBulletScript = m_InstantiateOilBullet.GetComponent<CSOilBulletScript>();
+		oilBulletScript.NullObject = NullObj;
 		
 		//今いるモードのマネージャにオブジェクト生成を報告
 		if(CSPlayerControllerScript.Instance.m_NowPlayMode == "Normal")
