@@ -168,11 +168,11 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 		ZombieObj.transform.position = spawnPoint.transform.position;
 		ZombieObj.transform.rotation = spawnPoint.transform.rotation;
 
-		CSZombieBaseScript zs   = ZombieObj.GetComponent<CSZombieBaseScript>();
+		CSZombieBaseScript zombieScript   = ZombieObj.GetComponent<CSZombieBaseScript>();
 
-		if(zs != null)
+		if(zombieScript != null)
 		{
-			zs.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
+			zombieScript.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
 		}
 
 		CSGameUIManager.Instance.ShowBossHP(m_BossID);
@@ -241,9 +241,9 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 
 		m_ZombieArray.Add(ZombieObj);
 
-		CSZombieBaseScript zs   = ZombieObj.GetComponent<CSZombieBaseScript>();
+		CSZombieBaseScript zombieScript   = ZombieObj.GetComponent<CSZombieBaseScript>();
 
-		if(zs != null)
+		if(zombieScript != null)
 		{
 
 			// Only the first burst zombie spawned while a picture is available gets a friend's
@@ -251,12 +251,12 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 			if(!m_IsSpawnFBZombie && m_FBFrientProfileList.Count != 0 )
 			{
 				Debug.Log("Set Zombie HeadGraph");
-				zs.SetZombieHeadGraph(m_FBFrientProfileList[UnityEngine.Random.Range(0 , m_FBFrientProfileList.Count)]);
+				zombieScript.SetZombieHeadGraph(m_FBFrientProfileList[UnityEngine.Random.Range(0 , m_FBFrientProfileList.Count)]);
 				m_IsSpawnFBZombie = true;
 			}
 
-			zs.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
-			zs.SetZombieType(CSZombieBaseScript.ZOMBIE_TYPE.FIRST_SPAWN);
+			zombieScript.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
+			zombieScript.SetZombieType(CSZombieBaseScript.ZOMBIE_TYPE.FIRST_SPAWN);
 		}
 
 		// Burst zombies also count against the level total.
@@ -307,12 +307,12 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 
 		if(m_BossZomebieObj != null)
 		{
-			CSZombieBaseScript zs = m_BossZomebieObj.GetComponent<CSZombieBaseScript>();
+			CSZombieBaseScript zombieScript = m_BossZomebieObj.GetComponent<CSZombieBaseScript>();
 			
-			if(zs != null)
+			if(zombieScript != null)
 			{
 				// Example: 250 of 1000 health gives 0.25 on the boss bar.
-				float HpPercentage = (float)zs.m_CurrentHealth / (float)zs.m_MaxHealth;
+				float HpPercentage = zombieScript.m_CurrentHealth / zombieScript.m_MaxHealth;
 				
 				if(CSGameUIManager.Instance)
 				{
@@ -363,11 +363,11 @@ public class CSTutorialFloorSystemScript : MonoBehaviour
 		ZombieObj.transform.position = spawnPoint.transform.position;
 		ZombieObj.transform.rotation = spawnPoint.transform.rotation;
 		
-		CSZombieBaseScript zs   = ZombieObj.GetComponent<CSZombieBaseScript>();
+		CSZombieBaseScript zombieScript   = ZombieObj.GetComponent<CSZombieBaseScript>();
 		
-		if(zs != null)
+		if(zombieScript != null)
 		{
-			zs.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
+			zombieScript.SetZombieData(m_ZombieHp , m_ZombieAttackDamage , m_ZombieDefense , m_ZombieMoveSpeed , m_ZombieAttackSpeed);
 		}
 		
 		m_ZombieArray.Add(ZombieObj);
