@@ -36,7 +36,7 @@ public class CSTutorialScript : MonoBehaviour
 	void HideAll ()
 	{
 		for (int i = 0; i < m_AllTutorial.Length; ++i) {
-			CSTutorial Tutorial = (CSTutorial)m_AllTutorial[i];
+			CSTutorial Tutorial = m_AllTutorial[i];
 			if (Tutorial != null) {
 				Tutorial.Index = i;
 				Tutorial.Hide();
@@ -55,11 +55,11 @@ public class CSTutorialScript : MonoBehaviour
 			return;
 		}
 
-		m_NowTutorial = (CSTutorial)m_AllTutorial[m_StageIndex];
+		m_NowTutorial = m_AllTutorial[m_StageIndex];
 		// A step may redirect to another start step; its Index, set by HideAll, becomes the
 		// current stage.
 		if (m_NowTutorial.m_StartTutorial != null) {
-			m_NowTutorial = (CSTutorial)m_NowTutorial.m_StartTutorial;
+			m_NowTutorial = m_NowTutorial.m_StartTutorial;
 			m_StageIndex = m_NowTutorial.Index;
 		}
 
@@ -147,7 +147,7 @@ public class CSTutorialScript : MonoBehaviour
 			m_TutorialMaskScript.SetFullMask (true);
 
 			m_PreTutorial = m_NowTutorial;
-			m_NowTutorial = (CSTutorial)m_AllTutorial[m_StageIndex];
+			m_NowTutorial = m_AllTutorial[m_StageIndex];
 			if ( m_PreTutorial.m_ModuleType != m_NowTutorial.m_ModuleType )
 			{
 				IsRefreshModule = true;
