@@ -45,9 +45,9 @@ public class CSTutorialStageManager : MonoBehaviour {
 		m_NowFloorObj = _Panel;
 		string RoleID = CSPlayerData.Instance.Role;
 		
-		CSRole r = CSRoleManager.Instance.GetDataByID(RoleID);
+		CSRole roleData = CSRoleManager.Instance.GetDataByID(RoleID);
 		
-		CSLoadingGameObject.LoadPrefabAndInstanceByAsync(r.m_ModelName , "character" , 
+		CSLoadingGameObject.LoadPrefabAndInstanceByAsync(roleData.m_ModelName , "character" , 
 		                                                 true , LoadingCharacterCallBack);
 	}
 	
@@ -55,27 +55,27 @@ public class CSTutorialStageManager : MonoBehaviour {
 	{
 		GameObject PlayerObj = _Panel;
 		
-		CSPlayerControllerScript pcs = PlayerObj.GetComponent<CSPlayerControllerScript>();
+		CSPlayerControllerScript playerScript = PlayerObj.GetComponent<CSPlayerControllerScript>();
 		
-		CSTutorialFloorSystemScript trs = m_NowFloorObj.GetComponent<CSTutorialFloorSystemScript>();
+		CSTutorialFloorSystemScript floorScript = m_NowFloorObj.GetComponent<CSTutorialFloorSystemScript>();
 		
 		// Only the first spline entry is used. The player starts 0.1 above the start door dummy.
-		Vector3 p = trs.m_UniSplineInformation[0].m_StartDoorPointDummy.transform.position;
-		p.y += 0.1f;
+		Vector3 startPos = floorScript.m_UniSplineInformation[0].m_StartDoorPointDummy.transform.position;
+		startPos.y += 0.1f;
 		
-		PlayerObj.transform.position = p;
+		PlayerObj.transform.position = startPos;
 		
-		PlayerObj.transform.LookAt(trs.m_UniSplineInformation[0].m_PlayerAtStartPointLookObj.transform.position);
+		PlayerObj.transform.LookAt(floorScript.m_UniSplineInformation[0].m_PlayerAtStartPointLookObj.transform.position);
 		
-		pcs.m_NowPlayMode = "Tutorial";
+		playerScript.m_NowPlayMode = "Tutorial";
 		
-		pcs.m_spline = trs.m_UniSplineInformation[0].m_UniSpline;
+		playerScript.m_spline = floorScript.m_UniSplineInformation[0].m_UniSpline;
 		// Two separate iterators on the same spline, both tied to the spline's transform.
-		pcs.m_iter   = pcs.m_spline.Spline.GetIterator();
-		pcs.m_iter.SetTransform(pcs.m_spline.transform);
+		playerScript.m_iter   = playerScript.m_spline.Spline.GetIterator();
+		playerScript.m_iter.SetTransform(playerScript.m_spline.transform);
 		
-		pcs.m_Targetiter = pcs.m_spline.Spline.GetIterator();
-		pcs.m_Targetiter.SetTransform(pcs.m_spline.transform);
+		playerScript.m_Targetiter = playerScript.m_spline.Spline.GetIterator();
+		playerScript.m_Targetiter.SetTransform(playerScript.m_spline.transform);
 
 		// Set only after the player has been placed and given its path.
 		CSPlayerControllerScript.Instance.m_BeginGoToNextWave = true;
