@@ -252,9 +252,9 @@ public class CSGameManager : MonoBehaviour {
         {
             // The index comes from flooring a float in [0, Count - 0.1), giving 0 to Count - 1.
             // Picks are with replacement, so the same friend ID can appear more than once.
-            CSFacebookFriend temp = (CSFacebookFriend)CSPlayerData.Instance.GetFriendData()[Mathf.FloorToInt(Random.Range(0, CSPlayerData.Instance.GetFriendData().Count - 0.1f))];
-            Debug.Log("Player Get Friend ID = " + (temp.id));
-            rtn.Add(temp.id);
+            CSFacebookFriend friend = (CSFacebookFriend)CSPlayerData.Instance.GetFriendData()[Mathf.FloorToInt(Random.Range(0, CSPlayerData.Instance.GetFriendData().Count - 0.1f))];
+            Debug.Log("Player Get Friend ID = " + (friend.id));
+            rtn.Add(friend.id);
         }
         Debug.Log("Player Get Friend ID return Count" + rtn.Count);
         return rtn;
@@ -558,9 +558,9 @@ public class CSGameManager : MonoBehaviour {
 
 		int model = GetWeaponNumber(m_WeaponInformation[part].m_ModelName);
 
-		bool b = vp_FPPlayerEventHandler.Instance.SetWeapon.TryStart<int>(model);
+		bool switched = vp_FPPlayerEventHandler.Instance.SetWeapon.TryStart<int>(model);
 
-		if(b)
+		if(switched)
 		{
 			Debug.Log(part);
 			m_NowWeaponPart = part;
@@ -568,7 +568,7 @@ public class CSGameManager : MonoBehaviour {
             // away.
             Invoke("ResetNowUseWeaponInformation", 1.0f);
 		}
-        return b;
+        return switched;
 	}
 
 	private void CreateCrosshair()
