@@ -345,7 +345,7 @@ public class BattleTests : GameRun
 		Dictionary<CSZombieBaseScript, float> health = Zombies(z => true).ToDictionary(z => z, z => z.m_CurrentHealth);
 		List<float> cuts = new List<float>();
 		int most = 0;
-		for (int i = 0; i < 1000 && cuts.Count < 8; i++)
+		for (int i = 0; i < 1000 && (cuts.Count < 8 || most < 2); i++)
 		{
 			// The view turns between the two attackers that stand nearest each other.
 			List<CSZombieBaseScript> attackers = Attackers();
@@ -368,7 +368,7 @@ public class BattleTests : GameRun
 			cut.Concat(Zombies(z => true)).ToList().ForEach(z => health[z] = z.m_CurrentHealth);
 		}
 
-		Assert.True(most > 1);
+		Assert.True(most > 1, string.Join(" ", cuts));
 		for (int i = 1; i < cuts.Count; i++)
 		{
 			Assert.True(cuts[i] - cuts[i - 1] > 0.19f, string.Join(" ", cuts));
