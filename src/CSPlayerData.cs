@@ -192,8 +192,7 @@ public class CSPlayerData : MonoBehaviour {
 			return 1;
 		}
 		
-        int Value = PlayerPrefs.GetInt(Type);
-        return Value;
+        return PlayerPrefs.GetInt(Type);
 	}
 	
 	public void SaveStringValue (string Type, string Value)
@@ -366,8 +365,7 @@ public class CSPlayerData : MonoBehaviour {
 
     public CSLoginType GetLoginType() 
     {
-        CSLoginType Value = (CSLoginType)GetIntValue(CS_LoginType);
-        return Value;
+        return (CSLoginType)GetIntValue(CS_LoginType);
     }
     #endregion
 
@@ -390,8 +388,7 @@ public class CSPlayerData : MonoBehaviour {
     {
         int Index = (int)Type;
         string ID = m_EquipmentPartData[Index].ToString();
-        CSWeaponData Data = CSWeaponDataManager.Instance.GetDataByID(ID);
-        return Data;
+        return CSWeaponDataManager.Instance.GetDataByID(ID);
     }
 
     public ArrayList GetAllEquipmentPartData()
@@ -1049,8 +1046,7 @@ public class CSPlayerData : MonoBehaviour {
     #region Battle
     public CSRole GetRoleData()
     {
-       CSRole RoleData = CSRoleManager.Instance.GetDataByID(Role);
-       return RoleData;
+       return CSRoleManager.Instance.GetDataByID(Role);
     }
 
     public ArrayList GetFriendData()

@@ -36,8 +36,7 @@ public class CSRandomString
     int Next(int min, int max)
     {
         // Range is min..max inclusive.
-        int value = Next(max - min) + min;
-        return value;
+        return Next(max - min) + min;
     }
 
     public string GetRandomPassword(int length)
@@ -51,8 +50,7 @@ public class CSRandomString
             //Add Char into Password
             builder.Append(chars[Next(chars.Length - 1)]);
         }
-        string result = builder.ToString();
-        return result;
+        return builder.ToString();
     }
 
 
