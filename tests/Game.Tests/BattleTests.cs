@@ -342,33 +342,35 @@ public class BattleTests : GameRun
 		// Held while the view looks over the zombies' heads.
 		m_Session.Execute("drag Camera 0 -600");
 		m_Session.Execute("press Fire");
-		Dictionary<CSZombieBaseScript, float> health = Zombies(z => true).ToDictionary(z => z, z => z.m_CurrentHealth);
-		List<float> cuts = new List<float>();
-		int most = 0;
-		for (int i = 0; i < 1000 && (cuts.Count < 8 || most < 2); i++)
+		Func<CSZombieBaseScript, bool> shown = z => z.m_State != CSZombieBaseScript.ZOMBIE_STATE.FADEIN;
+		for (int i = 0; i < 1000 && (Attackers().Count == 0 || Zombies(shown).Count < 2); i++)
 		{
-			// The view turns between the two attackers that stand nearest each other.
-			List<CSZombieBaseScript> attackers = Attackers();
-			if (attackers.Count > 0)
-			{
-				var pair = attackers.SelectMany(a => attackers.Where(b => b != a), (a, b) => new { a, b }).OrderBy(p => Vector3.Distance(p.a.transform.position, p.b.transform.position)).FirstOrDefault();
-				Vector3 at = pair == null ? attackers[0].transform.position : (pair.a.transform.position + pair.b.transform.position) * 0.5f;
-				Look(at + new Vector3(0f, 1.2f, 0f));
-			}
-			else
-			{
-				Engine.Run(0.02f);
-			}
-			List<CSZombieBaseScript> cut = health.Keys.Where(z => z.m_CurrentHealth != health[z]).ToList();
-			if (cut.Count > 0)
+			Engine.Run(0.02f);
+		}
+		CSZombieBaseScript first = Attackers()[0];
+		CSZombieBaseScript second = Zombies(z => z != first && shown(z))[0];
+		// The second stands beside the first, across the view, and the view turns between them.
+		Vector3 toFirst = first.transform.position - Player.transform.position;
+		Vector3 across = new Vector3(toFirst.z, 0f, -toFirst.x).normalized * 0.2f;
+		float firstHealth = first.m_CurrentHealth, secondHealth = second.m_CurrentHealth;
+		List<float> cuts = new List<float>();
+		bool both = false;
+		for (int i = 0; i < 300 && cuts.Count < 4 && first.m_CurrentHealth > 0 && second.m_CurrentHealth > 0; i++)
+		{
+			second.transform.position = first.transform.position + across;
+			Look(first.transform.position + across * 0.5f + new Vector3(0f, 1.2f, 0f));
+			bool firstCut = first.m_CurrentHealth != firstHealth, secondCut = second.m_CurrentHealth != secondHealth;
+			if (firstCut || secondCut)
 			{
 				cuts.Add(Time.time);
-				most = Math.Max(most, cut.Count);
+				both |= firstCut && secondCut;
 			}
-			cut.Concat(Zombies(z => true)).ToList().ForEach(z => health[z] = z.m_CurrentHealth);
+			firstHealth = first.m_CurrentHealth;
+			secondHealth = second.m_CurrentHealth;
 		}
 
-		Assert.True(most > 1, string.Join(" ", cuts));
+		Assert.True(both, string.Join(" ", cuts));
+		Assert.True(cuts.Count > 1, string.Join(" ", cuts));
 		for (int i = 1; i < cuts.Count; i++)
 		{
 			Assert.True(cuts[i] - cuts[i - 1] > 0.19f, string.Join(" ", cuts));
